@@ -428,7 +428,7 @@ namespace DradeTia.Management.Utility
         //*********************************************************************************
         private void OnProgressChanged(DBSettingsValues.DBCreationProcess step)
         {
-            // Sent only for CREATE_DATABASE; no other step raises a progress event.
+            // Sent only for DBCreation; no other step raises a progress event.
             if (ProcessStepChangedEvt != null)
             {
                 ProcessStepChangedEvt(step);
@@ -510,7 +510,7 @@ namespace DradeTia.Management.Utility
                 //*******************************************************
                 // Raise event.
                 //*******************************************************
-                OnProgressChanged(DBSettingsValues.DBCreationProcess.CREATE_DATABASE);
+                OnProgressChanged(DBSettingsValues.DBCreationProcess.DBCreation);
 
                 //*******************************************************
                 // Create the Dravenor database.

@@ -1,4 +1,3 @@
-using DradeTia.Libraries;
 using System;
 using System.Security.Principal;
 using System.Windows.Forms;
