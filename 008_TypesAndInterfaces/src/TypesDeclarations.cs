@@ -69,6 +69,7 @@ namespace TypesAndInterfaces
         /// </summary>
         F03,
         F04,
+        rfReadRegistryIn = F04,
     };
 
     /// <summary>
@@ -88,7 +89,12 @@ namespace TypesAndInterfaces
         /// </summary>
         Bit,                     // битовый тип данных  
         Byte,                    // байтовый тип данных от опроса слов из объекта
-        TwoByte                  // двух байтовый тип от опроса и битов и байтов
+        TwoByte,                 // двух байтовый тип от опроса и битов и байтов
+        TypeByte = Byte,
+        UNSIGN = TwoByte,
+        Discrete = Bit,
+        FloatData = TwoByte,
+        tyintReg = TwoByte
     }; // Тип описания структур входной информации объекта : 
 
     /// <summary>
@@ -117,7 +123,7 @@ namespace TypesAndInterfaces
         /// name.
         /// </summary>
         public Type TypeSensor;   //  Тип сенсора
-        public object SensorObject;  // Объект-сенсор
+        public ISensor SensorObject;  // Объект-сенсор
     }
 
     /// <summary>
@@ -209,7 +215,10 @@ namespace TypesAndInterfaces
         /// transmitted selector.
         /// </summary>
         F0x10 = 1,     // 16 модбас функция = multiple holding
-        F0x06 = 2      // 6 модбас функция = single holding
+        F0x06 = 2,     // 6 модбас функция = single holding
+        FC16 = F0x10,
+        PresetMultipleReg = F0x10,
+        FC6 = F0x06
     };  // Тип выбора функции записи WriteFunctionSelector - выбор функции
 
     /// <summary>
@@ -232,7 +241,19 @@ namespace TypesAndInterfaces
         /// <summary>
         /// Ошабка
         /// </summary>
-        Error
+        Error,
+        None = Unknown,
+        cNone = Unknown,
+        Normal = Good,
+        cOk = Good,
+        Ready = Good,
+        NotActive = Good,
+        AlarmFixed = Mem,
+        cAlarmMuted = Mem,
+        Warning = Mem,
+        Information = Mem,
+        Alarm = Error,
+        cAlarm = Error
     };  // Возможные статусы состояния объектов на карте пультов
 
     /// <summary>
@@ -256,7 +277,21 @@ namespace TypesAndInterfaces
         /// <summary>
         /// Требует подтверждения
         /// </summary>
-        MemEr
+        MemEr,
+        None = Unknown,
+        cNoConnection = Unknown,
+        Undefined = Unknown,
+        Offline = Unknown,
+        Norma = Good,
+        cOnline = Good,
+        Normal = Good,
+        OkConnection = Good,
+        NoSvyaz = Error,
+        cOffline = Error,
+        PerdacheTS = MemEr,
+        cSelecting = MemEr,
+        Warning = MemEr,
+        WorkingMode = MemEr
     }; // Возможные статусы состояния соединения объектов на карте пультов
 
     /// <summary>
@@ -277,7 +312,13 @@ namespace TypesAndInterfaces
         /// <summary>
         /// Выключен
         /// </summary>
-        Off
+        Off,
+        Inf = Unknown,
+        NULL = Unknown,
+        undefined1 = Unknown,
+        on = On,
+        Active = On,
+        OnOffSwitchOn = On
     }; // Информация о состоянии сенсора - включён или выключен
 
     /// <summary>
@@ -308,7 +349,20 @@ namespace TypesAndInterfaces
         /// <summary>
         /// Ошибка, требующая подтверждения
         /// </summary>
-        MemErConnection
+        MemErConnection,
+        Undefined = Unknown,
+        NotConfigured = Unknown,
+        Wait = ConnectionGood,
+        Confirmation = ConnectionGood,
+        OK = ConnectionGood,
+        Disconnected = MemErConnection,
+        Working = MemErConnection,
+        ErrorComPort = ErrorConnection,
+        ConnectionError = ErrorConnection,
+        NoUSD = ErrorConnection,
+        ErrorComNotFound = NoConnection,
+        CommunicationError = NoConnection,
+        NoPSI = NoConnection
     }; // Состояние соединения с пультом(объектом)
 
     /// <summary>
