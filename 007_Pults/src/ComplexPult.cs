@@ -501,7 +501,7 @@ namespace Pults
                 ListElementSensor TempStruct = new ListElementSensor();
                 try
                 {
-                    TempStruct.SensorObject = Sensor;
+                    TempStruct.SensorObject = (ISensor)Sensor;
                     TempStruct.TypeSensor = SensorType;
                     ListOfSensors[Num] = TempStruct;
                 }

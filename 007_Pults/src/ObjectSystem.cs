@@ -699,7 +699,7 @@ namespace Pults
                 if (ParentObject != null && ParentObject.Visible && ParentObject.ListObjectPults[this.ComboListPults.SelectedIndex].GetSensor(i).ToString() == ListOfSensors[i].SensorObject.ToString())
                 {
                     ParentObject.SuspendLayout();
-                    ParentObject.ListObjectPults[this.ComboListPults.SelectedIndex].GetSensor(i).SetSensorData(ListObjectPults[this.ComboListPults.SelectedIndex].GetSensorData(numOfSensors));
+                    ((ISensor)ParentObject.ListObjectPults[this.ComboListPults.SelectedIndex].GetSensor(i)).SetSensorData(ListObjectPults[this.ComboListPults.SelectedIndex].GetSensorData(numOfSensors));
                     ParentObject.ResumeLayout();
                 }
                 i++;
@@ -863,11 +863,11 @@ namespace Pults
                 // linear map has the same function in every entry.
                 if (ListObjectPults[NumPult].GetFunctionMap()[0] == ReadingFunction.F04)
                 {
-                    buf[1] = 0x03;
+                    buf[1] = 0x04;
                 }
                 else
                 {
-                    buf[1] = 0x04;
+                    buf[1] = 0x03;
                 }
                 try
                 {
@@ -917,11 +917,11 @@ namespace Pults
 
                     if (ListObjectPults[NumPult].GetFunctionMap()[i] == ReadingFunction.F04)
                     {
-                        buf[1] = 0x03;
+                        buf[1] = 0x04;
                     }
                     else
                     {
-                        buf[1] = 0x04;
+                        buf[1] = 0x03;
                     }
                     try
                     {
@@ -1424,7 +1424,7 @@ namespace Pults
                 TempSensor = new ListElementSensor();
                 ((Control)NewSensor).BackColor = Color.Transparent;
                 TempSensor.TypeSensor = TypeOfSensor;
-                TempSensor.SensorObject = NewSensor;
+                TempSensor.SensorObject = (ISensor)NewSensor;
                 ((ISensor)TempSensor.SensorObject).SetLocation(new Point(2, SensorLocation));
                 ListOfSensors.Add(TempSensor);
                 ((ISensor)ListOfSensors[iSensorsCount].SensorObject).ChangeState += new EventHandler(ObjectSystem_ChangeState);

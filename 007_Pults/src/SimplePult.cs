@@ -691,7 +691,7 @@ namespace Pults
 			if (Num < ListOfSensors.Count)
 			{
 				ListElementSensor Curelem = new ListElementSensor(); //Элемент списка датчиков
-				Curelem.SensorObject = Sensor;
+				Curelem.SensorObject = (ISensor)Sensor;
 				Curelem.TypeSensor = SensorType;
 				ListOfSensors[Num] = Curelem;
 			}
