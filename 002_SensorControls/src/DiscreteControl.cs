@@ -326,7 +326,7 @@ namespace SensorControls
 
         public Type GetSensorType()
         {
-            return typeof(DiscreteControl);
+            return GetType();
         }
 
         public string GetSensorName()
