@@ -273,7 +273,7 @@ namespace DradeTia.Management.Utility
             //*******************************************************
             // Create database tables.
             //*******************************************************
-            if (!ExecuteScriptsFromFolder("SQLScripts\\DispatcherSQL\\Tables Scripts"))
+            if (!ExecuteScriptsFromFolder(System.IO.Path.Combine("SQLScripts", "DispatcherSQL", "Tables Scripts")))
             {
                 return false;
             }
