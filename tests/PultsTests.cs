@@ -128,6 +128,19 @@ namespace Tests
         }
 
         [Fact]
+        public void ObjectWindowShowsTheNewStateOfThePultsSensors()
+        {
+            UiHelper.Run(() =>
+            {
+                var pult = Loaded<SimplePult>(SavedPult(new SimplePult(), new ISensor[] { new AlarmSensor { RegNumCur = 0, NumCur = 0, RegNumMem = 1 } }));
+                var window = ObjectWith(pult);
+                var shown = (List<ListElementSensor>)typeof(ObjectSystem).GetField("ListOfSensors", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(window);
+                pult.SendDataToPult(0, 1);
+                Assert.Equal(AlarmSensorStates.Alarm, ((AlarmSensor)shown[0].SensorObject).SensorState);
+            });
+        }
+
+        [Fact]
         public void ComplexPultMapStateFollowsItsAlarmSensors()
         {
             UiHelper.Run(() =>

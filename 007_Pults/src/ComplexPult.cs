@@ -577,10 +577,6 @@ namespace Pults
             else
                 RegistryValues[Adr] = NewValue;
 
-            if (SendDataEvent != null)
-            {
-                SendDataEvent(TempList, new EventArgs());
-            }
             // An address absent from MapAdrList makes IndexOf return -1 and the indexer throw.
             // That case is swallowed, so the value is still sent but not mirrored locally.
             try
@@ -590,6 +586,10 @@ namespace Pults
             }
             catch
             {
+            }
+            if (SendDataEvent != null)
+            {
+                SendDataEvent(TempList, new EventArgs());
             }
         }
         /// <summary>

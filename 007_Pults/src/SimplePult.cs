@@ -782,10 +782,6 @@ namespace Pults
 			{
 				RegistryValues[Adr] = NewValue;
 			}
-			if (SendDataEvent != null)
-			{
-				SendDataEvent(TempList, new EventArgs()); //передача данных на изменение по заданному адресу
-			}
 			// IndexOf gives -1 for an address that is not in the map, and the exception is
 			// swallowed. Such an address reaches only RegistryValues and SendDataEvent, not the
 			// sensors.
@@ -795,6 +791,10 @@ namespace Pults
 				UpdatePultData(Adr);
 			}
 			catch { }
+			if (SendDataEvent != null)
+			{
+				SendDataEvent(TempList, new EventArgs()); //передача данных на изменение по заданному адресу
+			}
 		}
 		/// <summary>
 		/// Данные по регистрам (карта данных)
