@@ -162,7 +162,7 @@ namespace Tests
             {
                 var linear = Loaded<SimplePult>(SavedPult(new SimplePult(), Enumerable.Range(0, 5).Select(i => (ISensor)new AlarmSensor { RegNumCur = 2 * i, RegNumMem = 2 * i + 1 })));
                 linear.SetAdress(1);
-                Assert.Equal("0103000000 0AC5CD".Replace(" ", ""), Hex(ObjectWith(linear).GetReadPackForObject()));
+                Assert.Equal("01030000000AC5CD", Hex(ObjectWith(linear).GetReadPackForObject()));
 
                 var gap = Loaded<SimplePult>(SavedPult(new SimplePult(), new ISensor[] { new AlarmSensor { RegNumCur = 0, RegNumMem = 5 } }));
                 gap.SetAdress(1);
