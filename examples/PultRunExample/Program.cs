@@ -60,14 +60,15 @@ namespace PultRunExample
             Action<string> command = line =>
             {
                 string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                string word = line.Trim();
                 int register, value;
                 if (words.Length == 2 && int.TryParse(words[0], out register) && int.TryParse(words[1], out value))
                     sendData(register, value);
-                else if (line.Trim() == "clear")
+                else if (word == "clear")
                     window.ClearPults();
-                else if (line.Trim() == "nopsi")
+                else if (word == "nopsi")
                     window.SetNoPSIConnection(ObjectSystem.PSI_STATE_NOPSI, 0);
-                else if (line.Trim() == "ok")
+                else if (word == "ok")
                     window.SetOKPSIConnection(0);
                 else
                     Console.WriteLine("REGISTER VALUE | clear | nopsi | ok");

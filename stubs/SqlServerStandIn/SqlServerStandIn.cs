@@ -228,6 +228,7 @@ namespace SqlServerStandIn
             var reply = new Reply();
             byte done = rpc ? (byte)0xFF : (byte)0xFD;
             string rest = text.Trim();
+            bool empty = rest.Length == 0;
             try
             {
                 while (rest.Length > 0)
@@ -245,7 +246,7 @@ namespace SqlServerStandIn
                         reply.Done(done, status, Math.Max(rows, 0));
                     }
                 }
-                if (text.Trim().Length == 0)
+                if (empty)
                     reply.Done(done, rpc ? Reply.DoneMore : (ushort)0, 0);
             }
             catch (SqlError error)
@@ -372,10 +373,12 @@ namespace SqlServerStandIn
             return ok;
         }
 
-        static string SkipHeaders(byte[] message, out int position)
+        /// <summary>
+        /// Where a batch or an RPC call starts: after ALL_HEADERS, whose first DWORD is its length.
+        /// </summary>
+        static int AfterHeaders(byte[] message)
         {
-            position = BitConverter.ToInt32(message, 0);
-            return Encoding.Unicode.GetString(message, position, message.Length - position);
+            return BitConverter.ToInt32(message, 0);
         }
 
         /// <summary>
@@ -402,8 +405,7 @@ namespace SqlServerStandIn
 
         void Rpc(byte[] message)
         {
-            int position;
-            SkipHeaders(message, out position);
+            int position = AfterHeaders(message);
             var r = new BinaryReader(new MemoryStream(message, position, message.Length - position));
             var parameters = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             string statement = null;
@@ -449,8 +451,8 @@ namespace SqlServerStandIn
                     return;
                 else if (type == 0x01)
                 {
-                    int position;
-                    Batch(SkipHeaders(message, out position), new Dictionary<string, string>(), false);
+                    int position = AfterHeaders(message);
+                    Batch(Encoding.Unicode.GetString(message, position, message.Length - position), new Dictionary<string, string>(), false);
                 }
                 else if (type == 0x03)
                     Rpc(message);
