@@ -22,10 +22,10 @@ namespace Tests
 
             public Editor() { Form.Show(); }
 
-            public object Call(string handler)
+            public object Call(string handler, object sender = null)
             {
                 var method = typeof(PultEditorMainForm).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic);
-                return method.Invoke(Form, method.GetParameters().Length == 0 ? null : new object[] { Form, EventArgs.Empty });
+                return method.Invoke(Form, method.GetParameters().Length == 0 ? null : new object[] { sender ?? Form, EventArgs.Empty });
             }
 
             public T Field<T>(string name)
@@ -97,6 +97,39 @@ namespace Tests
             });
         }
 
+        static string[] GridCategories(PropertyGrid grid)
+        {
+            GridItem root = grid.SelectedGridItem;
+            while (root.Parent != null) root = root.Parent;
+            return root.GridItems.Cast<GridItem>().Select(item => item.Label).ToArray();
+        }
+
+        [Fact]
+        public void PropertyGridShowsTheSelectedSensorAfterThePult()
+        {
+            UiHelper.Run(() =>
+            {
+                var editor = new Editor();
+                editor.Call("MenuProjectMakeSimple_Click");
+                editor.AddEveryKind();
+                var grid = editor.Field<PropertyGrid>("propertyGrid1");
+                editor.Call("Form1_SelectNewComponent", editor.Pult);
+                editor.Call("Form1_SelectNewComponent", editor.Pult.GetSensor(0));
+                Assert.Equal(new[] { "Свойства датчика" }, GridCategories(grid));
+                editor.Call("Form1_SelectNewComponent", editor.Pult);
+                Assert.Equal(new[] { "Свойства пульта" }, GridCategories(grid));
+                editor.Form.Close();
+            });
+        }
+
+        static void TypeIntoCell(DataGridView grid, int column, string text)
+        {
+            grid.CurrentCell = grid.Rows[0].Cells[column];
+            grid.BeginEdit(true);
+            grid.EditingControl.Text = text;
+            grid.EndEdit();
+        }
+
         [Fact]
         public void AddressTableRewritesTheSensorsAndTheMap()
         {
@@ -105,17 +138,20 @@ namespace Tests
                 var editor = new Editor();
                 editor.Call("MenuProjectMakeSimple_Click");
                 editor.AddEveryKind();
+                var messages = new List<string>();
                 UiHelper.WhileModal(form =>
                 {
+                    if (!(form is Form2)) { messages.Add(form.Text); form.Close(); return; }
                     var grid = UiHelper.Find<DataGridView>(form, "dataGridViewSensors");
                     Assert.Equal(6, grid.Rows.Count);
-                    grid.Rows[0].Cells[2].Value = 12;
-                    grid.Rows[0].Cells[4].Value = 13;
-                    typeof(Form2).GetMethod("dataGridViewSensors_CellEndEdit", BindingFlags.Instance | BindingFlags.NonPublic)
-                        .Invoke(form, new object[] { grid, new DataGridViewCellEventArgs(2, 0) });
+                    TypeIntoCell(grid, 2, "12");
+                    TypeIntoCell(grid, 4, "13");
+                    TypeIntoCell(grid, 2, "abc");
+                    Assert.Equal("12", grid.Rows[0].Cells[2].Value);
                     form.Close();
                 }, () => editor.Call("EditAdrMapToolStripMenuItem_Click"));
 
+                Assert.Equal(new[] { "Ошибка!" }, messages);
                 var sensors = Sensors(editor.Pult);
                 Assert.Equal(EveryKind, sensors.Select(s => s.GetType()));
                 Assert.Equal(12, sensors[0].GetRegNumCur());

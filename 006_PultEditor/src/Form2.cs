@@ -60,7 +60,8 @@ namespace PultEditor
         }
 
         /// <summary>
-        /// Заполняет таблицу по списку датчиков
+        /// Заполняет таблицу по списку датчиков. Номера ставятся текстом: иначе таблица сама
+        /// отвергает неверный ввод, и проверка в CellEndEdit до него не доходит.
         /// </summary>
         public void StartInit()
         {
@@ -68,7 +69,7 @@ namespace PultEditor
             foreach (ISensor sensor in ListOfSensors)
             {
                 dataGridViewSensors.Rows.Add(sensor.GetSensorName(), sensor.GetType().Name,
-                    sensor.GetRegNumCur(), sensor.GetNumCur(), sensor.GetRegNumMem(), sensor.GetNumMem());
+                    sensor.GetRegNumCur().ToString(), sensor.GetNumCur().ToString(), sensor.GetRegNumMem().ToString(), sensor.GetNumMem().ToString());
             }
         }
 
@@ -111,7 +112,7 @@ namespace PultEditor
                 MessageBox.Show("Неверный номер регистра или бита", "Ошибка!");
             }
             row.SetValues(sensor.GetSensorName(), sensor.GetType().Name,
-                sensor.GetRegNumCur(), sensor.GetNumCur(), sensor.GetRegNumMem(), sensor.GetNumMem());
+                sensor.GetRegNumCur().ToString(), sensor.GetNumCur().ToString(), sensor.GetRegNumMem().ToString(), sensor.GetNumMem().ToString());
             UpdateComboBoxData();
         }
 

@@ -163,7 +163,6 @@ namespace PultEditor
         /// </summary>
         private void Form1_SelectNewComponent(object sender, EventArgs e)
         {
-            propertyGrid1.SelectedObject = sender;
             if (sender is Form)
             {
                 propertyGrid1.BrowsableAttributes = new AttributeCollection(
@@ -176,6 +175,7 @@ namespace PultEditor
                                     new CategoryAttribute("Свойства датчика")
                                    );
             }
+            propertyGrid1.SelectedObject = sender;
 
             MenuFileSave.Enabled = true;
 
