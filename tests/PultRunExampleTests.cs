@@ -24,15 +24,15 @@ namespace Tests
             };
             using (var example = Process.Start(start))
             {
-                example.StandardInput.WriteLine("0 1");
-                example.StandardInput.WriteLine("nopsi");
-                example.StandardInput.WriteLine("ok");
-                example.StandardInput.WriteLine("clear");
-                example.StandardInput.WriteLine("what");
+                foreach (var line in new[] { "0 1", "0 0", "nopsi", "ok", "clear", "what" })
+                    example.StandardInput.WriteLine(line);
                 example.StandardInput.Close();
                 string output = example.StandardOutput.ReadToEnd();
                 Assert.True(example.WaitForExit(30000));
-                Assert.Equal("read:  05 03 00 00 00 02 C5 8F" + Environment.NewLine + "REGISTER VALUE | clear | nopsi | ok" + Environment.NewLine, output);
+                Assert.Equal(new[] { "read:  05 03 00 00 00 02 C5 8F",
+                    "map: alarm, link: unknown", "map: remembered, link: unknown", "map: remembered, link: lost",
+                    "map: remembered, link: remembered", "map: normal, link: ok",
+                    "REGISTER VALUE | clear | nopsi | ok", "map: normal, link: ok", "" }, output.Split(new[] { Environment.NewLine }, StringSplitOptions.None));
                 Assert.Equal(0, example.ExitCode);
             }
             File.Delete(file);

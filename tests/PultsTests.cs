@@ -141,6 +141,22 @@ namespace Tests
         }
 
         [Fact]
+        public void NotesButtonStaysBesideThePultListAndOpensTheNotes()
+        {
+            UiHelper.Run(() =>
+            {
+                var window = ObjectWith(Loaded<SimplePult>(SavedPult(new SimplePult(), new ISensor[] { new AlarmSensor { RegNumCur = 0, RegNumMem = 1 } })));
+                window.Show();
+                var button = UiHelper.Find<Button>(window, "buttonOnOFFZametki");
+                var centre = new Point(button.Left + button.Width / 2, button.Top + button.Height / 2);
+                Assert.Same(button, UiHelper.Find<Panel>(window, "panelTopList").GetChildAtPoint(centre));
+                button.PerformClick();
+                Assert.True(UiHelper.Find<Panel>(window, "panelZametki").Visible);
+                window.Dispose();
+            });
+        }
+
+        [Fact]
         public void ComplexPultMapStateFollowsItsAlarmSensors()
         {
             UiHelper.Run(() =>

@@ -50,7 +50,6 @@ namespace Pults
             // panelTopList
             // 
             this.panelTopList.Controls.Add(this.ComboListPults);
-            this.panelTopList.Controls.Add(this.pictureBox1);
             this.panelTopList.Controls.Add(this.buttonOnOFFZametki);
             this.panelTopList.Dock = DockStyle.Top;
             this.panelTopList.Name = "panelTopList";
@@ -63,18 +62,15 @@ namespace Pults
             this.ComboListPults.Name = "ComboListPults";
             this.ComboListPults.Size = new System.Drawing.Size(150, 21);
             // 
-            // pictureBox1
+            // buttonOnOFFZametki: справа от списка, которому ObjectSystem оставляет ширину панели без 23
             // 
-            this.pictureBox1.Location = new System.Drawing.Point(156, 4);
-            this.pictureBox1.Name = "pictureBox1";
-            this.pictureBox1.Size = new System.Drawing.Size(16, 16);
-            // 
-            // buttonOnOFFZametki
-            // 
+            this.buttonOnOFFZametki.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             this.buttonOnOFFZametki.FlatStyle = FlatStyle.Flat;
-            this.buttonOnOFFZametki.Location = new System.Drawing.Point(176, 2);
+            this.buttonOnOFFZametki.Font = new System.Drawing.Font("Microsoft Sans Serif", 5.25F);
+            this.buttonOnOFFZametki.Padding = new Padding(0);
+            this.buttonOnOFFZametki.Location = new System.Drawing.Point(199, 2);
             this.buttonOnOFFZametki.Name = "buttonOnOFFZametki";
-            this.buttonOnOFFZametki.Size = new System.Drawing.Size(40, 21);
+            this.buttonOnOFFZametki.Size = new System.Drawing.Size(21, 21);
             this.buttonOnOFFZametki.Text = "Зам.";
             this.buttonOnOFFZametki.Click += new EventHandler(this.buttonOnOFFZametki_Click);
             // 
@@ -110,6 +106,7 @@ namespace Pults
             // 
             this.panelBottom.Controls.Add(this.label2);
             this.panelBottom.Controls.Add(this.labelOpros);
+            this.panelBottom.Controls.Add(this.pictureBox1);
             this.panelBottom.Dock = DockStyle.Bottom;
             this.panelBottom.Name = "panelBottom";
             this.panelBottom.Size = new System.Drawing.Size(220, 40);
@@ -127,6 +124,13 @@ namespace Pults
             this.labelOpros.Location = new System.Drawing.Point(2, 21);
             this.labelOpros.Name = "labelOpros";
             this.labelOpros.Text = "Опрос: -";
+            // 
+            // pictureBox1
+            // 
+            this.pictureBox1.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+            this.pictureBox1.Location = new System.Drawing.Point(200, 21);
+            this.pictureBox1.Name = "pictureBox1";
+            this.pictureBox1.Size = new System.Drawing.Size(16, 16);
             // 
             // FarObjectForm
             // 

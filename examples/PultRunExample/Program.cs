@@ -14,9 +14,15 @@ namespace PultRunExample
     /// values typed on standard input reach it, and operators' commands come out as Modbus writes.
     /// Usage: PultRunExample <file.pfs> <pult address>
     /// Input lines: "REGISTER VALUE", "clear", "nopsi", "ok"; the end of input ends the program.
+    /// After each line it prints the object's map and link state.
     /// </summary>
     static class Program
     {
+        // The object's map and link states, one word per value of MapaObjectStates and
+        // MapaObjectConnectionStates (each value has several names, so ToString() does not tell them).
+        static readonly string[] MapWords = { "none", "normal", "remembered", "alarm" };
+        static readonly string[] LinkWords = { "unknown", "ok", "lost", "remembered" };
+
         static void Print(string title, List<byte[]> frames)
         {
             foreach (byte[] frame in frames)
@@ -63,7 +69,11 @@ namespace PultRunExample
                 string word = line.Trim();
                 int register, value;
                 if (words.Length == 2 && int.TryParse(words[0], out register) && int.TryParse(words[1], out value))
+                {
                     sendData(register, value);
+                    // As the dispatcher does after each poll answer
+                    window.UpdateAlarm();
+                }
                 else if (word == "clear")
                     window.ClearPults();
                 else if (word == "nopsi")
@@ -72,6 +82,7 @@ namespace PultRunExample
                     window.SetOKPSIConnection(0);
                 else
                     Console.WriteLine("REGISTER VALUE | clear | nopsi | ok");
+                Console.WriteLine("map: " + MapWords[(int)window.AlarmState] + ", link: " + LinkWords[(int)window.GetConnectionState()]);
             };
             window.Shown += (s, e) =>
             {
@@ -80,8 +91,9 @@ namespace PultRunExample
                 {
                     for (string line; (line = Console.ReadLine()) != null; )
                         window.Invoke(command, line);
-                    // The object window only hides on close, so the end of input ends the program.
-                    Environment.Exit(0);
+                    // The object window only hides on close, so the end of input ends the program,
+                    // on the window's thread: Mono crashes at exit if that thread is painting.
+                    window.Invoke((Action)(() => Environment.Exit(0)));
                 }) { IsBackground = true }.Start();
             };
             // A command may queue several registers; they are written once the command is done.
