@@ -117,6 +117,22 @@ namespace Tests
         }
 
         [Fact]
+        public void NotificationSetUpEnablesTheBrokerAndCreatesTheMasterKeyOnce()
+        {
+            int exitCode;
+            RunUtility("Notified", StandInServer.Password, out exitCode);
+            Assert.Equal(0, exitCode);
+            using (var connection = sql.Open("Notified"))
+            {
+                Assert.True(ChangesNotificationHelper.SetEnablebroker(connection));
+                Assert.True(ChangesNotificationHelper.SetEnableNewbroker(connection));
+                Assert.True(ChangesNotificationHelper.CreateMasterKeyWithPassword(connection, "Key'Secret1"));
+                var refused = Assert.Throws<SqlException>(() => ChangesNotificationHelper.CreateMasterKeyWithPassword(connection, "Key'Secret1"));
+                Assert.Equal(15578, refused.Number);
+            }
+        }
+
+        [Fact]
         public void AWrongPasswordIsReportedAsBadCredentials()
         {
             int exitCode;

@@ -3,8 +3,9 @@
 // It listens on 127.0.0.1 at the port given on its command line, speaks enough of the TDS 7.4
 // protocol for the .NET SqlClient (PRELOGIN without encryption, LOGIN7 with SQL sign-in, SQL
 // batches and sp_executesql RPC calls), and keeps in memory the databases, logins, database users,
-// role members, grants and tables that the utility's statements create. It prints each statement
-// it runs. Usage: SqlServerStandIn <port> <sa password>
+// role members, grants and tables that the utility's statements create, and the broker settings
+// and master keys that the library's notification calls set. It prints each statement it runs.
+// Usage: SqlServerStandIn <port> <sa password>
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -42,6 +43,10 @@ namespace SqlServerStandIn
         public readonly HashSet<string> RoleMembers = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         public readonly HashSet<string> Grants = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         public readonly HashSet<string> Tables = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+        /// <summary>The databases whose broker is enabled, with their broker id</summary>
+        public readonly Dictionary<string, Guid> Brokers = new Dictionary<string, Guid>(StringComparer.OrdinalIgnoreCase);
+        /// <summary>The databases that have a master key</summary>
+        public readonly HashSet<string> MasterKeys = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
     }
 
     /// <summary>
@@ -160,6 +165,8 @@ namespace SqlServerStandIn
             new Regex(@"^SELECT\s+DBName\s*=\s*name\s+FROM\s+master\.\.sysdatabases\s+WHERE\s+name\s*=\s*(@\w+)", RegexOptions.IgnoreCase),
             new Regex(@"^SELECT\s+\*\s+FROM\s+sys\.syslogins\s+WHERE\s+Name\s*=\s*(@\w+)", RegexOptions.IgnoreCase),
             new Regex(@"^SELECT\s+\*\s+FROM\s+INFORMATION_SCHEMA\.TABLES\s+WHERE\s+TABLE_NAME\s*=\s*(@\w+)", RegexOptions.IgnoreCase),
+            new Regex(@"^ALTER\s+DATABASE\s+" + Ident + @"\s+SET\s+(ENABLE_BROKER|NEW_BROKER)\s+WITH\s+ROLLBACK\s+IMMEDIATE", RegexOptions.IgnoreCase),
+            new Regex(@"^CREATE\s+MASTER\s+KEY\s+ENCRYPTION\s+BY\s+PASSWORD\s*=\s*" + Literal, RegexOptions.IgnoreCase),
         };
 
         /// <summary>
@@ -208,6 +215,17 @@ namespace SqlServerStandIn
                 case 6:
                     if (!state.Tables.Add(database + "|" + Name(a)))
                         throw new SqlError(2714, 16, "There is already an object named '" + Name(a) + "' in the database.");
+                    return -1;
+                case 10:
+                    if (!state.Databases.Contains(Name(a)))
+                        throw new SqlError(5011, 14, "User does not have permission to alter database '" + Name(a) + "', the database does not exist, or the database is not in a state that allows access checks.");
+                    // ENABLE_BROKER keeps the broker id the database has; NEW_BROKER gives it a new one
+                    if (!state.Brokers.ContainsKey(Name(a)) || m.Groups[2].Value.Equals("NEW_BROKER", StringComparison.OrdinalIgnoreCase))
+                        state.Brokers[Name(a)] = Guid.NewGuid();
+                    return -1;
+                case 11:
+                    if (!state.MasterKeys.Add(database))
+                        throw new SqlError(15578, 16, "There is already a master key in the database. Please drop it before performing this statement.");
                     return -1;
                 default:
                     string value;
