@@ -46,8 +46,6 @@ namespace Tests
             var pult = new T();
             pult.LoadPult(file);
             File.Delete(file);
-            pult.ClearStates += (s, e) => { };
-            pult.NeedUpdateP += (s, e) => { };
             return pult;
         }
 
@@ -168,6 +166,41 @@ namespace Tests
                 Assert.Equal(MapaObjectStates.Alarm, pult.GetMapaAlarmState());
                 pult.SendDataToPult(0, 0);
                 Assert.Equal(MapaObjectStates.AlarmFixed, pult.GetMapaAlarmState());
+            });
+        }
+
+        [Fact]
+        public void ComplexPultKeepsOneControlASensorAndOneValueAnAddress()
+        {
+            UiHelper.Run(() =>
+            {
+                var pult = new ComplexPult("Пульт", SixSensors().Select(s => new ListElementSensor { SensorObject = s, TypeSensor = s.GetType() }).ToList(), 0);
+                Assert.Equal(6, pult.GetNumsOfSensors());
+                pult.SetPultStruct(pult.GetPultStruct());
+                Assert.Equal(6, ((Control)pult.GetSensor(0)).Parent.Controls.OfType<ISensor>().Count());
+
+                var file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pfs");
+                Assert.Equal(0, pult.SavePult(file));
+                File.Delete(file);
+                pult.SendDataToPult(4, 44);
+                pult.SendDataToPult(9, 7);
+                UiHelper.WhileModal(form => form.Close(), () => pult.RemoveRegFromMapAdr(2));
+                Assert.Equal(44, pult.GetDataFromPult(4));
+                Assert.Equal(7, pult.GetDataFromPult(9));
+            });
+        }
+
+        [Fact]
+        public void ManualCloseClosesTheObjectWindowThatTheCloseButtonOnlyHides()
+        {
+            UiHelper.Run(() =>
+            {
+                var window = ObjectWith(new SimplePult());
+                window.Show();
+                window.Close();
+                Assert.False(window.IsDisposed || window.Visible);
+                window.ManualClose();
+                Assert.True(window.IsDisposed);
             });
         }
 

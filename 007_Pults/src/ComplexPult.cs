@@ -441,9 +441,8 @@ namespace Pults
                     prCurConnectionState = TypesAndInterfaces.PultConnectionStates.Confirmation;
                     CurConnectionState = TypesAndInterfaces.PultConnectionStates.Confirmation;
                 }
-                // Raised without a null check, so a subscriber must be attached before ClearState
-                // is used.
-                ClearStates(this, null);                
+                if (ClearStates != null)
+                    ClearStates(this, null);
             }
         }                        
         public string[] GetZametki()
@@ -547,12 +546,12 @@ namespace Pults
         {
             bool Progress = false;
 
-            // List.Remove drops only the first match. Since AddRegToMapAdr rejects duplicates,
-            // that is the only copy.
+            // AddRegToMapAdr rejects duplicates, so the first match is the only copy.
+            int index = MapAdrList.IndexOf(NumReg);
             Progress = MapAdrList.Remove(NumReg);
             if (Progress)
             {
-                MapValueList.RemoveAt(MapValueList.Count - 1);
+                MapValueList.RemoveAt(index);
                 System.Windows.Forms.MessageBox.Show("Адрес " + NumReg.ToString() + " удален из адресного пространства пульта", "Изменение адресного пространства пульта", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
             else
@@ -882,7 +881,8 @@ namespace Pults
         }
         private void ComplexPult_NeedUpdate(object sender, EventArgs e)
         {
-            NeedUpdateP(this, null);
+            if (NeedUpdateP != null)
+                NeedUpdateP(this, null);
         }
         public event EventHandler ChangeState;
         public event EventHandler UpdateState;
@@ -1170,6 +1170,8 @@ namespace Pults
         {
             TypesAndInterfaces.PultDataStruct ReadedData = new TypesAndInterfaces.PultDataStruct();
             ReadedData = NewPultStruct;            
+            while (ListOfSensors.Count > 0)
+                RemoveSensor(0);
             this.iSensorsCount = 0;
             ListOfSensors = new List<ListElementSensor>();
             for (int i = 0; i < ReadedData.ListOfSensors.Count; i++)
@@ -1268,8 +1270,9 @@ namespace Pults
             }
             TempStr.MapAdrList = new List<int>();
             // The read map is regenerated from the current sensors before saving, so the file
-            // matches the layout.
+            // matches the layout, and the values restart as zeros, one per address.
             GenerateMapAdrList();
+            MapValueList = new List<int>(new int[MapAdrList.Count]);
             TempStr.MapAdrList = this.MapAdrList;
             TempStr.FunctionAdrList = this.FunctionsAdrList;
             TempStr.KeyLevel = this.GetKeyLevel();
@@ -1422,24 +1425,24 @@ namespace Pults
             OutData = null;
             this.iSensorsCount = 0;
             this.Text = NamePult;
-            ListOfSensors = NewListSensors;
-            for (int i = 0; i < ListOfSensors.Count; i++)
+            ListOfSensors = new List<ListElementSensor>();
+            for (int i = 0; i < NewListSensors.Count; i++)
             {
-                ((ISensor)ListOfSensors[i].SensorObject).ChangeState += new EventHandler(ComplexPult_ChangeState);
-                this.AddSensor(ListOfSensors[i].SensorObject as ISensor, ListOfSensors[i].TypeSensor);
-                this.ShowIcon = false;
-                this.ShowInTaskbar = false;
-                this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
-                this.MouseDown += new MouseEventHandler(SimplePult_MouseDown);
-                this.MouseUp += new MouseEventHandler(SimplePult_MouseUp);
-                this.PultID = 0;
-                IsEditable = false;
-                this.MouseMove += new MouseEventHandler(SimplePult_MouseMove);
-                this.Activated += new EventHandler(SimplePult_Activated);
-                this.GotFocus += new EventHandler(SimplePult_GotFocus);
-                this.Height += 5;
-                this.pictureBoxFone.MouseDown += new MouseEventHandler(pictureBoxFone_MouseDown);
+                ((ISensor)NewListSensors[i].SensorObject).ChangeState += new EventHandler(ComplexPult_ChangeState);
+                this.AddSensor(NewListSensors[i].SensorObject as ISensor, NewListSensors[i].TypeSensor);
             }
+            this.ShowIcon = false;
+            this.ShowInTaskbar = false;
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
+            this.MouseDown += new MouseEventHandler(SimplePult_MouseDown);
+            this.MouseUp += new MouseEventHandler(SimplePult_MouseUp);
+            this.PultID = 0;
+            IsEditable = false;
+            this.MouseMove += new MouseEventHandler(SimplePult_MouseMove);
+            this.Activated += new EventHandler(SimplePult_Activated);
+            this.GotFocus += new EventHandler(SimplePult_GotFocus);
+            this.Height += 5;
+            this.pictureBoxFone.MouseDown += new MouseEventHandler(pictureBoxFone_MouseDown);
             this.Height += 5;            
             if (this.iSensorsCount < NewListSensors.Count)
             {

@@ -449,7 +449,8 @@ namespace Pults
                 item.SetConnectionState(PultConnectionStates.OK);
                 defColor = item.GetConnectionStateColor();
             }
-            objectSys.ErConnPultStates.ForEach(item => item = true);
+            for (int i = 0; i < objectSys.ErConnPultStates.Count; i++)
+                objectSys.ErConnPultStates[i] = true;
             objectSys.label2.BackColor = defColor;
             objectSys.UpdateAlarm();
         }
@@ -1695,7 +1696,7 @@ namespace Pults
         /// </summary>
         private void ObjectSystem_FormClosing(object sender, FormClosingEventArgs e)
         {
-            if (!this.IsEditable)
+            if (!this.IsEditable && !this.CanClose)
             {
                 this.Hide();
                 e.Cancel = true;

@@ -541,7 +541,8 @@ namespace Pults
 					CurConnectionState = PultConnectionStates.Wait;
 				}
 				// КОНЕЦ ВАЖНО
-				ClearStates(this, null);
+				if (ClearStates != null)
+					ClearStates(this, null);
 			}
 		}
 		/// <summary>
@@ -743,12 +744,11 @@ namespace Pults
 		public void RemoveRegFromMapAdr(int NumReg)
 		{
 			var IsRemoved = false;
+			var index = MapAdrList.IndexOf(NumReg);
 			IsRemoved = MapAdrList.Remove(NumReg);
 			if (IsRemoved)
 			{
-				// The last value is dropped rather than the one at the removed index. Only the
-				// counts of the two lists are kept equal here.
-				MapValueList.RemoveAt(MapValueList.Count - 1);
+				MapValueList.RemoveAt(index);
 				MessageBox.Show(
 				   "Адрес " + NumReg + " удален из адресного пространства пульта",
 				   "Изменение адресного пространства пульта", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -945,13 +945,13 @@ namespace Pults
 				// ClearState moves the backing field to Wait first.
 				if ((value == PultConnectionStates.Wait) && (prCurConnectionState == PultConnectionStates.Disconnected)) return;
 				// A console with both PultID 0 and address 0 is shown as special. Its stored state
-				// is left unchanged, but the switch below still recolours the label from that
-				// stored state.
+				// and the label's special marking are left unchanged.
 				if ((PultID == 0) && (PultAdress == 0))// если пульт помечен как нулевой, то он особый
 				{
 					label2.ForeColor = System.Drawing.Color.Black;
 					label2.BackColor = System.Drawing.Color.LightBlue;
 					label2.Text = " Особый";
+					return;
 				}
 				else
 				{
@@ -1487,8 +1487,7 @@ namespace Pults
 		/// <param name="Num">Номер датчика</param>
 		public void RemoveSensor(int Num)
 		{
-			// Later sensors move up by their own height plus 2, and the window shrinks by the
-			// removed sensor's height plus 2. The selection is reset because indices have shifted.
+			// Later sensors move up, and the window shrinks, by the removed sensor's height plus 2. The selection is reset because indices have shifted.
 			var TempForRemove = ListOfSensors[Num]; // Временный элемент для последующего удаления
 			panelSensors.Controls.Remove((Control)TempForRemove.SensorObject);
 			ListOfSensors.Remove(TempForRemove);
@@ -1497,7 +1496,7 @@ namespace Pults
 			{
 				System.Drawing.Point NewLocation;
 				NewLocation = new System.Drawing.Point(((ISensor)ListOfSensors[i].SensorObject).GetLocation().X,
-						 ((ISensor)ListOfSensors[i].SensorObject).GetLocation().Y - (2 + ((ISensor)ListOfSensors[i].SensorObject).GetSize().Height));
+						 ((ISensor)ListOfSensors[i].SensorObject).GetLocation().Y - (2 + ((ISensor)TempForRemove.SensorObject).GetSize().Height));
 				((ISensor)ListOfSensors[i].SensorObject).SetLocation(NewLocation);
 			}
 			Height = Height - (((ISensor)TempForRemove.SensorObject).GetSize().Height + 2);
@@ -1658,8 +1657,10 @@ namespace Pults
 			// сохранение адресного пространства (доп.адреса (по карте формируемые)
 			curPultData.MapAdrList = new List<int>();
 			// The address map and its reading functions are rebuilt from the sensors before
-			// saving, so the file holds the derived map rather than one edited by hand.
+			// saving, so the file holds the derived map rather than one edited by hand. The values
+			// restart as zeros, one per address.
 			GenerateMapAdrList();
+			MapValueList = new List<int>(new int[MapAdrList.Count]);
 			curPultData.MapAdrList = MapAdrList;
 			curPultData.FunctionAdrList = FunctionsAdrList;
 			// The key level is recomputed from the sensors at save time.
@@ -1951,22 +1952,22 @@ namespace Pults
 				//Установка обработчиков события для датчика
 				((Control)ListOfSensors[i].SensorObject).MouseDown += SimplePult_MouseDown;
 				((Control)ListOfSensors[i].SensorObject).MouseUp += SimplePult_MouseUp;
-				//Описание общих событий для формы простого пульта
-				ShowIcon = false;
-				ShowInTaskbar = false;
-				//Установка обработчиков события для формы
-				MouseDown += SimplePult_MouseDown;
-				MouseUp += SimplePult_MouseUp;
-				PultID = 0;
-				IsEditable = false;
-				MouseMove += SimplePult_MouseMove;
-				Activated += SimplePult_Activated;
-				GotFocus += SimplePult_GotFocus;
-				//Корректировка размеров панели
-				Height += 5;
-				panelSensors.MouseDown += panelSensors_MouseDown;
-				panelBottom.MouseDown += panelSensors_MouseDown;
 			}
+			//Описание общих событий для формы простого пульта
+			ShowIcon = false;
+			ShowInTaskbar = false;
+			//Установка обработчиков события для формы
+			MouseDown += SimplePult_MouseDown;
+			MouseUp += SimplePult_MouseUp;
+			PultID = 0;
+			IsEditable = false;
+			MouseMove += SimplePult_MouseMove;
+			Activated += SimplePult_Activated;
+			GotFocus += SimplePult_GotFocus;
+			//Корректировка размеров панели
+			Height += 5;
+			panelSensors.MouseDown += panelSensors_MouseDown;
+			panelBottom.MouseDown += panelSensors_MouseDown;
 			Height += 5;
 			// Fewer initialised sensors than supplied ones closes the window.
 			if (iSensorsCount < NewListSensors.Count)
