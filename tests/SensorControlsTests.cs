@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using SensorControls;
 using TypesAndInterfaces;
@@ -23,12 +24,16 @@ namespace Tests
             UiHelper.Run(() =>
             {
                 var sensor = Wired(new AlarmSensor { RegNumCur = 5, NumCur = 2, RegNumMem = 6, NumMem = 0 });
+                var changes = 0;
+                sensor.ChangeState += (s, e) => changes++;
                 sensor.SendData(5, 4);
                 Assert.Equal(AlarmSensorStates.Alarm, sensor.SensorState);
                 sensor.SendData(5, 0);
                 Assert.Equal(AlarmSensorStates.memAlarm, sensor.SensorState);
+                var before = changes;
                 sensor.ClearSensorState();
                 Assert.Equal(AlarmSensorStates.Normal, sensor.SensorState);
+                Assert.Equal(before + 1, changes);
                 sensor.SendData(6, 1);
                 Assert.Equal(AlarmSensorStates.memAlarm, sensor.SensorState);
             });
@@ -60,6 +65,27 @@ namespace Tests
                 sensor.SendData(1, 50);
                 Assert.Equal(AnalogSensorStates.Normal, sensor.SensorState);
                 Assert.Equal(Color.Yellow, sensor.GetLabel2BackColor());
+            });
+        }
+
+        [Fact]
+        public void AnalogSensorReloadedHasNoStateUntilItsFirstReadingWhichItReportsOnlyIfFlagged()
+        {
+            UiHelper.Run(() =>
+            {
+                var sensor = Wired(new AnalogSensor { RegNumCur = 1, NumCur = 1, TopValue = 100, BotValue = 10, DeltaVal = 1000 });
+                var changes = 0;
+                sensor.ChangeState += (s, e) => changes++;
+                sensor.SendData(1, 150);
+                Assert.Equal(AnalogSensorStates.ToUp, sensor.SensorState);
+                sensor.SetAllData(sensor.GetAllData());
+                Assert.Equal(AnalogSensorStates.NONE, ((AnalogSenData)sensor.GetSensorData()).StateS);
+                sensor.SendData(1, 150);
+                Assert.Equal(AnalogSensorStates.ToUp, sensor.SensorState);
+                sensor.SetAllData(sensor.GetAllData());
+                sensor.SendData(1, 50);
+                Assert.Equal(AnalogSensorStates.Normal, sensor.SensorState);
+                Assert.Equal(0, changes);
             });
         }
 
@@ -135,6 +161,31 @@ namespace Tests
                 Assert.Equal(4, request.RegNum);
                 Assert.Equal(0, request.newRegValue);
                 Assert.Equal(10, request.FunctionNum);
+            });
+        }
+
+        [Fact]
+        public void SensorsBuiltFromTheirOwnSettingsWorkByThem()
+        {
+            UiHelper.Run(() =>
+            {
+                var discrete = new DiscreteControl("Задвижка", true, BuzikState.NULL) { RegNumCur = 3, NumCur = 1, RegNumMem = -1, SensorOnComb = "10" };
+                var sent = new List<SendDataStruct>();
+                discrete.SendRequest += (s, e) => sent.Add((SendDataStruct)s);
+                var lamp = (Control)typeof(DiscreteControl).GetField("pictureBox1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(discrete);
+                typeof(Control).GetMethod("OnMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lamp, new object[] { new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0) });
+                Assert.Single(sent);
+
+                var changed = new List<string>();
+                var byDefault = new OnOffSensor("Насос", true, true, BuzikState.NoSound) { RegNumCur = 2, NumCur = 3 };
+                var silent = new OnOffSensor("Вентилятор", true, false, BuzikState.NoSound, false, false) { RegNumCur = 2, NumCur = 3 };
+                foreach (var sensor in new[] { byDefault, silent })
+                {
+                    Wired(sensor).ChangeState += (s, e) => changed.Add(((SensorChangeData)s).NameSensor);
+                    sensor.SendData(2, 8);
+                }
+                Assert.Equal(new[] { "Насос" }, changed);
+                Assert.False(silent.AutoSize);
             });
         }
 

@@ -134,9 +134,6 @@ namespace SensorControls
         {
             if ((prSensState != AlarmSensorStates.Alarm) && (prSensState != AlarmSensorStates.NotActive))
             {
-                // The field is set first so that the setter below sees Normal and takes neither
-                // transition branch.
-                prSensState = AlarmSensorStates.Normal;
                 SensorState = AlarmSensorStates.Normal;
                 switch (prSensState)
                 {
@@ -298,10 +295,11 @@ namespace SensorControls
             set
             {
 
-                // Bold is only ever added, never removed, so switching away from accidentLong
-                // keeps the bold caption.
+                // Only accidentLong makes the caption bold.
                 if (value == BuzikState.accidentLong)
                     label1.Font = new Font(label1.Font, FontStyle.Bold);
+                else
+                    label1.Font = new Font(label1.Font, FontStyle.Regular);
                 prAlarmBuzikType = value;
             }
         }
@@ -881,10 +879,6 @@ namespace SensorControls
             AddIn();
         }
 
-        /// <summary>
-        /// This constructor does not call AddIn, so mouse forwarding, the right-double-click
-        /// instructions window and the visibility defaults are not set up.
-        /// </summary>
         public AlarmSensor(string Name, bool InitGlass, bool InitAutoSize, BuzikState InitAlarmBuzikType)
         {
             InitializeComponent();
@@ -896,22 +890,21 @@ namespace SensorControls
             this.SensorName = Name;
             AlarmBuzikType = InitAlarmBuzikType;
             this.Height = 16;
+            AddIn();
         }
-        /// <summary>
-        /// InitGlass and InitAutoSize are taken but glass lamps and auto-size are always used here.
-        /// </summary>
         public AlarmSensor(string Name, bool InitGlass, bool InitAutoSize, BuzikState InitAlarmBuzikType, bool InitFlagAutoMemAlrControl, bool InitFlagChangeState)
         {
             InitializeComponent();
-            GlassType = true;
+            GlassType = InitGlass;
             FlagAutoMemAlrControl = InitFlagAutoMemAlrControl;
             FlagChangeState = InitFlagChangeState;
             SensorState = AlarmSensorStates.NotActive;
-            this.AutoSize = true;
+            this.AutoSize = InitAutoSize;
             this.SensorName = Name;
             AlarmBuzikType = InitAlarmBuzikType;
             this.Height = 16;
             AddIn();
+            FlagAutoMemAlrControl = InitFlagAutoMemAlrControl;
         }
         private void AddIn()
         {
@@ -925,8 +918,7 @@ namespace SensorControls
             pictureBox1.MouseMove += new MouseEventHandler(label1_MouseMove);
             label1.BackColor = Color.Transparent;
             this.BackColor = Color.Transparent;
-            // This overrides the FlagAutoMemAlrControl value passed to the constructors, since
-            // AddIn runs after it is set.
+            // The six-argument constructor sets its own FlagAutoMemAlrControl again after AddIn.
             FlagAutoMemAlrControl = true;
             IsSensorNameVisible = true;
             IsSensorVisibleOnObject = true;

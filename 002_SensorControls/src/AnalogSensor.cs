@@ -139,7 +139,7 @@ namespace SensorControls
             InitializeComponent();
             AddIn();
             FlagChangeState = InitFlagChangeState;            
-            AutoSize = true;
+            AutoSize = InitAutoSize;
             SensorName = Name;
             AlarmBuzikType = InitAlarmBuzikType;
         }
@@ -431,13 +431,11 @@ namespace SensorControls
         {
             if (Adr == RegNumCur)
             {
-                FirstlyInitValue = false;
                 prValueL = newValue;
                 prValueLSet = true;
             }
             else if (Adr == RegNumMem)
             {
-                FirstlyInitValue = false;
                 prValueH = newValue;
                 prValueHSet = true;
             }
@@ -530,8 +528,7 @@ namespace SensorControls
         /// <summary>
         /// This is the fast-polling variant. It does the same work as SendData(int, int), but only
         /// when this sensor is marked fast and fadr matches its fast address; otherwise the call is
-        /// ignored. Unlike the other overload, it does not clear FirstlyInitValue on arrival of a
-        /// word.
+        /// ignored.
         /// </summary>
         public void SendData(int Adr, int newValue, int fadr)
         {
@@ -883,10 +880,11 @@ namespace SensorControls
             get { return prAlarmBuzikType; }
             set
             {
-                // Only SALARM makes the name bold. Switching to another type later does not remove
-                // the bold style.
+                // Only SALARM makes the name bold.
                 if (value == BuzikState.SALARM)
                     label1.Font = new Font(label1.Font, System.Drawing.FontStyle.Bold);
+                else
+                    label1.Font = new Font(label1.Font, System.Drawing.FontStyle.Regular);
                 prAlarmBuzikType = value;
             }
         }
@@ -993,7 +991,8 @@ namespace SensorControls
                 Ch_dat.TextOutInfDataFormat = FormatOut;
                 
                 
-                // Only a real change of state repaints and notifies; NONE is never reported here.
+                // Only a real change of state repaints and notifies; NONE is stored but never
+                // reported here.
                 // Normal after ToLittle or ToUp shows yellow, meaning back to normal. Normal from
                 // any other state shows light green. Either limit state shows orange-red, and its
                 // buzzer reaction is AlarmBuzikType.
@@ -1030,9 +1029,9 @@ namespace SensorControls
                         prSensState = value;
                         
                         // ChangeState is invoked without a null check whenever the state changes
-                        // outside editing. The sender passed is the SensorChangeData, not the
-                        // control.
-                        if (!IsNowEdit)
+                        // outside editing and FlagChangeState is set. The sender passed is the
+                        // SensorChangeData, not the control.
+                        if (!IsNowEdit && FlagChangeState)
                             ChangeState( Ch_dat, e);
 
                         // The value at this change becomes the reference point for the DeltaVal
@@ -1041,6 +1040,8 @@ namespace SensorControls
                         prSensState = value;
                         needCnangeState = false;
                     }
+                    else
+                        prSensState = value;
                 }
             }
         }
@@ -1118,8 +1119,9 @@ namespace SensorControls
             set
             {
                 // Setting the same value again does nothing: no redraw, no state check and no
-                // NeedUpdate. A repeated reading therefore cannot re-raise a state.
-                if (prValue != value)
+                // NeedUpdate. A repeated reading therefore cannot re-raise a state. The first
+                // reading after a load is always taken.
+                if (prValue != value || FirstlyInitValue)
                 {
 
                     double OldValue = prValue;

@@ -96,11 +96,11 @@ namespace SensorControls
         public BuzikState AlarmBuzikType
         {
             get { return prAlarmBuzikType; }
-            // Only Alarm makes the name bold. Setting any other value afterwards leaves the font
-            // bold.
+            // Only Alarm makes the name bold.
             set
             {
                 if (value == BuzikState.Alarm) { label1.Font = new Font(label1.Font, FontStyle.Bold); }
+                else { label1.Font = new Font(label1.Font, FontStyle.Regular); }
                 prAlarmBuzikType = value;
             }
         }
@@ -155,17 +155,19 @@ namespace SensorControls
             SensorName = Name;
             AlarmBuzikType = InitAlarmBuzikType;
             Height = 16;
+            AddIn();
         }
 
 
         public DiscreteControl(string Name, bool InitAutoSize, BuzikState InitAlarmBuzikType, bool InitFlagChangeState)
         {
             InitializeComponent();
-            AutoSize = true;
+            AutoSize = InitAutoSize;
             SensorName = Name;
             AlarmBuzikType = InitAlarmBuzikType;
             Height = 16;
             AddIn();
+            FlagChangeState = InitFlagChangeState;
         }
 
 

@@ -148,10 +148,15 @@ namespace SensorControls
 
         /// <summary>
         /// Builds the write for the current state without changing it. While firstly_init_value is
-        /// set, nothing is sent. Neither On nor Off sends nothing either.
+        /// set, or no control register is set, nothing is sent. Neither On nor Off sends nothing
+        /// either.
         /// </summary>
         public override void GetSendData()
         {
+            if (RegNumMem < 0)
+            {
+                return;
+            }
             if (SensorState == InfoSensorStates.Off)
             {
                 SendDataStruct x = new SendDataStruct();

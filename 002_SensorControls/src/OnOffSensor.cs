@@ -81,10 +81,11 @@ namespace SensorControls
             {
                 if (value == BuzikState.Dangerous)
                 {
-                    // Only Dangerous switches the font to bold. Other values leave the current
-                    // style as it is.
+                    // Only Dangerous switches the font to bold.
                     label1.Font = new Font(label1.Font,FontStyle.Bold);
                 }
+                else
+                    label1.Font = new Font(label1.Font, FontStyle.Regular);
                 prAlarmBuzikType = value;
             }
         }
@@ -140,17 +141,20 @@ namespace SensorControls
             this.SensorName = Name;
             AlarmBuzikType = InitAlarmBuzikType;
             this.Height = 16;
+            AddIn();
         }
         public OnOffSensor(string Name, bool InitGlass, bool InitAutoSize, BuzikState InitAlarmBuzikType, bool InitFlagAutoMemAlrControl, bool InitFlagChangeState)
         {
             InitializeComponent();
-            GlassType = true;
+            GlassType = InitGlass;
             this.SensorState = InfoSensorStates.Inf;
-            this.AutoSize = true;
+            this.AutoSize = InitAutoSize;
             this.SensorName = Name;
             AlarmBuzikType = InitAlarmBuzikType;
             this.Height = 16;
             AddIn();
+            FlagAutoMemAlrControl = InitFlagAutoMemAlrControl;
+            FlagChangeState = InitFlagChangeState;
         }
 
         private void AddIn()
