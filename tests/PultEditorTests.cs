@@ -40,6 +40,13 @@ namespace Tests
 
             public IPult Pult { get { return Field<IPult>("editpult"); } }
 
+            public bool Saved { get { return Field<bool>("EditablePultIsSaved"); } }
+
+            public bool CanEdit(params string[] controls)
+            {
+                return controls.Any(name => Field<object>(name) is ToolStripItem ? Field<ToolStripItem>(name).Enabled : Field<Control>(name).Enabled);
+            }
+
             public void AddEveryKind()
             {
                 var tree = Field<TreeView>("treeViewControls");
@@ -77,6 +84,7 @@ namespace Tests
                 Assert.Equal(EveryKind, Sensors(editor.Pult).Select(s => s.GetType()));
                 editor.SetField("EditablePultIsSaved", true);
                 editor.Call("MenuFileClose_Click");
+                Assert.False(editor.CanEdit("MenuFileSave", "MenuFileSaveAs"));
 
                 editor.Call("MenuProjectMakeSimple_Click");
                 Assert.Equal("Simple", editor.Pult.GetPultTypeName());
@@ -102,6 +110,29 @@ namespace Tests
             GridItem root = grid.SelectedGridItem;
             while (root.Parent != null) root = root.Parent;
             return root.GridItems.Cast<GridItem>().Select(item => item.Label).ToArray();
+        }
+
+        [Fact]
+        public void ClosingAnUnsavedPultWithoutSavingLeavesNothingToAddRemoveOrSave()
+        {
+            UiHelper.Run(() =>
+            {
+                var editor = new Editor();
+                editor.Call("MenuProjectMakeSimple_Click");
+                editor.Field<TreeView>("treeViewControls").SelectedNode = null;
+                editor.Call("button1_Click");
+                Assert.Equal(0, editor.Pult.GetNumsOfSensors());
+
+                editor.SetField("EditablePultIsSaved", true);
+                var grid = editor.Field<PropertyGrid>("propertyGrid1");
+                typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new PropertyValueChangedEventArgs(null, null) });
+                Assert.False(editor.Saved);
+
+                UiHelper.WhileModal(form => form.DialogResult = DialogResult.No, () => editor.Call("MenuFileClose_Click"));
+                Assert.Null(editor.Field<Form>("editpult"));
+                Assert.False(editor.CanEdit("button1", "button2", "MenuFileSave", "MenuFileSaveAs"));
+                editor.Form.Close();
+            });
         }
 
         [Fact]
@@ -138,6 +169,7 @@ namespace Tests
                 var editor = new Editor();
                 editor.Call("MenuProjectMakeSimple_Click");
                 editor.AddEveryKind();
+                editor.SetField("EditablePultIsSaved", true);
                 var messages = new List<string>();
                 UiHelper.WhileModal(form =>
                 {
@@ -152,6 +184,7 @@ namespace Tests
                 }, () => editor.Call("EditAdrMapToolStripMenuItem_Click"));
 
                 Assert.Equal(new[] { "Ошибка!" }, messages);
+                Assert.False(editor.Saved);
                 var sensors = Sensors(editor.Pult);
                 Assert.Equal(EveryKind, sensors.Select(s => s.GetType()));
                 Assert.Equal(12, sensors[0].GetRegNumCur());
@@ -172,14 +205,19 @@ namespace Tests
             UiHelper.Run(() =>
             {
                 var editor = new Editor();
+                Assert.Equal(2, editor.Script("$add as 3"));
                 editor.Call("MenuProjectMakeSimple_Click");
+                editor.SetField("EditablePultIsSaved", true);
                 Assert.Equal(0, editor.Script("$add as 3"));
                 Assert.Equal(3, editor.Pult.GetNumsOfSensors());
                 Assert.All(Sensors(editor.Pult), s => Assert.IsType<AlarmSensor>(s));
+                Assert.False(editor.Saved);
 
                 Assert.Equal(0, editor.Script("$saac 5"));
                 Assert.All(Sensors(editor.Pult), s => Assert.Equal(5, s.GetRegNumCur()));
-                Assert.Equal(new[] { 5 }, editor.Pult.GetAdrMap());
+                Assert.Equal(new[] { 5, 0 }, editor.Pult.GetAdrMap());
+                Assert.Equal(0, editor.Script("$samz 7"));
+                Assert.Equal(new[] { 7, 5 }, editor.Pult.GetAdrMap());
 
                 Assert.Equal(0, editor.Script("$rba 5"));
                 Assert.Equal(new byte[] { 0, 1, 2 }, Sensors(editor.Pult).Select(s => s.GetNumCur()));

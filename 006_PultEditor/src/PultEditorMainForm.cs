@@ -181,6 +181,12 @@ namespace PultEditor
 
         }
 
+        private void propertyGrid1_PropertyValueChanged(object s, PropertyValueChangedEventArgs e)
+        {
+            EditablePultIsSaved = false;
+            MenuFileSave.Enabled = true;
+        }
+
         /// <summary>
         /// Each Add* method names the new element from a running counter and then raises that
         /// counter. Discrete kinds share GlobalSensorNum and analog kinds share
@@ -198,10 +204,8 @@ namespace PultEditor
                 AS.BorderStyle = BorderStyle.FixedSingle;
             }
             ((IPult)editpult).AddSensor(AS, typeof(SensorControls.AlarmSensor));
-            // Save is switched off after an add even though EditablePultIsSaved becomes false in
-            // button1_Click. The pult can then be saved only through Save As, or after a
-            // selection, which enables Save again.
-            MenuFileSave.Enabled = false;            
+            // EditablePultIsSaved becomes false in button1_Click, and Save is switched on.
+            MenuFileSave.Enabled = true;            
         }
 
         /// <summary>
@@ -211,7 +215,8 @@ namespace PultEditor
         /// </summary>
         private void button1_Click(object sender, EventArgs e)
         {
-            // SelectedNode is null when no node has been selected, and reading .Text then throws.
+            // SelectedNode is null when no node has been selected, and nothing is added then.
+            if (treeViewControls.SelectedNode == null) return;
             String SelectedNode = treeViewControls.SelectedNode.Text;
             EditablePultIsSaved = false;
             if (SelectedNode == SensorControls.AlarmSensor.GetComponentName())
@@ -266,7 +271,7 @@ namespace PultEditor
                 DC.BorderStyle = BorderStyle.FixedSingle;
             }
             ((IPult)editpult).AddSensor(DC, typeof(SensorControls.AnalogControl));
-            MenuFileSave.Enabled = false;            
+            MenuFileSave.Enabled = true;            
         }
 
         private void AddAnalogSensor()
@@ -280,7 +285,7 @@ namespace PultEditor
                 DC.BorderStyle = BorderStyle.FixedSingle;
             }
             ((IPult)editpult).AddSensor(DC, typeof(SensorControls.AnalogSensor));
-            MenuFileSave.Enabled = false;            
+            MenuFileSave.Enabled = true;            
         }
 
         private void AddOnOffSensor()
@@ -294,7 +299,7 @@ namespace PultEditor
                 DC.BorderStyle = BorderStyle.FixedSingle;
             }
             ((IPult)editpult).AddSensor(DC, typeof(SensorControls.OnOffSensor));
-            MenuFileSave.Enabled = false;
+            MenuFileSave.Enabled = true;
         }
 
 
@@ -309,7 +314,7 @@ namespace PultEditor
                 DC.BorderStyle = BorderStyle.FixedSingle;
             }
             ((IPult)editpult).AddSensor(DC, typeof(SensorControls.DiscreteControl));
-            MenuFileSave.Enabled = false;            
+            MenuFileSave.Enabled = true;            
         }
 
         private void AddDiscreteControl2Sensor()
@@ -323,7 +328,7 @@ namespace PultEditor
                 DC.BorderStyle = BorderStyle.FixedSingle;
             }
             ((IPult)editpult).AddSensor(DC, typeof(SensorControls.DiscreteControlMBY8));
-            MenuFileSave.Enabled = false;
+            MenuFileSave.Enabled = true;
         }
 
         /// <summary>
@@ -473,6 +478,8 @@ namespace PultEditor
                     HaveEditablePult = false;
                     button1.Enabled = false;
                     button2.Enabled = false;
+                    MenuFileSave.Enabled = false;
+                    MenuFileSaveAs.Enabled = false;
                     editpult.Close();
                     editpult = null;
                     this.Text = "Редактор пультов";
@@ -493,6 +500,10 @@ namespace PultEditor
                         editpult.Close(); 
                         editpult = null;
                         HaveEditablePult = false;
+                        button1.Enabled = false;
+                        button2.Enabled = false;
+                        MenuFileSave.Enabled = false;
+                        MenuFileSaveAs.Enabled = false;
                         LastPathSavedPult = null;
                         MenuFileClose.Enabled = false;
                         propertyGrid1.SelectedObject = null;
@@ -520,9 +531,7 @@ namespace PultEditor
         }
 
         /// <summary>
-        /// Creates a ComplexPult, which unlike the simple pult has movable elements. Only the
-        /// discrete counter is reset here; the analog counter keeps counting from the previous
-        /// pult.
+        /// Creates a ComplexPult, which unlike the simple pult has movable elements.
         /// </summary>
         private void MenuProjectMakeComplex_Click_1(object sender, EventArgs e)
         {
@@ -555,6 +564,7 @@ namespace PultEditor
             MenuFileClose.Enabled = false;            
             MenuFileClose.Enabled = true;
             GlobalSensorNum = 0;
+            GlobalAnalogSensorNum = 0;
             this.Text = "Редактор пультов: новый пульт";
         }
 
@@ -592,6 +602,8 @@ namespace PultEditor
                 {
                     ((IPult)editpult).AddRegToMapAdr(adrs[i], false);
                 }
+                EditablePultIsSaved = false;
+                MenuFileSave.Enabled = true;
             }
         }
 
@@ -643,6 +655,11 @@ namespace PultEditor
                 verifySetAllAdrMemScript();
                 verifyRenumBitsAdr();
             }
+            if (ret_code == 0)
+            {
+                EditablePultIsSaved = false;
+                MenuFileSave.Enabled = true;
+            }
             return ret_code;
                     
         }
@@ -650,7 +667,7 @@ namespace PultEditor
         /// <summary>
         /// Handles "$renumbitsadr" or "$rba" followed by a register number. Every AlarmSensor whose
         /// current or memory register equals that number gets a bit index counting up from 0 in
-        /// list order, and the address map is rebuilt with that register alone.
+        /// list order, and the address map is rebuilt from the registers that the sensors use.
         /// </summary>
         private void verifyRenumBitsAdr()
         {
@@ -695,6 +712,8 @@ namespace PultEditor
                                 }
                                 
                             }
+                            if (!adrs.Contains(sensor.GetRegNumCur())) adrs.Add(sensor.GetRegNumCur());
+                            if (!adrs.Contains(sensor.GetRegNumMem())) adrs.Add(sensor.GetRegNumMem());
                         }
                         // The changed sensors are written back by position, which relies on the
                         // pult keeping the same order that GetSensor returned them in.
@@ -721,8 +740,8 @@ namespace PultEditor
 
         /// <summary>
         /// Handles "$setalladrcur" or "$saac" followed by an address. It sets the current register
-        /// of every sensor of any type to that address, and the map is left with that single
-        /// address.
+        /// of every sensor of any type to that address, and the map holds that address and the
+        /// memory registers.
         /// </summary>
         private void verifySetAllAdrCurScript()
         {
@@ -742,15 +761,14 @@ namespace PultEditor
                         {
                             sensors.Add(((IPult)editpult).GetSensor(i));
                         }
-                        // The address is added before the loop, so the Contains check inside the
-                        // loop never adds it again and the map always gets exactly one entry.
+                        // The map gets the new address first, then each memory register once.
                         adrs.Add(NewAdr);
                         foreach (ISensor sensor in sensors)
                         {
                                 sensor.SetRegNumCur(NewAdr); 
-                                if (!adrs.Contains(NewAdr))
+                                if (!adrs.Contains(sensor.GetRegNumMem()))
                                 {
-                                    adrs.Add(NewAdr);
+                                    adrs.Add(sensor.GetRegNumMem());
                                 }
                         }
                         for (int i = 0; i < sensors.Count; i++)
@@ -776,8 +794,8 @@ namespace PultEditor
 
         /// <summary>
         /// Handles "$setalladrmem" or "$saam" followed by an address. It sets the memory register
-        /// of every sensor of any type to that address, and the map is left with that single
-        /// address.
+        /// of every sensor of any type to that address, and the map holds that address and the
+        /// current registers.
         /// </summary>
         private void verifySetAllAdrMemScript()
         {
@@ -801,9 +819,9 @@ namespace PultEditor
                         foreach (ISensor sensor in sensors)
                         {
                                 sensor.SetRegNumMem(NewAdr);
-                                if (!adrs.Contains(NewAdr))
+                                if (!adrs.Contains(sensor.GetRegNumCur()))
                                 {
-                                    adrs.Add(NewAdr);
+                                    adrs.Add(sensor.GetRegNumCur());
                                 }
                         }
                         for (int i = 0; i < sensors.Count; i++)
@@ -828,9 +846,8 @@ namespace PultEditor
 
         /// <summary>
         /// Handles "$setadrmem0", "$setadrmemzero" or "$samz" followed by an address. Only
-        /// AlarmSensors whose memory register is 0 are moved to that address. Because the map is
-        /// cleared and then holds only the new address, registers still used by other sensors drop
-        /// out of it.
+        /// AlarmSensors whose memory register is 0 are moved to that address. The map is rebuilt
+        /// from the registers that the sensors then use.
         /// </summary>
         private void verifySetAdrMemZeroScript()
         {
@@ -863,6 +880,8 @@ namespace PultEditor
                                     }
                                 }
                             }
+                            if (!adrs.Contains(sensor.GetRegNumCur())) adrs.Add(sensor.GetRegNumCur());
+                            if (!adrs.Contains(sensor.GetRegNumMem())) adrs.Add(sensor.GetRegNumMem());
                         }
                         for (int i = 0; i < sensors.Count; i++)
                         {
@@ -886,8 +905,8 @@ namespace PultEditor
 
         /// <summary>
         /// Handles "$setadrcur0", "$setadrcurzero" or "$sacz" followed by an address. Only
-        /// AlarmSensors whose current register is 0 are moved to it, and the map is rebuilt with
-        /// that address alone, in the same way as the memory variant.
+        /// AlarmSensors whose current register is 0 are moved to it, and the map is rebuilt in the
+        /// same way as the memory variant.
         /// </summary>
         private void verifySetAdrCurZeroScript()
         {
@@ -920,6 +939,8 @@ namespace PultEditor
                                     }
                                 }
                             }
+                            if (!adrs.Contains(sensor.GetRegNumCur())) adrs.Add(sensor.GetRegNumCur());
+                            if (!adrs.Contains(sensor.GetRegNumMem())) adrs.Add(sensor.GetRegNumMem());
                         }
                         for (int i = 0; i < sensors.Count; i++)
                         {
@@ -966,9 +987,8 @@ namespace PultEditor
                             {
                                 for (int i = 0; i < num; i++)
                                 {
-                                    // The limit is 31, which means numbers 0..30. The dialog text
-                                    // speaks of 32 sensors.
-                                    if (GlobalSensorNum < 31)
+                                    // The limit is 32, which means numbers 0..31.
+                                    if (GlobalSensorNum < 32)
                                     {
                                         SensorControls.AlarmSensor sens = new SensorControls.AlarmSensor();
                                         sens.SetSensorName("Аварийный датчик №" + GlobalSensorNum.ToString());
@@ -979,7 +999,7 @@ namespace PultEditor
                                             sens.BorderStyle = BorderStyle.FixedSingle;
                                         }
                                         ((IPult)editpult).AddSensor(sens, typeof(SensorControls.AlarmSensor));
-                                        MenuFileSave.Enabled = false; 
+                                        MenuFileSave.Enabled = true; 
                                     }
                                     else
                                     {
@@ -1001,11 +1021,12 @@ namespace PultEditor
                             // of the additions.
                             ret_code = 0;
                         }
-                        catch
+                        catch (Exception ex) when (ex is FormatException || ex is OverflowException)
                         {
                             // This branch also runs when the count is numeric but outside the
-                            // Int16 range; the number's text then becomes the sensor name.
-                            if (GlobalSensorNum < 31)
+                            // Int16 range; the number's text then becomes the sensor name. Any
+                            // other error leaves ret_code at 2.
+                            if (GlobalSensorNum < 32)
                             {
                                 SensorControls.AlarmSensor sens;
                                 if (ListScript.Count > 2)
@@ -1036,7 +1057,7 @@ namespace PultEditor
                                     sens.BorderStyle = BorderStyle.FixedSingle;
                                 }
                                 ((IPult)editpult).AddSensor(sens, typeof(SensorControls.AlarmSensor));
-                                MenuFileSave.Enabled = false;
+                                MenuFileSave.Enabled = true;
                                 ret_code = 0;
                             }
                             else
@@ -1046,6 +1067,9 @@ namespace PultEditor
                                                 MessageBoxButtons.OK,
                                                 MessageBoxIcon.Error);
                             }
+                        }
+                        catch
+                        {
                         }
                     }
                 }
