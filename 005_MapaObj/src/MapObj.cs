@@ -334,9 +334,8 @@ namespace MapaObj
 				}
 			}
 			// The position follows the full map scale even when the size is clamped. For example,
-			// location (200, 100) at scale 0.3 gives margin (60, 30). Convert.ToInt16 rounds, and
-			// results beyond the Int16 range throw OverflowException.
-			this.Margin = new Thickness(Convert.ToInt16((prLocation.X * NewScale)), Convert.ToInt16(prLocation.Y * NewScale), 0, 0);
+			// location (200, 100) at scale 0.3 gives margin (60, 30).
+			this.Margin = new Thickness(prLocation.X * NewScale, prLocation.Y * NewScale, 0, 0);
 
 			// SetMapLocation reads prScale, so it must hold the map scale last applied here.
 			prScale = NewScale;
