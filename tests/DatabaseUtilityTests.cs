@@ -16,7 +16,7 @@ namespace Tests
     /// </summary>
     public sealed class StandInServer : IDisposable
     {
-        public const string Password = "Sa-Secret1";
+        public const string Password = "Sa;Secret=1";
         public readonly string Server;
         readonly Process process;
         readonly StringBuilder output = new StringBuilder();
@@ -61,7 +61,7 @@ namespace Tests
 
         public SqlConnection Open(string database)
         {
-            var connection = new SqlConnection(string.Format("Data Source='{0}';Initial Catalog='{1}';User ID=sa;Password={2};Pooling=false", Server, database, Password));
+            var connection = new SqlConnection(new SqlConnectionStringBuilder { DataSource = Server, InitialCatalog = database, UserID = "sa", Password = Password, Pooling = false }.ConnectionString);
             connection.Open();
             return connection;
         }

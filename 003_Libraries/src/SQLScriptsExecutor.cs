@@ -20,9 +20,9 @@ public static class SQLScriptsExecutor
         if (!dbConnectuseIntegratedCon)
         {
             // The ConnectionString read from an opened connection normally no longer contains the
-            // password, so it is appended again for SQL authentication. With integrated security,
+            // password, so it is set again for SQL authentication. With integrated security,
             // nothing is added.
-            tempConnectionString += String.Format(";Password={0}", dbUsrPwd);
+            tempConnectionString = new SqlConnectionStringBuilder(tempConnectionString) { Password = dbUsrPwd }.ConnectionString;
         }
 
         // Files run in sorted path order, so a name prefix sets the order, for example "01_x.sql"
@@ -31,7 +31,7 @@ public static class SQLScriptsExecutor
         foreach (var file in Directory.GetFiles(scriptsFolder).OrderBy(c => c))
         {
             var fileInfo = new FileInfo(file);
-            var script   = fileInfo.OpenText().ReadToEnd();
+            var script   = File.ReadAllText(fileInfo.FullName);
 
             ExecuteScript(tempConnectionString, script, fileInfo.FullName);
         }
@@ -80,16 +80,18 @@ public static class SQLScriptsExecutor
                             if (sqlCommands != String.Empty)
                                 sqlCmd.ExecuteNonQuery();
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
                             var lineNumber =sqlCommands.Split('\n').FirstOrDefault();
+                            var lineNo = 0;
 
                             if(lineNumber!=null)
-                            sOriginal.Take(sOriginal.IndexOf(lineNumber, StringComparison.Ordinal)).Count(c=>c=='\n');
+                            lineNo = sOriginal.Take(sOriginal.IndexOf(lineNumber, StringComparison.Ordinal)).Count(c=>c=='\n') + 1;
 
-                            // The bare throw keeps the original stack trace. Batches already
-                            // executed stay applied, and the rest of the file is not run.
-                            throw ;
+                            // The error names the file and the batch's first line and keeps the
+                            // original one inside. Batches already executed stay applied, and the
+                            // rest of the file is not run.
+                            throw new Exception(String.Format("{0}, line {1}: {2}", filename, lineNo, ex.Message), ex);
                         }
 
                         // The buffer is reset after each GO so every batch starts empty.

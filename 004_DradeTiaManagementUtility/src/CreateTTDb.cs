@@ -245,15 +245,16 @@ namespace DradeTia.Management.Utility
         {
             try
             {
-                // Any exception from the executor is swallowed and reported as false. Run then
-                // shows only the step name, not the cause.
+                // An exception from the executor is reported with its cause and then as false, so
+                // Run also shows the step name.
                 return SQLScriptsExecutor.ExecuteSQLScriptFromFolder(_dbConn,
                     scriptsFolder,
                     SharedValues.DBConnectUseIntegrated,
                     SharedValues.DBServerPwd);
             }
-            catch
+            catch (Exception exc)
             {
+                OnMainEvent(false, exc.Message);
             }
             return false;
         }

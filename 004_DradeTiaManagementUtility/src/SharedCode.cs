@@ -19,8 +19,8 @@ namespace DradeTia.Management.Utility
 			{
 				if (!SharedValues.DBConnectUseIntegrated)
 				{
-					sSqlCon = string.Format(@"Data Source='{0}';Initial Catalog='{1}';User ID={2};Password={3};MultipleActiveResultSets=TRUE;Connection Timeout=30", SharedValues.DBServerName,
-											SharedValues.DBName, SharedValues.DBServerUsrName, SharedValues.DBServerPwd);
+					sSqlCon = string.Format(@"Data Source='{0}';Initial Catalog='{1}';{2};MultipleActiveResultSets=TRUE;Connection Timeout=30", SharedValues.DBServerName,
+											SharedValues.DBName, Application_Shared.SQLDatabaseHelper.UserLogin(SharedValues.DBServerUsrName, SharedValues.DBServerPwd));
 
 				}
 				else

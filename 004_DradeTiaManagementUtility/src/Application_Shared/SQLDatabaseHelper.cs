@@ -45,6 +45,13 @@ namespace DradeTia.Management.Utility.Application_Shared
 
         #region "SQL Connection Handling"
         /// <summary>
+        /// The SQL sign-in part of a connection string, each value quoted where it needs to be
+        /// </summary>
+        internal static string UserLogin(string UserID, string UserPwd)
+        {
+            return new SqlConnectionStringBuilder { UserID = UserID, Password = UserPwd }.ConnectionString;
+        }
+        /// <summary>
         /// This method Tests SQL Server Connection
         /// </summary>
         /// <param name="ServerName">SQL Server Instance Name </param>
@@ -65,8 +72,8 @@ namespace DradeTia.Management.Utility.Application_Shared
                 }
                 else
                 {
-                    myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;User ID={1};Password={2};Connection Timeout=30",
-                                                          ServerName, UserID, UserPwd);
+                    myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;{1};Connection Timeout=30",
+                                                          ServerName, UserLogin(UserID, UserPwd));
                 }
 
                 try
@@ -128,8 +135,8 @@ namespace DradeTia.Management.Utility.Application_Shared
                 }
                 else
                 {
-                    myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;User ID={1};Password={2};Connection Timeout={3}",
-                                                          ServerName, UserID, UserPwd, connTimeout);
+                    myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;{1};Connection Timeout={2}",
+                                                          ServerName, UserLogin(UserID, UserPwd), connTimeout);
                 }
 
                 try
@@ -231,8 +238,8 @@ namespace DradeTia.Management.Utility.Application_Shared
                 }
                 else
                 {
-                    myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;User ID={1};Password={2};Connection Timeout=300",
-                                                          DBParam.ServerName, UserID, UserPwd);
+                    myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;{1};Connection Timeout=300",
+                                                          DBParam.ServerName, UserLogin(UserID, UserPwd));
                 }
 
                 // InvariantCulture keeps the numeric sizes free of culture-specific digit
@@ -319,8 +326,8 @@ namespace DradeTia.Management.Utility.Application_Shared
             }
             else
             {
-                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog='{1}';User ID={2};Password={3};Connection Timeout=300",
-                                                       DBParam.ServerName, DBParam.DatabaseName, UserID, UserPwd);
+                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog='{1}';{2};Connection Timeout=300",
+                                                       DBParam.ServerName, DBParam.DatabaseName, UserLogin(UserID, UserPwd));
             }
 
             // This enables full-text indexing for the database named in Initial Catalog, not for
@@ -391,8 +398,8 @@ namespace DradeTia.Management.Utility.Application_Shared
             }
             else
             {
-                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog='{1}';User ID={2};Password={3};Connection Timeout=300",
-                                                       DBParam.ServerName, DBParam.DatabaseName, UserID, UserPwd);
+                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog='{1}';{2};Connection Timeout=300",
+                                                       DBParam.ServerName, DBParam.DatabaseName, UserLogin(UserID, UserPwd));
             }
 
             // The catalog name reaches sp_fulltext_catalog as a string argument, so it is escaped
@@ -463,8 +470,8 @@ namespace DradeTia.Management.Utility.Application_Shared
             }
             else
             {
-                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog='{1}';User ID={2};Password={3};Connection Timeout=300",
-                                                       DBParam.ServerName, DBParam.DatabaseName, UserID, UserPwd);
+                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog='{1}';{2};Connection Timeout=300",
+                                                       DBParam.ServerName, DBParam.DatabaseName, UserLogin(UserID, UserPwd));
             }
 
             //Instructs the full-text query processor to crawl all rows of the indexed table, materialized by SQL Server's relational engine,
@@ -539,8 +546,8 @@ namespace DradeTia.Management.Utility.Application_Shared
                 }
                 else
                 {
-                    myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;User ID={1};Password={2};Connection Timeout=30",
-                                                          DBParam.ServerName, UserID, UserPwd);
+                    myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;{1};Connection Timeout=30",
+                                                          DBParam.ServerName, UserLogin(UserID, UserPwd));
                 }
 
                 // The login name goes in as a bracketed identifier and the password as a quoted
@@ -666,8 +673,8 @@ namespace DradeTia.Management.Utility.Application_Shared
             }
             else
             {
-                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;User ID={1};Password={2};Connection Timeout=30",
-                                                      DBParam.ServerName, UserID, UserPwd);
+                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;{1};Connection Timeout=30",
+                                                      DBParam.ServerName, UserLogin(UserID, UserPwd));
             }
 
 
@@ -807,8 +814,8 @@ namespace DradeTia.Management.Utility.Application_Shared
             }
             else
             {
-                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;User ID={1};Password={2};Connection Timeout=30",
-                                                      DBParam.ServerName, UserID, UserPwd);
+                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;{1};Connection Timeout=30",
+                                                      DBParam.ServerName, UserLogin(UserID, UserPwd));
             }
 
             // An existing login ends the call with true, and CREATE LOGIN is not run.
@@ -935,8 +942,8 @@ namespace DradeTia.Management.Utility.Application_Shared
             }
             else
             {
-                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;User ID={1};Password={2};Connection Timeout=30",
-                                                      DBParam.ServerName, UserID, UserPwd);
+                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;{1};Connection Timeout=30",
+                                                      DBParam.ServerName, UserLogin(UserID, UserPwd));
             }
 
             string QuotedName = string.Empty;
@@ -1064,8 +1071,8 @@ namespace DradeTia.Management.Utility.Application_Shared
             }
             else
             {
-                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;User ID={1};Password={2};Connection Timeout=30",
-                                                      DBParam.ServerName, UserID, UserPwd);
+                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;{1};Connection Timeout=30",
+                                                      DBParam.ServerName, UserLogin(UserID, UserPwd));
             }
 
             //Check if the login exist on the target server
@@ -1198,8 +1205,8 @@ namespace DradeTia.Management.Utility.Application_Shared
             }
             else
             {
-                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;User ID={1};Password={2};Connection Timeout=30",
-                                                      DBParam.ServerName, UserID, UserPwd);
+                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;{1};Connection Timeout=30",
+                                                      DBParam.ServerName, UserLogin(UserID, UserPwd));
             }
 
             //Check if the login exist on the target server
@@ -1327,8 +1334,8 @@ namespace DradeTia.Management.Utility.Application_Shared
             }
             else
             {
-                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;User ID={1};Password={2};Connection Timeout=30",
-                                                      DBParam.ServerName, UserID, UserPwd);
+                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;{1};Connection Timeout=30",
+                                                      DBParam.ServerName, UserLogin(UserID, UserPwd));
             }
 
             // The guest user is granted CONNECT in the named database only. There is no login
@@ -1446,8 +1453,8 @@ namespace DradeTia.Management.Utility.Application_Shared
             }
             else
             {
-                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;User ID={1};Password={2};Connection Timeout=30",
-                                                      DBParam.ServerName, UserID, UserPwd);
+                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;{1};Connection Timeout=30",
+                                                      DBParam.ServerName, UserLogin(UserID, UserPwd));
             }
 
             //Check if the login exist on the target server
@@ -1530,8 +1537,8 @@ namespace DradeTia.Management.Utility.Application_Shared
             }
             else
             {
-                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;User ID={1};Password={2};Connection Timeout=30",
-                                                      DBParam.ServerName, UserID, UserPwd);
+                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;{1};Connection Timeout=30",
+                                                      DBParam.ServerName, UserLogin(UserID, UserPwd));
             }
 
             // The login name is sent as a parameter, so it needs no quoting here.
@@ -1682,8 +1689,8 @@ namespace DradeTia.Management.Utility.Application_Shared
             }
             else
             {
-                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;User ID={1};Password={2};Connection Timeout=30",
-                                                      DBParam.ServerName, UserID, UserPwd);
+                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;{1};Connection Timeout=30",
+                                                      DBParam.ServerName, UserLogin(UserID, UserPwd));
             }
 
 
@@ -1774,8 +1781,8 @@ namespace DradeTia.Management.Utility.Application_Shared
             }
             else
             {
-                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;User ID={1};Password={2};Connection Timeout={3}",
-                                                      DBParam.ServerName, UserID, UserPwd, connTimeout);
+                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog=;{1};Connection Timeout={2}",
+                                                      DBParam.ServerName, UserLogin(UserID, UserPwd), connTimeout);
             }
 
 
@@ -1910,8 +1917,8 @@ namespace DradeTia.Management.Utility.Application_Shared
             }
             else
             {
-                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog='{1}';User ID={2};Password={3};Connection Timeout=30",
-                                                       DBParam.ServerName, DBParam.DatabaseName, UserID, UserPwd);
+                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog='{1}';{2};Connection Timeout=30",
+                                                       DBParam.ServerName, DBParam.DatabaseName, UserLogin(UserID, UserPwd));
             }
 
 
@@ -1998,8 +2005,8 @@ namespace DradeTia.Management.Utility.Application_Shared
             }
             else
             {
-                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog='{1}';User ID={2};Password={3};Connection Timeout={4}",
-                                                       DBParam.ServerName, DBParam.DatabaseName, UserID, UserPwd,connTimeout);
+                myConnection.ConnectionString = string.Format("Data Source='{0}';Initial Catalog='{1}';{2};Connection Timeout={3}",
+                                                       DBParam.ServerName, DBParam.DatabaseName, UserLogin(UserID, UserPwd),connTimeout);
             }
 
 
@@ -2132,7 +2139,8 @@ namespace DradeTia.Management.Utility.Application_Shared
                 // OpenRemoteBaseKey reaches the named machine's registry, which requires the
                 // Remote Registry service and rights on that machine. Any failure ends in the
                 // empty catch below.
-                RegistryKey baseKeylocalMachine = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, SQLServerName);
+                RegistryKey remoteBaseKey = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, SQLServerName);
+                RegistryKey baseKeylocalMachine = remoteBaseKey;
                 if (baseKeylocalMachine != null)
                 {
                   
@@ -2146,7 +2154,7 @@ namespace DradeTia.Management.Utility.Application_Shared
                     }
 
                     //Sample sub_key = SOFTWARE\Microsoft\Microsoft SQL Server\MSSQL.4\Setup
-                    RegistryKey baseKeylocalMachine2 = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, SQLServerName);
+                    RegistryKey baseKeylocalMachine2 = remoteBaseKey;
                     // For an instance entry such as MSSQL.4 this opens
                     // SOFTWARE\Microsoft\Microsoft SQL Server\MSSQL.4\Setup. When the subkey is
                     // absent, OpenSubKey returns null and DataRoot stays empty.
@@ -2155,7 +2163,7 @@ namespace DradeTia.Management.Utility.Application_Shared
                     {
                         // The literal path is used only when the Setup key exists but has no
                         // SQLDataRoot value.
-                        DataRoot = baseKeylocalMachine2.GetValue("SQLDataRoot", "C:\\Program Files\\Microsoft SQL Server\\MSSQL.1\\MSSQL\\Data\\").ToString();
+                        DataRoot = baseKeylocalMachine2.GetValue("SQLDataRoot", "C:\\Program Files\\Microsoft SQL Server\\MSSQL.1\\MSSQL").ToString();
                         // A SQLDataRoot of C:\SQL\MSSQL becomes C:\SQL\MSSQL\\DATA\\ here. The
                         // result always ends in a backslash, so a file name can be appended
                         // directly.
@@ -2167,6 +2175,7 @@ namespace DradeTia.Management.Utility.Application_Shared
                     {
                         baseKeylocalMachine2.Close();
                     }
+                    remoteBaseKey.Close();
                 }
 
 
