@@ -904,7 +904,6 @@ namespace SensorControls
             AlarmBuzikType = InitAlarmBuzikType;
             this.Height = 16;
             AddIn();
-            FlagAutoMemAlrControl = InitFlagAutoMemAlrControl;
         }
         private void AddIn()
         {
@@ -918,8 +917,6 @@ namespace SensorControls
             pictureBox1.MouseMove += new MouseEventHandler(label1_MouseMove);
             label1.BackColor = Color.Transparent;
             this.BackColor = Color.Transparent;
-            // The six-argument constructor sets its own FlagAutoMemAlrControl again after AddIn.
-            FlagAutoMemAlrControl = true;
             IsSensorNameVisible = true;
             IsSensorVisibleOnObject = true;
 
