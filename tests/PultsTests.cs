@@ -112,16 +112,16 @@ namespace Tests
 
                 pult.SendDataToPult(2, 40);
                 Assert.Equal(40, analog.CurrentValue);
-                Assert.Equal(MapaObjectStates.Normal, pult.GetMapaAlarmState());
+                Assert.Equal(MapaObjectStates.Good, pult.GetMapaAlarmState());
                 pult.SendDataToPult(0, 2);
                 Assert.Equal(AlarmSensorStates.Alarm, alarm.SensorState);
-                Assert.Equal(MapaObjectStates.Alarm, pult.GetMapaAlarmState());
+                Assert.Equal(MapaObjectStates.Error, pult.GetMapaAlarmState());
                 pult.SendDataToPult(0, 0);
                 Assert.Equal(AlarmSensorStates.memAlarm, alarm.SensorState);
-                Assert.Equal(MapaObjectStates.AlarmFixed, pult.GetMapaAlarmState());
+                Assert.Equal(MapaObjectStates.Mem, pult.GetMapaAlarmState());
                 pult.SendDataToPult(2, 140);
                 Assert.Equal(AnalogSensorStates.ToUp, analog.SensorState);
-                Assert.Equal(MapaObjectStates.Alarm, pult.GetMapaAlarmState());
+                Assert.Equal(MapaObjectStates.Error, pult.GetMapaAlarmState());
             });
         }
 
@@ -161,11 +161,11 @@ namespace Tests
             {
                 var pult = Loaded<ComplexPult>(SavedPult(new ComplexPult(), new ISensor[] { new AlarmSensor { RegNumCur = 0, NumCur = 0, RegNumMem = 1 } }));
                 pult.SendDataToPult(0, 0);
-                Assert.Equal(MapaObjectStates.Normal, pult.GetMapaAlarmState());
+                Assert.Equal(MapaObjectStates.Good, pult.GetMapaAlarmState());
                 pult.SendDataToPult(0, 1);
-                Assert.Equal(MapaObjectStates.Alarm, pult.GetMapaAlarmState());
+                Assert.Equal(MapaObjectStates.Error, pult.GetMapaAlarmState());
                 pult.SendDataToPult(0, 0);
-                Assert.Equal(MapaObjectStates.AlarmFixed, pult.GetMapaAlarmState());
+                Assert.Equal(MapaObjectStates.Mem, pult.GetMapaAlarmState());
             });
         }
 
@@ -259,14 +259,14 @@ namespace Tests
                 pult.SetAdress(1);
                 pult.SendDataToPult(0, 3);
                 pult.SendDataToPult(0, 0);
-                pult.SetConnectionState(PultConnectionStates.Disconnected);
-                pult.SetConnectionState(PultConnectionStates.Wait);
-                Assert.Equal(PultConnectionStates.Disconnected, pult.GetConnectionState());
+                pult.SetConnectionState(PultConnectionStates.MemErConnection);
+                pult.SetConnectionState(PultConnectionStates.ConnectionGood);
+                Assert.Equal(PultConnectionStates.MemErConnection, pult.GetConnectionState());
 
                 pult.ClearState();
                 Assert.All(new[] { 0, 1 }, i => Assert.Equal(AlarmSensorStates.Normal, ((AlarmSensor)pult.GetSensor(i)).SensorState));
-                Assert.Equal(PultConnectionStates.Wait, pult.GetConnectionState());
-                Assert.Equal(MapaObjectStates.Normal, pult.GetMapaAlarmState());
+                Assert.Equal(PultConnectionStates.ConnectionGood, pult.GetConnectionState());
+                Assert.Equal(MapaObjectStates.Good, pult.GetMapaAlarmState());
             });
         }
 
@@ -280,17 +280,17 @@ namespace Tests
                 var obj = ObjectWith(pult);
 
                 obj.SetNoPSIConnection(ObjectSystem.PSI_STATE_NOPSI, 0);
-                Assert.Equal(PultConnectionStates.NoPSI, pult.GetConnectionState());
+                Assert.Equal(PultConnectionStates.NoConnection, pult.GetConnectionState());
                 Assert.Equal(Color.Red, pult.GetConnectionStateColor());
-                Assert.Equal(MapaObjectConnectionStates.NoSvyaz, obj.GetConnectionState());
+                Assert.Equal(MapaObjectConnectionStates.Error, obj.GetConnectionState());
                 Assert.StartsWith(ObjectSystem.PSI_STATE_NOPSI, obj.GetConnectionStateString());
 
                 obj.SetOKPSIConnection(0);
-                Assert.Equal(PultConnectionStates.Disconnected, pult.GetConnectionState());
-                Assert.Equal(MapaObjectConnectionStates.PerdacheTS, obj.GetConnectionState());
+                Assert.Equal(PultConnectionStates.MemErConnection, pult.GetConnectionState());
+                Assert.Equal(MapaObjectConnectionStates.MemEr, obj.GetConnectionState());
                 obj.ClearPults();
-                Assert.Equal(PultConnectionStates.OK, pult.GetConnectionState());
-                Assert.Equal(MapaObjectConnectionStates.Norma, obj.GetConnectionState());
+                Assert.Equal(PultConnectionStates.ConnectionGood, pult.GetConnectionState());
+                Assert.Equal(MapaObjectConnectionStates.Good, obj.GetConnectionState());
             });
         }
     }

@@ -169,7 +169,7 @@ namespace Tests
         {
             UiHelper.Run(() =>
             {
-                var discrete = new DiscreteControl("Задвижка", true, BuzikState.NULL) { RegNumCur = 3, NumCur = 1, RegNumMem = -1, SensorOnComb = "10" };
+                var discrete = new DiscreteControl("Задвижка", true, BuzikState.NoSound) { RegNumCur = 3, NumCur = 1, RegNumMem = -1, SensorOnComb = "10" };
                 var sent = new List<SendDataStruct>();
                 discrete.SendRequest += (s, e) => sent.Add((SendDataStruct)s);
                 var lamp = (Control)typeof(DiscreteControl).GetField("pictureBox1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(discrete);
@@ -229,11 +229,11 @@ namespace Tests
         public static IEnumerable<object[]> AllKinds()
         {
             yield return new object[] { new AlarmSensor { RegNumCur = 1, NumCur = 2, RegNumMem = 3, NumMem = 4, IsLowLevelActive = true, CurReadingFunction = ReadingFunction.F04, AlarmBuzikType = BuzikState.accidentLong } };
-            yield return new object[] { new AnalogSensor { RegNumCur = 5, NumCur = 2, RegNumMem = 6, TopValue = 90, BotValue = 1.5, Koef = 0.1, FormatOut = "0.0", AlarmBuzikType = BuzikState.SALARM } };
+            yield return new object[] { new AnalogSensor { RegNumCur = 5, NumCur = 2, RegNumMem = 6, TopValue = 90, BotValue = 1.5, Koef = 0.1, FormatOut = "0.0", AlarmBuzikType = BuzikState.accidentLong } };
             yield return new object[] { new OnOffSensor { RegNumCur = 7, NumCur = 1, CurReadingFunction = ReadingFunction.F03 } };
             yield return new object[] { new DiscreteControl { RegNumCur = 8, NumCur = 3, RegNumMem = 9, SensorOnComb = "10", SensorOffComb = "01" } };
             yield return new object[] { new DiscreteControlMBY8 { RegNumMem = 10, SensorOnValue = 300, SensorOffValue = 2 } };
-            yield return new object[] { new AnalogControl { RegNumCur = 11, NumCur = 1, TopValue = 50, WriteFunction = WriteFunctionSelector.FC6 } };
+            yield return new object[] { new AnalogControl { RegNumCur = 11, NumCur = 1, TopValue = 50, WriteFunction = WriteFunctionSelector.F0x06 } };
         }
 
         [Theory]

@@ -633,7 +633,7 @@ namespace SensorControls
         }
         public TypeOfSensorDataIn GetFormatDataIn()
         {
-            return TypeOfSensorDataIn.TypeByte;
+            return TypeOfSensorDataIn.Byte;
         }
         public void SendData(int Adr, int newValue)
         {

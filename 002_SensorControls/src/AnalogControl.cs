@@ -30,7 +30,7 @@ namespace SensorControls
             MarkedWait.Visible = false;
             Controls.Add(MarkedWait);
             MarkedWait.BringToFront();
-            WriteFunction = WriteFunctionSelector.PresetMultipleReg;
+            WriteFunction = WriteFunctionSelector.F0x10;
             MouseUp += AnalogControl_MouseUp;
         }
 
@@ -64,14 +64,14 @@ namespace SensorControls
             object sensorData = base.GetAllData();
             foreach (var field in typeof(AllAnalogSensorInitData).GetFields())
                 field.SetValue(MyDat, field.GetValue(sensorData));
-            MyDat.WriteFunction = WriteFunction == WriteFunctionSelector.PresetMultipleReg ? 10 : 6;
+            MyDat.WriteFunction = WriteFunction == WriteFunctionSelector.F0x10 ? 10 : 6;
             return MyDat;
         }
 
         public new void SetAllData(object InSetData)
         {
             base.SetAllData(InSetData);
-            WriteFunction = ((AllAnalogControlSensorInitData)InSetData).WriteFunction == 10 ? WriteFunctionSelector.PresetMultipleReg : WriteFunctionSelector.FC6;
+            WriteFunction = ((AllAnalogControlSensorInitData)InSetData).WriteFunction == 10 ? WriteFunctionSelector.F0x10 : WriteFunctionSelector.F0x06;
         }
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace SensorControls
                 x.RegNum = RegNumCur;
                 x.newRegValue = Convert.ToInt32((form.OutRes - Differencial) / Koef);
                 x.cthis = this;
-                x.FunctionNum = WriteFunction == WriteFunctionSelector.PresetMultipleReg ? 10 : 6;
+                x.FunctionNum = WriteFunction == WriteFunctionSelector.F0x10 ? 10 : 6;
                 if (SendRequest != null)
                     SendRequest(x, new EventArgs());
             }

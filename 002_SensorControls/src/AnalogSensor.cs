@@ -110,7 +110,7 @@ namespace SensorControls
             FlagChangeState = false;
             AutoSize = true;
             SensorName = "Неизвестный датчик";
-            AlarmBuzikType = BuzikState.PRERIVISTOYA;
+            AlarmBuzikType = BuzikState.every4sec;
         }
 
         public AnalogSensor(string Name)
@@ -120,7 +120,7 @@ namespace SensorControls
             FlagChangeState = false;
             AutoSize = true;
             SensorName = Name;
-            AlarmBuzikType = BuzikState.PRERIVISTOYA;
+            AlarmBuzikType = BuzikState.every4sec;
         }
 
         public AnalogSensor(string Name, bool InitGlass, bool InitAutoSize, BuzikState InitAlarmBuzikType)
@@ -419,7 +419,7 @@ namespace SensorControls
         {
             // Registers are always reported as unsigned; sign handling happens here, through
             // UseOldBitToSetPlusMinus.
-            return TypeOfSensorDataIn.UNSIGN;
+            return TypeOfSensorDataIn.TwoByte;
         }
 
         /// <summary>
@@ -880,8 +880,8 @@ namespace SensorControls
             get { return prAlarmBuzikType; }
             set
             {
-                // Only SALARM makes the name bold.
-                if (value == BuzikState.SALARM)
+                // Only accidentLong makes the name bold.
+                if (value == BuzikState.accidentLong)
                     label1.Font = new Font(label1.Font, System.Drawing.FontStyle.Bold);
                 else
                     label1.Font = new Font(label1.Font, System.Drawing.FontStyle.Regular);
@@ -1017,7 +1017,7 @@ namespace SensorControls
                                 panel1.BackColor = Color.LightGreen;
                             }
                             
-                            Ch_dat.Reaction = BuzikState.OTKL;                            
+                            Ch_dat.Reaction = BuzikState.NoSound;                            
                         }
                         else
                         {

@@ -96,10 +96,10 @@ namespace SensorControls
         public BuzikState AlarmBuzikType
         {
             get { return prAlarmBuzikType; }
-            // Only Alarm makes the name bold.
+            // Only accidentLong makes the name bold.
             set
             {
-                if (value == BuzikState.Alarm) { label1.Font = new Font(label1.Font, FontStyle.Bold); }
+                if (value == BuzikState.accidentLong) { label1.Font = new Font(label1.Font, FontStyle.Bold); }
                 else { label1.Font = new Font(label1.Font, FontStyle.Regular); }
                 prAlarmBuzikType = value;
             }
@@ -132,7 +132,7 @@ namespace SensorControls
             InitializeComponent();
             AutoSize = true;
             SensorName = "Неизвестный датчик";
-            AlarmBuzikType = BuzikState.NULL;
+            AlarmBuzikType = BuzikState.NoSound;
             Height = 16;
             MarkedWait.Visible = false;
             AddIn();
@@ -143,7 +143,7 @@ namespace SensorControls
             InitializeComponent();
             AutoSize = true;
             SensorName = Name;
-            AlarmBuzikType = BuzikState.NULL;
+            AlarmBuzikType = BuzikState.NoSound;
             Height = 16;
             AddIn();
         }
@@ -196,7 +196,7 @@ namespace SensorControls
             this.pictureBox1.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.pictureBox1_MouseDoubleClick);
             IsSensorNameVisible = true;
             IsSensorVisibleOnObject = true;
-            WriteFunction = WriteFunctionSelector.FC6;
+            WriteFunction = WriteFunctionSelector.F0x06;
 
             // A right double-click on the name opens the form with the action description, but
             // only when a description is set. An existing form is reused unless it has been
@@ -392,7 +392,7 @@ namespace SensorControls
 
         public virtual TypeOfSensorDataIn GetFormatDataIn()
         {
-            return TypeOfSensorDataIn.Discrete;
+            return TypeOfSensorDataIn.Bit;
         }
 
         public void SendData(int Adr, int newValue)
@@ -440,7 +440,7 @@ namespace SensorControls
             f.cIsFastSensor = GetIsFastSensor();
             f.cIsSensorVisibleOnObject = IsSensorVisibleOnObject;
             f.cIsSensorNameVisible = IsSensorNameVisible;
-            f.WriteFunction = WriteFunction == WriteFunctionSelector.FC16 ? 10 : 6;
+            f.WriteFunction = WriteFunction == WriteFunctionSelector.F0x10 ? 10 : 6;
             return f;
         }
 
@@ -462,7 +462,7 @@ namespace SensorControls
             AlarmBuzikType = f.cInitAlarmBuzikType;
             AutoSize = f.cInitAutoSize;
             FlagChangeState = f.cInitFlagChangeState;
-            WriteFunction = (f.WriteFunction == 10) ? WriteFunctionSelector.FC16 : WriteFunctionSelector.FC6;
+            WriteFunction = (f.WriteFunction == 10) ? WriteFunctionSelector.F0x10 : WriteFunctionSelector.F0x06;
             SensorName = f.cName;
             this.Location = new Point(f.cPositionX, f.cPositionY);
             this.Size = new Size(f.cSizeX, f.cSizeY);
@@ -644,7 +644,7 @@ namespace SensorControls
             {
                 SensorChangeData outInfData = new SensorChangeData();
                 outInfData.TextOutInfDataFormat = "";
-                // oldValue stays null when the previous state was NULL. The values passed are 0
+                // oldValue stays null when the previous state was Unknown. The values passed are 0
                 // for Off and 1 for On.
                 if (prSensState == InfoSensorStates.Off)
                 {
@@ -662,7 +662,7 @@ namespace SensorControls
                 switch (value)
                 {
                     case InfoSensorStates.On:
-                        outInfData.Reaction = BuzikState.NULL;
+                        outInfData.Reaction = BuzikState.NoSound;
                         if ((prSensState != InfoSensorStates.On)&&(prSensState != InfoSensorStates.On))
                         {
                             prSensState = value;
@@ -671,7 +671,7 @@ namespace SensorControls
                     break;
 
                     case InfoSensorStates.Off:
-                        outInfData.Reaction = BuzikState.NULL;
+                        outInfData.Reaction = BuzikState.NoSound;
                         if ((prSensState != InfoSensorStates.Off)&& (prSensState != InfoSensorStates.Off))
                         {
                             prSensState = value;
@@ -679,9 +679,9 @@ namespace SensorControls
                         }
                     break;
 
-                    // NULL is stored without raising ChangeState and is drawn with the grey lamp,
+                    // Unknown is stored without raising ChangeState and is drawn with the grey lamp,
                     // the same as Off.
-                    case InfoSensorStates.NULL:
+                    case InfoSensorStates.Unknown:
                         prSensState = value;
                     break;
 
@@ -697,7 +697,7 @@ namespace SensorControls
                         pictureBox1.Image = picGrayBallPath;
                         break;
 
-                    case InfoSensorStates.NULL:
+                    case InfoSensorStates.Unknown:
                         pictureBox1.Image = picGrayBallPath;
                         break;
                 }
@@ -834,7 +834,7 @@ namespace SensorControls
                 else { outData.newBitValue = 0; }
                 outData.cState = SensorState;
                 outData.cthis = this;
-                outData.FunctionNum = WriteFunction == WriteFunctionSelector.FC16 ? 10 : 6;
+                outData.FunctionNum = WriteFunction == WriteFunctionSelector.F0x10 ? 10 : 6;
                 if ((firstly_init_value == false)&&(SendRequest != null)) SendRequest(outData, new EventArgs());
 
                 if (RegNumMem < 0) { return; }
@@ -844,7 +844,7 @@ namespace SensorControls
                 else { outData.newBitValue = 0; }
                 outData.cState = SensorState;
                 outData.cthis = this;
-                outData.FunctionNum = WriteFunction == WriteFunctionSelector.FC16 ? 10 : 6;
+                outData.FunctionNum = WriteFunction == WriteFunctionSelector.F0x10 ? 10 : 6;
                 if ((firstly_init_value == false)&&(SendRequest != null)) SendRequest(outData, new EventArgs());
             }
 
@@ -859,7 +859,7 @@ namespace SensorControls
                 if (SensorOffComb[0] == '1') { outData.newBitValue = 1; }
                 outData.cState = SensorState;
                 outData.cthis = this;
-                outData.FunctionNum = WriteFunction == WriteFunctionSelector.FC16 ? 10 : 6;
+                outData.FunctionNum = WriteFunction == WriteFunctionSelector.F0x10 ? 10 : 6;
                 if ((firstly_init_value == false)&&(SendRequest != null)) SendRequest(outData, new EventArgs());
 
                 if (RegNumMem < 0) { return; }
@@ -869,7 +869,7 @@ namespace SensorControls
                 if (SensorOffComb[1] == '1') { outData.newBitValue = 1; }
                 outData.cState = SensorState;
                 outData.cthis = this;
-                outData.FunctionNum = WriteFunction == WriteFunctionSelector.FC16 ? 10 : 6;
+                outData.FunctionNum = WriteFunction == WriteFunctionSelector.F0x10 ? 10 : 6;
                 if ((firstly_init_value == false)&&(SendRequest != null)) SendRequest(outData, new EventArgs());
             }
         }
@@ -918,10 +918,10 @@ namespace SensorControls
                 if (SensorOnComb[0] == '1') { outData.newBitValue = 1; }
                 outData.cState = SensorState;
                 outData.cthis = this;
-                // WriteFunction is encoded as 10 for FC16 and as 6 for anything else. GetAllData,
+                // WriteFunction is encoded as 10 for F0x10 and as 6 for anything else. GetAllData,
                 // SetAllData and GetSendData use the same mapping, so all of them must change
                 // together.
-                outData.FunctionNum = WriteFunction == WriteFunctionSelector.FC16 ? 10 : 6;
+                outData.FunctionNum = WriteFunction == WriteFunctionSelector.F0x10 ? 10 : 6;
                 if ((firstly_init_value == false)&&(SendRequest != null)) SendRequest(outData, new EventArgs());
 
                 // A negative RegNumMem means only the first write is sent. Otherwise a second
@@ -935,7 +935,7 @@ namespace SensorControls
                 if (SensorOnComb[1] == '1') { outData.newBitValue = 1; }
                 outData.cState = SensorState;
                 outData.cthis = this;
-                outData.FunctionNum = WriteFunction == WriteFunctionSelector.FC16 ? 10 : 6;
+                outData.FunctionNum = WriteFunction == WriteFunctionSelector.F0x10 ? 10 : 6;
                 if ((firstly_init_value == false)&&(SendRequest != null)) SendRequest(outData, new EventArgs());
             }
 
@@ -950,7 +950,7 @@ namespace SensorControls
                 else { outData.newBitValue = 0; }
                 outData.cState = SensorState;
                 outData.cthis = this;
-                outData.FunctionNum = WriteFunction == WriteFunctionSelector.FC16 ? 10 : 6;
+                outData.FunctionNum = WriteFunction == WriteFunctionSelector.F0x10 ? 10 : 6;
                 if ((firstly_init_value == false)&&(SendRequest != null)) SendRequest(outData, new EventArgs());
 
                 if (RegNumMem < 0) { return; }
@@ -960,7 +960,7 @@ namespace SensorControls
                 else { outData.newBitValue = 0; }
                 outData.cState = SensorState;
                 outData.cthis = this;
-                outData.FunctionNum = WriteFunction == WriteFunctionSelector.FC16 ? 10 : 6;
+                outData.FunctionNum = WriteFunction == WriteFunctionSelector.F0x10 ? 10 : 6;
                 if ((firstly_init_value == false)&&(SendRequest != null)) SendRequest(outData, new EventArgs());
             }
         }

@@ -16,7 +16,7 @@ namespace SensorControls
         protected override void AddIn()
         {
             base.AddIn();
-            WriteFunction = WriteFunctionSelector.PresetMultipleReg;
+            WriteFunction = WriteFunctionSelector.F0x10;
         }
         public static string GetComponentName()
         {
@@ -25,7 +25,7 @@ namespace SensorControls
 
         public override TypeOfSensorDataIn GetFormatDataIn()
         {
-            return TypeOfSensorDataIn.FloatData;
+            return TypeOfSensorDataIn.TwoByte;
         }
 
 
@@ -164,9 +164,9 @@ namespace SensorControls
                 x.RegNum = this.RegNumMem;
                 x.newRegValue = SensorOnValue;
                 x.cthis = this;
-                // Same function choice as the double-click path: 10 for PresetMultipleReg, 6
+                // Same function choice as the double-click path: 10 for F0x10, 6
                 // otherwise.
-                x.FunctionNum = WriteFunction == WriteFunctionSelector.PresetMultipleReg ? 10 : 6;
+                x.FunctionNum = WriteFunction == WriteFunctionSelector.F0x10 ? 10 : 6;
                 if (!firstly_init_value)
                 {
                     SendRequest(x, null);
@@ -180,7 +180,7 @@ namespace SensorControls
                 x.RegNum = this.RegNumMem;
                 x.newRegValue = SensorOffValue;
                 x.cthis = this;
-                x.FunctionNum = WriteFunction == WriteFunctionSelector.PresetMultipleReg ? 10 : 6;
+                x.FunctionNum = WriteFunction == WriteFunctionSelector.F0x10 ? 10 : 6;
                 if (!firstly_init_value)
                 {
                     SendRequest(x, null);
@@ -237,9 +237,9 @@ namespace SensorControls
                 x.newRegValue = SensorOnValue;
                 x.cState = this.SensorState;
                 x.cthis = this;
-                // Function 10 for PresetMultipleReg, otherwise 6; these are the Modbus
+                // Function 10 for F0x10, otherwise 6; these are the Modbus
                 // write-multiple and write-single register codes.
-                x.FunctionNum = WriteFunction == WriteFunctionSelector.PresetMultipleReg ? 10 : 6;
+                x.FunctionNum = WriteFunction == WriteFunctionSelector.F0x10 ? 10 : 6;
                 if (!firstly_init_value)
                 {
                     // Raised without a null check, so a subscriber must be attached before the
@@ -260,7 +260,7 @@ namespace SensorControls
                 x.newRegValue = SensorOffValue;
                 x.cState = this.SensorState;
                 x.cthis = this;
-                x.FunctionNum = WriteFunction == WriteFunctionSelector.PresetMultipleReg ? 10 : 6;
+                x.FunctionNum = WriteFunction == WriteFunctionSelector.F0x10 ? 10 : 6;
                 if (!firstly_init_value)
                 {
                     SendRequest(x, null);

@@ -48,7 +48,7 @@ namespace SensorControls
         /// </summary>
         public byte NumMem { get { return prNumMem; } set { prNumMem = value; } }
         private int prRegNumCur = 0;
-        private InfoSensorStates prSensState = InfoSensorStates.Inf;
+        private InfoSensorStates prSensState = InfoSensorStates.Unknown;
         private Image picGreenBallPath = null;
         private Image picGrayBallPath = null;
         private bool IsGlassType = false;//true-glassical look, false classical look
@@ -79,9 +79,9 @@ namespace SensorControls
             get { return prAlarmBuzikType; }
             set
             {
-                if (value == BuzikState.Dangerous)
+                if (value == BuzikState.accidentLong)
                 {
-                    // Only Dangerous switches the font to bold.
+                    // Only accidentLong switches the font to bold.
                     label1.Font = new Font(label1.Font,FontStyle.Bold);
                 }
                 else
@@ -93,7 +93,7 @@ namespace SensorControls
         /// Stays true until a reading reaches SendData. It is set again by SetAllData.
         /// </summary>
         public bool firstly_init_value = true;
-        private ReadingFunction prCurReadingFunction = ReadingFunction.rfReadRegistryIn;  //default value
+        private ReadingFunction prCurReadingFunction = ReadingFunction.F04;  //default value
         /// <summary>
         /// Определяет тип функции, которой будет производиться чтение данных
         /// startadr в стандартном Modbus - адрес регистра для чтения (для входных/выходных дискретных сигналов);
@@ -113,7 +113,7 @@ namespace SensorControls
             // The images are chosen before SensorState is set, because the SensorState setter
             // picks the picture from them.
             GlassType = true;
-            this.SensorState = InfoSensorStates.Inf;
+            this.SensorState = InfoSensorStates.Unknown;
             this.AutoSize = true;
             this.SensorName = "Неизвестный датчик";
             AlarmBuzikType = BuzikState.NoSound;
@@ -125,7 +125,7 @@ namespace SensorControls
         {
             InitializeComponent();
             GlassType = true;
-            this.SensorState = InfoSensorStates.Inf;
+            this.SensorState = InfoSensorStates.Unknown;
             this.AutoSize = true;
             this.SensorName = Name;
             AlarmBuzikType = BuzikState.NoSound;
@@ -136,7 +136,7 @@ namespace SensorControls
         {
             InitializeComponent();
             GlassType = InitGlass;
-            this.SensorState = InfoSensorStates.Inf;
+            this.SensorState = InfoSensorStates.Unknown;
             this.AutoSize = InitAutoSize;
             this.SensorName = Name;
             AlarmBuzikType = InitAlarmBuzikType;
@@ -147,7 +147,7 @@ namespace SensorControls
         {
             InitializeComponent();
             GlassType = InitGlass;
-            this.SensorState = InfoSensorStates.Inf;
+            this.SensorState = InfoSensorStates.Unknown;
             this.AutoSize = InitAutoSize;
             this.SensorName = Name;
             AlarmBuzikType = InitAlarmBuzikType;
@@ -429,7 +429,7 @@ namespace SensorControls
         public TypeOfSensorDataIn GetFormatDataIn()
         {
             // Data arrives as integer registers, and each reading is read bit by bit in SendData.
-            return (TypeOfSensorDataIn.tyintReg);
+            return (TypeOfSensorDataIn.TwoByte);
         }
         public void SendData(int Adr, int newValue)
         {
@@ -440,7 +440,7 @@ namespace SensorControls
             if (Adr == RegNumCur)
             {
                 // The flag is cleared before SensorState is assigned, so the very first reading
-                // from RegNumCur can already raise ChangeState if it moves the state off Inf.
+                // from RegNumCur can already raise ChangeState if it moves the state off Unknown.
                 firstly_init_value = false;
                 bv = bv << NumCur;
                 // Worked example: with NumCur = 3 the mask bv is 8, so a register value of 0x0C
@@ -711,7 +711,7 @@ namespace SensorControls
                     case (InfoSensorStates.Off):
                         pictureBox1.Image = picGrayBallPath;
                         break;
-                    case (InfoSensorStates.Inf):
+                    case (InfoSensorStates.Unknown):
                         pictureBox1.Image = picGrayBallPath;
                         break;
                 }
@@ -778,7 +778,7 @@ namespace SensorControls
                 scd = new SensorChangeData();
 
                 scd.TextOutInfDataFormat = "";
-                // Values are encoded as Off = 0, On = 1 and Inf = -2 for both oldValue and
+                // Values are encoded as Off = 0, On = 1 and Unknown = -2 for both oldValue and
                 // newValue. Switching Off to On therefore reports oldValue 0 and newValue 1.
                 if (prSensState == InfoSensorStates.Off)
                 {
@@ -788,7 +788,7 @@ namespace SensorControls
                 {
                     scd.oldValue = 1;
                 }
-                else if (prSensState == InfoSensorStates.Inf)
+                else if (prSensState == InfoSensorStates.Unknown)
                 {
                     scd.oldValue = -2;
                 }
@@ -800,7 +800,7 @@ namespace SensorControls
                 {
                     scd.newValue = 1;
                 }
-                else if (value == InfoSensorStates.Inf)
+                else if (value == InfoSensorStates.Unknown)
                 {
                     scd.newValue = -2;
                 }
@@ -872,14 +872,14 @@ namespace SensorControls
                             }
                         }
                         break;
-                    // Moving to Inf raises no event. Because of this, the next On or Off counts as
+                    // Moving to Unknown raises no event. Because of this, the next On or Off counts as
                     // a transition and can raise ChangeState.
-                    case InfoSensorStates.Inf:
+                    case InfoSensorStates.Unknown:
                         prSensState = value;
                         break;
                 }
                 // The picture is chosen from the stored state after the events, so On shows green
-                // and both Off and Inf show gray.
+                // and both Off and Unknown show gray.
                 switch (this.prSensState)
                 {
                     case (InfoSensorStates.On):
@@ -888,7 +888,7 @@ namespace SensorControls
                     case (InfoSensorStates.Off):
                         pictureBox1.Image = picGrayBallPath;
                         break;
-                    case (InfoSensorStates.Inf):
+                    case (InfoSensorStates.Unknown):
                         pictureBox1.Image = picGrayBallPath;
                         break;
                 }

@@ -31,8 +31,8 @@ namespace MapaObj
 			// The named parts must exist before any Set call below touches them. ChangeState has
 			// no subscribers yet, so these initial calls raise nothing.
 			InitializeComponent();			
-			prAlarmState = MapaObjectStates.cNone;
-			prConnactionState = MapaObjectConnectionStates.cNoConnection;
+			prAlarmState = MapaObjectStates.Unknown;
+			prConnactionState = MapaObjectConnectionStates.Unknown;
 			prNum = 0;
 			prLocation = new Point(0, 0)  ;
 			prVisible = true;
@@ -41,8 +41,8 @@ namespace MapaObj
 			SetObjNum(0);
 			HorizontalAlignment = HorizontalAlignment.Left;
 			VerticalAlignment = VerticalAlignment.Top;
-			SetConnectionStates(MapaObjectConnectionStates.cNoConnection);
-			SetAlarmState(MapaObjectStates.cNone);
+			SetConnectionStates(MapaObjectConnectionStates.Unknown);
+			SetAlarmState(MapaObjectStates.Unknown);
 			// With the starting prMaxScale of 0.5, scale 1 leaves the marker at full size.
 			SetScale(1);
 			SetSelected(false);
@@ -224,16 +224,16 @@ namespace MapaObj
 
 		public void SetAlarmState(MapaObjectStates NewState, bool update = true)
 		{	
-			// Raises the event only on the transition into cAlarm, not on repeats. It fires before
+			// Raises the event only on the transition into Error, not on repeats. It fires before
 			// prAlarmState is updated, so handlers that call GetAlamState still see the previous
 			// state.
-			if (NewState == MapaObjectStates.cAlarm && prAlarmState!=NewState)
+			if (NewState == MapaObjectStates.Error && prAlarmState!=NewState)
 			{
 				if (ChangeState != null)
 					ChangeState(this, e);
 			}
 			prAlarmState = NewState;
-			if (prAlarmState == MapaObjectStates.cNone)
+			if (prAlarmState == MapaObjectStates.Unknown)
 			{
 				SensorEl.Fill = new SolidColorBrush(Colors.Gray);				
 				ADR_Text.Foreground = new SolidColorBrush(Colors.White);
@@ -241,7 +241,7 @@ namespace MapaObj
 			}
 			else
 			{
-				if (prAlarmState == MapaObjectStates.cAlarm)
+				if (prAlarmState == MapaObjectStates.Error)
 				{
 					SensorEl.Fill = new SolidColorBrush(Colors.Red);
 					ADR_Text.Foreground = new SolidColorBrush(Colors.White);
@@ -249,7 +249,7 @@ namespace MapaObj
 				}
 				else
 				{
-					if (prAlarmState == MapaObjectStates.cOk)
+					if (prAlarmState == MapaObjectStates.Good)
 					{
 						SensorEl.Fill = new SolidColorBrush(Colors.Green);
 						ADR_Text.Foreground = new SolidColorBrush(Colors.White);
@@ -257,7 +257,7 @@ namespace MapaObj
 					else
 					{
 						// Alarm states other than these four leave the previous colours unchanged.
-						if (prAlarmState == MapaObjectStates.cAlarmMuted)
+						if (prAlarmState == MapaObjectStates.Mem)
 						{
 							SensorEl.Fill = new SolidColorBrush(Colors.Yellow);
 							ADR_Text.Foreground = new SolidColorBrush(Colors.Black);
@@ -268,28 +268,28 @@ namespace MapaObj
 		}
 		public void SetConnectionStates(MapaObjectConnectionStates NewState, bool update = true)
 		{
-			// Raises the event only when the link first becomes cOffline. It fires before
+			// Raises the event only when the link first becomes Error. It fires before
 			// prConnactionState changes, so handlers still see the previous state.
-			if (NewState == MapaObjectConnectionStates.cOffline && prConnactionState != NewState)
+			if (NewState == MapaObjectConnectionStates.Error && prConnactionState != NewState)
 			{
 				if (ChangeState != null)
 					ChangeState(this, e);
 			}
 
 			prConnactionState = NewState;
-			if (prConnactionState == MapaObjectConnectionStates.cNoConnection)
+			if (prConnactionState == MapaObjectConnectionStates.Unknown)
 			{
 				ConnectionEl.Fill = new SolidColorBrush(Colors.LightGray);
 			}
 			else
 			{
-				if (prConnactionState == MapaObjectConnectionStates.cOffline)
+				if (prConnactionState == MapaObjectConnectionStates.Error)
 				{
 					ConnectionEl.Fill = new SolidColorBrush(Colors.IndianRed);
 				}
 				else
 				{
-					if (prConnactionState == MapaObjectConnectionStates.cSelecting)
+					if (prConnactionState == MapaObjectConnectionStates.MemEr)
 					{
 						ConnectionEl.Fill = new SolidColorBrush(Colors.Yellow);
 
@@ -298,7 +298,7 @@ namespace MapaObj
 					{
 						// Connection states other than these four leave the previous fill
 						// unchanged.
-						if (prConnactionState == MapaObjectConnectionStates.cOnline)
+						if (prConnactionState == MapaObjectConnectionStates.Good)
 						{
 							ConnectionEl.Fill = new SolidColorBrush(Colors.LightGreen);
 						}

@@ -314,59 +314,58 @@ namespace Pults
         }
         /// <summary>
         /// The state is computed in three passes so the result does not depend on sensor order.
-        /// Information is the lowest, a Warning alarm overrides it, and Error (an alarm error or an
-        /// analog critical value) overrides both. Example: an Error alarm listed before an
-        /// Information on/off sensor still yields Error.
+        /// Mem (a remembered alarm, an analog Warning or an on/off sensor that is On) is the lowest,
+        /// and Error (an alarm or an analog value out of range) overrides it. Example: an alarm
+        /// listed before an On on/off sensor still yields Error.
         /// </summary>
         public TypesAndInterfaces.MapaObjectStates GetMapaAlarmState()
         {
-            TypesAndInterfaces.MapaObjectStates retStateAlarm = TypesAndInterfaces.MapaObjectStates.NotActive;
+            TypesAndInterfaces.MapaObjectStates retStateAlarm = TypesAndInterfaces.MapaObjectStates.Good;
             foreach(ListElementSensor item in ListOfSensors)
             {
                 if(((ISensor)item.SensorObject).GetSensorType() == typeof(AlarmSensor))
                 {
-                    if(((AlarmSensor)item.SensorObject).SensorState == AlarmSensorStates.Information)
-                        retStateAlarm = TypesAndInterfaces.MapaObjectStates.Information;
+                    if(((AlarmSensor)item.SensorObject).SensorState == AlarmSensorStates.memAlarm)
+                        retStateAlarm = TypesAndInterfaces.MapaObjectStates.Mem;
                 }
                 else
                 {
                     if(((ISensor)item.SensorObject).GetSensorType() == typeof(AnalogSensor))
                     {
                         if(((AnalogSensor)item.SensorObject).SensorState == AnalogSensorStates.Warning)
-                            retStateAlarm = TypesAndInterfaces.MapaObjectStates.Information;
+                            retStateAlarm = TypesAndInterfaces.MapaObjectStates.Mem;
                     }
                     else
                     {
                         if(((ISensor)item.SensorObject).GetSensorType() == typeof(OnOffSensor))
                         {
-                            if((((OnOffSensor)item.SensorObject).SensorState == InfoSensorStates.Active)||(((OnOffSensor)item.SensorObject).SensorState == InfoSensorStates.OnOffSwitchOn))
-                                retStateAlarm = TypesAndInterfaces.MapaObjectStates.Information;
+                            if(((OnOffSensor)item.SensorObject).SensorState == InfoSensorStates.On)
+                                retStateAlarm = TypesAndInterfaces.MapaObjectStates.Mem;
                         }
                     }
                 }
             }
-            // Only alarm sensors can raise Warning. An analog Warning counts only as Information
-            // above.
+            // An alarm sensor in Alarm gives Mem here; the pass below raises it to Error.
             foreach(ListElementSensor item in ListOfSensors)
             {
                 if(((ISensor)item.SensorObject).GetSensorType() == typeof(AlarmSensor))
                 {
-                    if(((AlarmSensor)item.SensorObject).SensorState == AlarmSensorStates.Warning)
-                        retStateAlarm = TypesAndInterfaces.MapaObjectStates.Warning;
+                    if(((AlarmSensor)item.SensorObject).SensorState == AlarmSensorStates.Alarm)
+                        retStateAlarm = TypesAndInterfaces.MapaObjectStates.Mem;
                 }
             }
             foreach(ListElementSensor item in ListOfSensors)
             {
                 if(((ISensor)item.SensorObject).GetSensorType() == typeof(AlarmSensor))
                 {
-                    if(((AlarmSensor)item.SensorObject).SensorState == AlarmSensorStates.Error)
+                    if(((AlarmSensor)item.SensorObject).SensorState == AlarmSensorStates.Alarm)
                         retStateAlarm = TypesAndInterfaces.MapaObjectStates.Error;
                 }
                 else
                 {
                     if(((ISensor)item.SensorObject).GetSensorType() == typeof(AnalogSensor))
                     {
-                        if((((AnalogSensor)item.SensorObject).SensorState == AnalogSensorStates.CriticalValue)|| (((AnalogSensor)item.SensorObject).SensorState == AnalogSensorStates.AdminCriticalValue))
+                        if((((AnalogSensor)item.SensorObject).SensorState == AnalogSensorStates.ToUp)|| (((AnalogSensor)item.SensorObject).SensorState == AnalogSensorStates.ToLittle))
                             retStateAlarm = TypesAndInterfaces.MapaObjectStates.Error;
                     }
                 }
@@ -375,15 +374,15 @@ namespace Pults
         }
         public TypesAndInterfaces.MapaObjectConnectionStates GetMapaConnectionState()
         {
-            if (CurConnectionState == TypesAndInterfaces.PultConnectionStates.Working)
-                return TypesAndInterfaces.MapaObjectConnectionStates.WorkingMode;
+            if (CurConnectionState == TypesAndInterfaces.PultConnectionStates.MemErConnection)
+                return TypesAndInterfaces.MapaObjectConnectionStates.MemEr;
             else
             {
-                if (CurConnectionState == TypesAndInterfaces.PultConnectionStates.NotConfigured)
-                    return TypesAndInterfaces.MapaObjectConnectionStates.Offline;
-                if ((CurConnectionState == TypesAndInterfaces.PultConnectionStates.ConnectionError) || (CurConnectionState == TypesAndInterfaces.PultConnectionStates.CommunicationError))
+                if (CurConnectionState == TypesAndInterfaces.PultConnectionStates.Unknown)
+                    return TypesAndInterfaces.MapaObjectConnectionStates.Unknown;
+                if ((CurConnectionState == TypesAndInterfaces.PultConnectionStates.ErrorConnection) || (CurConnectionState == TypesAndInterfaces.PultConnectionStates.NoConnection))
                     return TypesAndInterfaces.MapaObjectConnectionStates.Error;
-                return TypesAndInterfaces.MapaObjectConnectionStates.OkConnection;
+                return TypesAndInterfaces.MapaObjectConnectionStates.Good;
             }
         }
         public bool GetIsZametkiShow()
@@ -434,12 +433,12 @@ namespace Pults
                 {
                     ((ISensor)(item.SensorObject)).ClearSensorState();
                 }
-                // The backing field is set first because the property setter ignores Confirmation
-                // while Working. The setter call then only recolors the label.
-                if(CurConnectionState == TypesAndInterfaces.PultConnectionStates.Working)
+                // The backing field is set first because the property setter ignores ConnectionGood
+                // while MemErConnection. The setter call then only recolors the label.
+                if(CurConnectionState == TypesAndInterfaces.PultConnectionStates.MemErConnection)
                 {
-                    prCurConnectionState = TypesAndInterfaces.PultConnectionStates.Confirmation;
-                    CurConnectionState = TypesAndInterfaces.PultConnectionStates.Confirmation;
+                    prCurConnectionState = TypesAndInterfaces.PultConnectionStates.ConnectionGood;
+                    CurConnectionState = TypesAndInterfaces.PultConnectionStates.ConnectionGood;
                 }
                 if (ClearStates != null)
                     ClearStates(this, null);
@@ -719,11 +718,11 @@ namespace Pults
             {
                 return prCurConnectionState;
             }
-            // A Confirmation arriving while Working is dropped, so an acknowledgement cannot pull
-            // the indicator back from Working.
+            // ConnectionGood arriving while MemErConnection is dropped, so an acknowledgement cannot
+            // pull the indicator back from MemErConnection.
             set
             {
-                if((value == TypesAndInterfaces.PultConnectionStates.Confirmation)&&(prCurConnectionState == PultConnectionStates.Working))
+                if((value == TypesAndInterfaces.PultConnectionStates.ConnectionGood)&&(prCurConnectionState == PultConnectionStates.MemErConnection))
                 {
                     return;
                 }
@@ -738,12 +737,12 @@ namespace Pults
                 }
                 else
                 {
-                    // After a connection or communication error, Confirmation is treated as
-                    // recovery and stored as Working. Any other value is stored as given.
-                    if ((prCurConnectionState == PultConnectionStates.ConnectionError) || (prCurConnectionState == PultConnectionStates.CommunicationError))
+                    // After ErrorConnection or NoConnection, ConnectionGood is stored as
+                    // MemErConnection. Any other value is stored as given.
+                    if ((prCurConnectionState == PultConnectionStates.ErrorConnection) || (prCurConnectionState == PultConnectionStates.NoConnection))
                     {
-                        if (value == TypesAndInterfaces.PultConnectionStates.Confirmation)
-                            prCurConnectionState = TypesAndInterfaces.PultConnectionStates.Working;
+                        if (value == TypesAndInterfaces.PultConnectionStates.ConnectionGood)
+                            prCurConnectionState = TypesAndInterfaces.PultConnectionStates.MemErConnection;
                         else
                             prCurConnectionState = value;
                     }
@@ -754,24 +753,24 @@ namespace Pults
                 {
                     // Gray marks the not-configured state. SetConnectionStateString refuses to
                     // write text while the label is gray.
-                    case TypesAndInterfaces.PultConnectionStates.NotConfigured:
+                    case TypesAndInterfaces.PultConnectionStates.Unknown:
                         label2.ForeColor = Color.Black;
                         label2.BackColor = Color.Gray;
                         label2.Text = "";
                         break;
-                    case TypesAndInterfaces.PultConnectionStates.CommunicationError:
+                    case TypesAndInterfaces.PultConnectionStates.NoConnection:
                         label2.ForeColor = Color.Black;
                         label2.BackColor = Color.Red;
                         break;
-                    case TypesAndInterfaces.PultConnectionStates.Confirmation:
+                    case TypesAndInterfaces.PultConnectionStates.ConnectionGood:
                         label2.ForeColor = Color.Black;
                         label2.BackColor = Color.YellowGreen;
                         break;
-                    case TypesAndInterfaces.PultConnectionStates.ConnectionError:
+                    case TypesAndInterfaces.PultConnectionStates.ErrorConnection:
                         label2.ForeColor = Color.Black;
                         label2.BackColor = Color.Red;
                         break;
-                    case PultConnectionStates.Working:
+                    case PultConnectionStates.MemErConnection:
                         label2.ForeColor = Color.Black;
                         label2.BackColor = Color.Yellow;
                         break;
@@ -933,7 +932,7 @@ namespace Pults
             }
             // Bit requests are merged into the pending value, so several bit changes to one
             // register go out as one write. Example: pending 0x0F, bit 5 set to 1 gives 0x2F.
-            if(TempData.ChangeDataType == TypesAndInterfaces.ChangeDataType.BIT)
+            if(TempData.ChangeDataType == TypesAndInterfaces.ChangeDataType.Discrete)
             {
                 RegsToSend[TempData.RegNum].Value = SetBitValue(RegsToSend[TempData.RegNum].Value, TempData.bitNum, TempData.newBitValue);
             }
@@ -1305,7 +1304,7 @@ namespace Pults
         public void SetConnectionState(TypesAndInterfaces.PultConnectionStates ConnState)
         {
             CurConnectionState = ConnState;
-            if(ConnState != PultConnectionStates.NotConfigured)
+            if(ConnState != PultConnectionStates.Unknown)
                 toolStripStatusLabel5.Text = string.Format("Опрос: {0}", DateTime.Now.ToString("dd-MM HH:mm"));
         }
         public void SetIsLocal(bool IsLoc)
@@ -1366,7 +1365,7 @@ namespace Pults
             this.Height += 5;
             this.ControlBox = false;
 
-            this.CurConnectionState = PultConnectionStates.NotConfigured;
+            this.CurConnectionState = PultConnectionStates.Unknown;
 
             FormClosing += new FormClosingEventHandler(ComplexPult_FormClosing);
         }
@@ -1452,7 +1451,7 @@ namespace Pults
             // Fixes the maximum size to the size reached after construction, plus 2 px in height.
             this.MaximumSize = new System.Drawing.Size(this.Width, this.Height + 2);
             this.ClientSizeChanged += new EventHandler(SimplePult_ClientSizeChanged);
-            this.CurConnectionState = PultConnectionStates.NotConfigured;
+            this.CurConnectionState = PultConnectionStates.Unknown;
         }
 
         void SimplePult_GotFocus(object sender, EventArgs e)

@@ -160,7 +160,7 @@ namespace Pults
         /// <summary> Регистры для записи </summary>
         private Dictionary<int, int> RegsToWrite = new Dictionary<int, int>();
 
-        public MapaObjectStates AlarmState = MapaObjectStates.None;
+        public MapaObjectStates AlarmState = MapaObjectStates.Unknown;
         public bool IsEditable = false;
         private int prMapPultNumObj = -1;
         public List<int> ListUpdates = new List<int>();
@@ -183,7 +183,7 @@ namespace Pults
         public ObjectSystem()
         {
             this.InitializeComponent();
-            this.SetConnectionState(MapaObjectConnectionStates.None);
+            this.SetConnectionState(MapaObjectConnectionStates.Unknown);
             ArrayValuesAllObjects = new List<int[]>[10];
 
             for (int i = 0; i < 10; i++)
@@ -415,11 +415,11 @@ namespace Pults
             if (objectSys == null) return;
             Color defColor = new Color();
             defColor = Color.Red;
-            // Every console becomes NoPSI, and the label takes the colour of the last console.
+            // Every console becomes NoConnection, and the label takes the colour of the last console.
             // With no consoles it stays Red.
             foreach (IPult item in objectSys.ListObjectPults)
             {
-                item.SetConnectionState(PultConnectionStates.NoPSI);
+                item.SetConnectionState(PultConnectionStates.NoConnection);
                 item.SetConnectionStateString(str1);
                 defColor = item.GetConnectionStateColor();
             }
@@ -446,7 +446,7 @@ namespace Pults
             }
             foreach (IPult item in objectSys.ListObjectPults)
             {
-                item.SetConnectionState(PultConnectionStates.OK);
+                item.SetConnectionState(PultConnectionStates.ConnectionGood);
                 defColor = item.GetConnectionStateColor();
             }
             for (int i = 0; i < objectSys.ErConnPultStates.Count; i++)
@@ -481,7 +481,7 @@ namespace Pults
             // A negative index is ignored. An index past ListObjectPults throws. An index past
             // ErConnPultStates only skips the flag update.
             if (numPsiInObj < 0) return;
-            objectSet.ListObjectPults[numPsiInObj].SetConnectionState(PultConnectionStates.NoPSI);
+            objectSet.ListObjectPults[numPsiInObj].SetConnectionState(PultConnectionStates.NoConnection);
             objectSet.ListObjectPults[numPsiInObj].SetConnectionStateString(str1);
             if (numPsiInObj < objectSet.ErConnPultStates.Count)
             {
@@ -521,7 +521,7 @@ namespace Pults
 
             if (numPsiInObj < 0) return;
             var item = objectSys.ListObjectPults[numPsiInObj];
-            item.SetConnectionState(PultConnectionStates.OK);
+            item.SetConnectionState(PultConnectionStates.ConnectionGood);
             // The console's text resets to "Норма" only when its colour is already Green.
             if (item.GetConnectionStateColor() == Color.Green)
             {
@@ -581,14 +581,14 @@ namespace Pults
         public void ClearPults()
         {
             // The parent is reset first, then this window, with the same steps for both. Every
-            // console gets "Норма", and consoles in OK have their loss flag cleared and the OK
-            // path rerun.
+            // console gets "Норма", and consoles in ConnectionGood have their loss flag cleared
+            // and SetOKPSIConnection rerun.
             if (ParentObject != null)
                 foreach (IPult item in ParentObject.ListObjectPults)
                 {
                     item.ClearState();
                     item.SetConnectionStateString(PSI_STATE_NORMAL1);
-                    if (item.GetConnectionState() == PultConnectionStates.OK)
+                    if (item.GetConnectionState() == PultConnectionStates.ConnectionGood)
                     {
                         // Relies on ErConnPultStates being index-aligned with ListObjectPults.
                         ParentObject.ErConnPultStates[ParentObject.ListObjectPults.IndexOf(item)] = true;
@@ -600,7 +600,7 @@ namespace Pults
             {
                 item.ClearState();
                 item.SetConnectionStateString(PSI_STATE_NORMAL1);
-                if (item.GetConnectionState() == PultConnectionStates.OK)
+                if (item.GetConnectionState() == PultConnectionStates.ConnectionGood)
                 {
                     ErConnPultStates[ListObjectPults.IndexOf(item)] = true;
                     SetOKPSIConnection(ListObjectPults.IndexOf(item));
@@ -1081,28 +1081,28 @@ namespace Pults
         }
 
         /// <summary>
-        /// Link state is read back from the label colour. Gray means None, Red means NoSvyaz,
-        /// Yellow means PerdacheTS and YellowGreen means Norma. Any other colour, Green included,
-        /// gives None.
+        /// Link state is read back from the label colour. Gray means Unknown, Red means Error,
+        /// Yellow means MemEr and YellowGreen means Good. Any other colour, Green included,
+        /// gives Unknown.
         /// </summary>
         public MapaObjectConnectionStates GetConnectionState()
         {
-            MapaObjectConnectionStates tempState = MapaObjectConnectionStates.None;
+            MapaObjectConnectionStates tempState = MapaObjectConnectionStates.Unknown;
             if (label2.BackColor == Color.Gray)
             {
-                tempState = MapaObjectConnectionStates.None;
+                tempState = MapaObjectConnectionStates.Unknown;
             }
             if (label2.BackColor == Color.Red)
             {
-                tempState = MapaObjectConnectionStates.NoSvyaz;
+                tempState = MapaObjectConnectionStates.Error;
             }
             if (label2.BackColor == Color.Yellow)
             {
-                tempState = MapaObjectConnectionStates.PerdacheTS;
+                tempState = MapaObjectConnectionStates.MemEr;
             }
             if (label2.BackColor == Color.YellowGreen)
             {
-                tempState = MapaObjectConnectionStates.Norma;
+                tempState = MapaObjectConnectionStates.Good;
             }
             return tempState;
         }
@@ -1581,7 +1581,7 @@ namespace Pults
 
         /// <summary>
         /// Also stamps the poll time label. It rebuilds ErConn from every console's link state and
-        /// picks the highest alarm level: Alarm, then AlarmFixed, then Normal, then None.
+        /// picks the highest alarm level: Error, then Mem, then Good, then Unknown.
         /// </summary>
         public void UpdateAlarm()
         {
@@ -1594,29 +1594,28 @@ namespace Pults
             {
                 TempLOS.Add(pult.GetMapaAlarmState());
                 tempC = pult.GetConnectionState();
-                // NoUSD and NoPSI add the console address to ErConn. OK and Wait remove it. Any
-                // other state leaves ErConn as it was.
-                if (tempC == PultConnectionStates.NoUSD ||
-                        tempC == PultConnectionStates.NoPSI)
+                // ErrorConnection and NoConnection add the console address to ErConn. ConnectionGood
+                // removes it. Any other state leaves ErConn as it was.
+                if (tempC == PultConnectionStates.ErrorConnection ||
+                        tempC == PultConnectionStates.NoConnection)
                 {
                     if (!ErConn.Contains(pult.GetAdress()))
                         ErConn.Add(pult.GetAdress());
                 }
                 else
-                    if (tempC == PultConnectionStates.OK ||
-                            tempC == PultConnectionStates.Wait)
+                    if (tempC == PultConnectionStates.ConnectionGood)
                     {
                         if (ErConn.Contains(pult.GetAdress()))
                             ErConn.Remove(pult.GetAdress());
                     }
             }
 
-            if (TempLOS.Contains(MapaObjectStates.Alarm))
+            if (TempLOS.Contains(MapaObjectStates.Error))
             {
-                AlarmState = MapaObjectStates.Alarm;
-                // The red flag shows only when two or more consoles are in Alarm. For example
-                // states [Alarm, Normal, Alarm] show it, while a single Alarm clears the image.
-                if (TempLOS.IndexOf(MapaObjectStates.Alarm) != TempLOS.LastIndexOf(MapaObjectStates.Alarm))
+                AlarmState = MapaObjectStates.Error;
+                // The red flag shows only when two or more consoles are in Error. For example
+                // states [Error, Good, Error] show it, while a single Error clears the image.
+                if (TempLOS.IndexOf(MapaObjectStates.Error) != TempLOS.LastIndexOf(MapaObjectStates.Error))
                 {
                     pictureBox1.Image = Properties.Resources.flag_red;
                     if (ParentObject != null)
@@ -1629,11 +1628,11 @@ namespace Pults
                         ParentObject.pictureBox1.Image = null;
                 }
             }
-            else if (TempLOS.Contains(MapaObjectStates.AlarmFixed))
+            else if (TempLOS.Contains(MapaObjectStates.Mem))
             {
-                AlarmState = MapaObjectStates.AlarmFixed;
-                // Same rule for AlarmFixed: at least two consoles are needed for the yellow flag.
-                if (TempLOS.IndexOf(MapaObjectStates.AlarmFixed) != TempLOS.LastIndexOf(MapaObjectStates.AlarmFixed))
+                AlarmState = MapaObjectStates.Mem;
+                // Same rule for Mem: at least two consoles are needed for the yellow flag.
+                if (TempLOS.IndexOf(MapaObjectStates.Mem) != TempLOS.LastIndexOf(MapaObjectStates.Mem))
                 {
                     pictureBox1.Image = Properties.Resources.flag_yellow1;
                     if (ParentObject != null)
@@ -1646,13 +1645,13 @@ namespace Pults
                         ParentObject.pictureBox1.Image = null;
                 }
             }
-            else if (TempLOS.Contains(MapaObjectStates.Normal))
+            else if (TempLOS.Contains(MapaObjectStates.Good))
             {
-                AlarmState = MapaObjectStates.Normal;
+                AlarmState = MapaObjectStates.Good;
             }
             else
             {
-                AlarmState = MapaObjectStates.None;
+                AlarmState = MapaObjectStates.Unknown;
             }
         }
 

@@ -175,7 +175,7 @@ namespace Pults
 		/// <param name="newStr">Новый текст состояния связи</param>
 		public void SetConnectionStateString(string newStr)
 		{
-            // Gray is the Undefined colour set by CurConnectionState, so text is written only once
+            // Gray is the Unknown colour set by CurConnectionState, so text is written only once
             // a real link state is known.
             if (label2.BackColor != System.Drawing.Color.Gray)
 			{
@@ -375,25 +375,25 @@ namespace Pults
 		/// <returns></returns>
 		public MapaObjectStates GetMapaAlarmState()
 		{
-			// The three passes below set precedence. Error beats Alarm, and Alarm beats Warning,
+			// The three passes below set precedence. Error beats Mem,
 			// because each later pass may overwrite the result of the earlier ones.
-			var retState = MapaObjectStates.Ready; //возвращаемый результат(0-готов, 1-внимание, 2-тревога, 3-ошибка)
+			var retState = MapaObjectStates.Good; //возвращаемый результат(0-готов, 1-внимание, 2-тревога, 3-ошибка)
 			//WARNING Section
 			foreach (var curselem in ListOfSensors)
 			{
 				if (((ISensor)curselem.SensorObject).GetSensorType() == typeof(AlarmSensor))
 				{
-					if (((AlarmSensor)curselem.SensorObject).SensorState == AlarmSensorStates.warning)
+					if (((AlarmSensor)curselem.SensorObject).SensorState == AlarmSensorStates.memAlarm)
 					{
-						// A warning sensor whose label is yellow counts as Alarm for the map icon,
-						// not Warning.
+						// A remembered alarm whose label is yellow counts as Error for the map icon,
+						// not Mem.
 						if (((ISensor)curselem.SensorObject).GetLabel2BackColor() == System.Drawing.Color.Yellow)
 						{
-							retState = MapaObjectStates.Alarm;
+							retState = MapaObjectStates.Error;
 						}
-						else if (retState != MapaObjectStates.Alarm)
+						else if (retState != MapaObjectStates.Error)
 						{
-							retState = MapaObjectStates.Warning;
+							retState = MapaObjectStates.Mem;
 						}
 					}
 				}
@@ -403,24 +403,24 @@ namespace Pults
 					{
 						if (((ISensor)curselem.SensorObject).GetLabel2BackColor() == System.Drawing.Color.Yellow)
 						{
-							retState = MapaObjectStates.Alarm;
+							retState = MapaObjectStates.Error;
 						}
-						else if (retState != MapaObjectStates.Alarm)
+						else if (retState != MapaObjectStates.Error)
 						{
-							retState = MapaObjectStates.Warning;
+							retState = MapaObjectStates.Mem;
 						}
 					}
 				}
 				else if (((ISensor)curselem.SensorObject).GetSensorType() == typeof(OnOffSensor))
 				{
-					// An on/off sensor that is on, or in the undefined1 state, raises at most
-					// Warning.
-					if ((((OnOffSensor)curselem.SensorObject).SensorState == InfoSensorStates.on) ||
-					    (((OnOffSensor)curselem.SensorObject).SensorState == InfoSensorStates.undefined1))
+					// An on/off sensor that is On, or Unknown, raises at most
+					// Mem.
+					if ((((OnOffSensor)curselem.SensorObject).SensorState == InfoSensorStates.On) ||
+					    (((OnOffSensor)curselem.SensorObject).SensorState == InfoSensorStates.Unknown))
 					{
-						if (retState != MapaObjectStates.Alarm)
+						if (retState != MapaObjectStates.Error)
 						{
-							retState = MapaObjectStates.Warning;
+							retState = MapaObjectStates.Mem;
 						}
 					}
 				}
@@ -432,7 +432,7 @@ namespace Pults
 				{
 					if (((AlarmSensor)curselem.SensorObject).SensorState == AlarmSensorStates.Alarm)
 					{
-						retState = MapaObjectStates.Alarm;
+						retState = MapaObjectStates.Error;
 					}
 				}
 			}
@@ -441,7 +441,7 @@ namespace Pults
 			{
 				if (((ISensor)curelem.SensorObject).GetSensorType() == typeof(AlarmSensor))
 				{
-					if (((AlarmSensor)curelem.SensorObject).SensorState == AlarmSensorStates.AlarmError)
+					if (((AlarmSensor)curelem.SensorObject).SensorState == AlarmSensorStates.Alarm)
 					{
 						retState = MapaObjectStates.Error;
 					}
@@ -450,7 +450,7 @@ namespace Pults
 				{
 					// An analog sensor below its range is reported the same way as an analog
 					// error.
-					if ((((AnalogSensor)curelem.SensorObject).SensorState == AnalogSensorStates.Error)||(((AnalogSensor)curelem.SensorObject).SensorState == AnalogSensorStates.UnderRange))
+					if ((((AnalogSensor)curelem.SensorObject).SensorState == AnalogSensorStates.ToUp)||(((AnalogSensor)curelem.SensorObject).SensorState == AnalogSensorStates.ToLittle))
 					{
 						retState = MapaObjectStates.Error;
 					}
@@ -464,12 +464,12 @@ namespace Pults
 		/// <returns></returns>
 		public MapaObjectConnectionStates GetMapaConnectionState()
 		{
-			// Disconnected maps to Error and port errors map to Warning. Every other state,
-			// including Wait, shows as Normal on the map.
-			if (CurConnectionState == PultConnectionStates.Disconnected) return MapaObjectConnectionStates.Error;
-			if (CurConnectionState == PultConnectionStates.Undefined) return MapaObjectConnectionStates.Undefined;
-			if ((CurConnectionState == PultConnectionStates.ErrorComPort) || (CurConnectionState == PultConnectionStates.ErrorComNotFound)) return MapaObjectConnectionStates.Warning;
-			return MapaObjectConnectionStates.Normal;
+			// MemErConnection maps to Error, ErrorConnection and NoConnection map to MemEr. Every
+			// other state, including ConnectionGood, shows as Good on the map.
+			if (CurConnectionState == PultConnectionStates.MemErConnection) return MapaObjectConnectionStates.Error;
+			if (CurConnectionState == PultConnectionStates.Unknown) return MapaObjectConnectionStates.Unknown;
+			if ((CurConnectionState == PultConnectionStates.ErrorConnection) || (CurConnectionState == PultConnectionStates.NoConnection)) return MapaObjectConnectionStates.MemEr;
+			return MapaObjectConnectionStates.Good;
 		}
 		/// <summary>
 		/// Метод, возвращающий, нужно ли отображать заметки в мнемосхеме
@@ -532,13 +532,13 @@ namespace Pults
 					((ISensor)t.SensorObject).ClearSensorState();
 				}
 				// ВАЖНО
-				if (CurConnectionState == PultConnectionStates.Disconnected)
+				if (CurConnectionState == PultConnectionStates.MemErConnection)
 				{
-					// The backing field is set first because the setter ignores Wait while the
-					// state is Disconnected. The second assignment then runs the setter so the
+					// The backing field is set first because the setter ignores ConnectionGood while
+					// the state is MemErConnection. The second assignment then runs the setter so the
 					// label is recoloured.
-					prCurConnectionState = PultConnectionStates.Wait;
-					CurConnectionState = PultConnectionStates.Wait;
+					prCurConnectionState = PultConnectionStates.ConnectionGood;
+					CurConnectionState = PultConnectionStates.ConnectionGood;
 				}
 				// КОНЕЦ ВАЖНО
 				if (ClearStates != null)
@@ -941,9 +941,9 @@ namespace Pults
 			get { return prCurConnectionState; }
 			set
 			{
-				// A Wait request never overrides Disconnected, so a lost link stays shown until
-				// ClearState moves the backing field to Wait first.
-				if ((value == PultConnectionStates.Wait) && (prCurConnectionState == PultConnectionStates.Disconnected)) return;
+				// ConnectionGood never overrides MemErConnection, so a lost link stays shown until
+				// ClearState moves the backing field to ConnectionGood first.
+				if ((value == PultConnectionStates.ConnectionGood) && (prCurConnectionState == PultConnectionStates.MemErConnection)) return;
 				// A console with both PultID 0 and address 0 is shown as special. Its stored state
 				// and the label's special marking are left unchanged.
 				if ((PultID == 0) && (PultAdress == 0))// если пульт помечен как нулевой, то он особый
@@ -957,14 +957,14 @@ namespace Pults
 				{
 
 
-					// After a port error, an incoming Wait is turned into Disconnected. Polling
+					// After a port error, an incoming ConnectionGood is turned into MemErConnection. Polling
 					// resuming after a port failure therefore shows as a lost link rather than a
-					// normal wait.
-					if (prCurConnectionState == PultConnectionStates.ErrorComPort || prCurConnectionState == PultConnectionStates.ErrorComNotFound)
+					// good one.
+					if (prCurConnectionState == PultConnectionStates.ErrorConnection || prCurConnectionState == PultConnectionStates.NoConnection)
 					{
-						if (value == PultConnectionStates.Wait)
+						if (value == PultConnectionStates.ConnectionGood)
 						{
-							prCurConnectionState = PultConnectionStates.Disconnected;
+							prCurConnectionState = PultConnectionStates.MemErConnection;
 						}
 						else
 						{
@@ -981,26 +981,26 @@ namespace Pults
 				// listed here, such as a normal link, leaves the label as it was.
 				switch (prCurConnectionState)
 				{
-					case (PultConnectionStates.Undefined):
+					case (PultConnectionStates.Unknown):
 						label2.ForeColor = System.Drawing.Color.Black;
 						label2.BackColor = System.Drawing.Color.Gray;
-						// Gray with empty text marks Undefined. SetConnectionStateString relies on
+						// Gray with empty text marks Unknown. SetConnectionStateString relies on
 						// Gray to refuse new text while the state is unknown.
 						label2.Text = "";
 						break;
-					case (PultConnectionStates.ErrorComNotFound):
+					case (PultConnectionStates.NoConnection):
 						label2.ForeColor = System.Drawing.Color.Black;
 						label2.BackColor = System.Drawing.Color.Red;
 						break;
-					case (PultConnectionStates.Wait):
+					case (PultConnectionStates.ConnectionGood):
 						label2.ForeColor = System.Drawing.Color.Black;
 						label2.BackColor = System.Drawing.Color.YellowGreen;
 						break;
-					case (PultConnectionStates.Disconnected):
+					case (PultConnectionStates.MemErConnection):
 						label2.ForeColor = System.Drawing.Color.Black;
 						label2.BackColor = System.Drawing.Color.Yellow;
 						break;
-                    case (PultConnectionStates.ErrorComPort):
+                    case (PultConnectionStates.ErrorConnection):
 						label2.ForeColor = System.Drawing.Color.Black;
 						label2.BackColor = System.Drawing.Color.Red;
 						break;
@@ -1243,7 +1243,7 @@ namespace Pults
 			}
 			// A bit request changes one bit of the queued value and keeps its other bits. A
 			// register request replaces the whole word.
-			if (NewSendData.ChangeDataType == ChangeDataType.bit)
+			if (NewSendData.ChangeDataType == ChangeDataType.Discrete)
 			{
 				RegsToSend[NewSendData.RegNum].Value = SetBitValue(RegsToSend[NewSendData.RegNum].Value, NewSendData.bitNum, NewSendData.newBitValue);
 			}
@@ -1459,13 +1459,13 @@ namespace Pults
 			// The stored key level is applied after the sensors are added, so it replaces the
 			// value AddSensor generated.
 			KeyLevel = curPultData.KeyLevel;
-			// Consoles with an ID of 0 or below cannot flip, start in Wait and collapse the sensor
+			// Consoles with an ID of 0 or below cannot flip, start in ConnectionGood and collapse the sensor
 			// panel to 4 pixels.
 			if (PultID <= 0)
 			{
 				SetIsOpenFlip(false);
 				CanFlip = false;
-				SetConnectionState(PultConnectionStates.Wait);
+				SetConnectionState(PultConnectionStates.ConnectionGood);
 				panelSensors.Size = new System.Drawing.Size(panelSensors.Size.Width, 4);
 			}
 			// Формирование списка адресов для данного пульта
@@ -1615,7 +1615,7 @@ namespace Pults
 			{
 				SetIsOpenFlip(false);
 				CanFlip = false;
-				SetConnectionState(PultConnectionStates.Wait);
+				SetConnectionState(PultConnectionStates.ConnectionGood);
 			}
 			// Формирование списка адресов для данного пульта
 			MapAdrList = new List<int>();
@@ -1723,9 +1723,9 @@ namespace Pults
 		public void SetConnectionState(PultConnectionStates ConnState)
 		{
 			CurConnectionState = ConnState;
-			if (ConnState != PultConnectionStates.Undefined)
+			if (ConnState != PultConnectionStates.Unknown)
 			{
-				// Every state except Undefined stamps the poll time shown on the console.
+				// Every state except Unknown stamps the poll time shown on the console.
 				OprosLabel.Text = string.Format("Опрос: {0}",DateTime.Now.ToString("dd-MM HH:mm"));
 			}
 		}
@@ -1877,7 +1877,7 @@ namespace Pults
 			panelSensors.MouseDown += panelSensors_MouseDown;
 			panelBottom.MouseDown += panelSensors_MouseDown;
 			FormClosing += SimplePult_FormClosing;
-			CurConnectionState = PultConnectionStates.Undefined;
+			CurConnectionState = PultConnectionStates.Unknown;
 		}
 		/// <summary>
 		/// Если не в режиме редактирования - на крестик - спрятать, иначе - закрыть.
@@ -1978,7 +1978,7 @@ namespace Pults
 			// The window cannot grow beyond the size reached after placing the sensors.
 			MaximumSize = new System.Drawing.Size(Width, Height + 2);
 			ClientSizeChanged += SimplePult_ClientSizeChanged;
-			CurConnectionState = PultConnectionStates.Undefined;
+			CurConnectionState = PultConnectionStates.Unknown;
 		}
 		/// <summary>
 		/// Метод добавлениия рамки выделения при выборе пульта

@@ -11,13 +11,7 @@ namespace TypesAndInterfaces
         NoSound,
         accidentLong,
         every4sec,
-        every8sec,
-        OTKL = NoSound,
-        NULL = NoSound,
-        SALARM = accidentLong,
-        Alarm = accidentLong,
-        Dangerous = accidentLong,
-        PRERIVISTOYA = every4sec
+        every8sec
     };
 
     /// <summary>
@@ -28,12 +22,7 @@ namespace TypesAndInterfaces
         Normal,
         Alarm,
         memAlarm,
-        NotActive,
-        warning = memAlarm,
-        Information = memAlarm,
-        AlarmError = Alarm,
-        Warning = Alarm,
-        Error = Alarm
+        NotActive
     };
 
     /// <summary>
@@ -45,11 +34,7 @@ namespace TypesAndInterfaces
         Normal,
         ToLittle,
         ToUp,
-        Warning,
-        UnderRange = ToLittle,
-        AdminCriticalValue = ToLittle,
-        Error = ToUp,
-        CriticalValue = ToUp
+        Warning
     };
 
     /// <summary>
@@ -58,9 +43,7 @@ namespace TypesAndInterfaces
     public enum ChangeDataType
     {
         Discrete,
-        Register,
-        bit = Discrete,
-        BIT = Discrete
+        Register
     };
 
     /// <summary>

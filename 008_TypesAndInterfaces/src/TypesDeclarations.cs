@@ -69,7 +69,6 @@ namespace TypesAndInterfaces
         /// </summary>
         F03,
         F04,
-        rfReadRegistryIn = F04,
     };
 
     /// <summary>
@@ -89,12 +88,7 @@ namespace TypesAndInterfaces
         /// </summary>
         Bit,                     // битовый тип данных  
         Byte,                    // байтовый тип данных от опроса слов из объекта
-        TwoByte,                 // двух байтовый тип от опроса и битов и байтов
-        TypeByte = Byte,
-        UNSIGN = TwoByte,
-        Discrete = Bit,
-        FloatData = TwoByte,
-        tyintReg = TwoByte
+        TwoByte                  // двух байтовый тип от опроса и битов и байтов
     }; // Тип описания структур входной информации объекта : 
 
     /// <summary>
@@ -215,10 +209,7 @@ namespace TypesAndInterfaces
         /// transmitted selector.
         /// </summary>
         F0x10 = 1,     // 16 модбас функция = multiple holding
-        F0x06 = 2,     // 6 модбас функция = single holding
-        FC16 = F0x10,
-        PresetMultipleReg = F0x10,
-        FC6 = F0x06
+        F0x06 = 2      // 6 модбас функция = single holding
     };  // Тип выбора функции записи WriteFunctionSelector - выбор функции
 
     /// <summary>
@@ -241,19 +232,7 @@ namespace TypesAndInterfaces
         /// <summary>
         /// Ошабка
         /// </summary>
-        Error,
-        None = Unknown,
-        cNone = Unknown,
-        Normal = Good,
-        cOk = Good,
-        Ready = Good,
-        NotActive = Good,
-        AlarmFixed = Mem,
-        cAlarmMuted = Mem,
-        Warning = Mem,
-        Information = Mem,
-        Alarm = Error,
-        cAlarm = Error
+        Error
     };  // Возможные статусы состояния объектов на карте пультов
 
     /// <summary>
@@ -277,21 +256,7 @@ namespace TypesAndInterfaces
         /// <summary>
         /// Требует подтверждения
         /// </summary>
-        MemEr,
-        None = Unknown,
-        cNoConnection = Unknown,
-        Undefined = Unknown,
-        Offline = Unknown,
-        Norma = Good,
-        cOnline = Good,
-        Normal = Good,
-        OkConnection = Good,
-        NoSvyaz = Error,
-        cOffline = Error,
-        PerdacheTS = MemEr,
-        cSelecting = MemEr,
-        Warning = MemEr,
-        WorkingMode = MemEr
+        MemEr
     }; // Возможные статусы состояния соединения объектов на карте пультов
 
     /// <summary>
@@ -312,13 +277,7 @@ namespace TypesAndInterfaces
         /// <summary>
         /// Выключен
         /// </summary>
-        Off,
-        Inf = Unknown,
-        NULL = Unknown,
-        undefined1 = Unknown,
-        on = On,
-        Active = On,
-        OnOffSwitchOn = On
+        Off
     }; // Информация о состоянии сенсора - включён или выключен
 
     /// <summary>
@@ -349,20 +308,7 @@ namespace TypesAndInterfaces
         /// <summary>
         /// Ошибка, требующая подтверждения
         /// </summary>
-        MemErConnection,
-        Undefined = Unknown,
-        NotConfigured = Unknown,
-        Wait = ConnectionGood,
-        Confirmation = ConnectionGood,
-        OK = ConnectionGood,
-        Disconnected = MemErConnection,
-        Working = MemErConnection,
-        ErrorComPort = ErrorConnection,
-        ConnectionError = ErrorConnection,
-        NoUSD = ErrorConnection,
-        ErrorComNotFound = NoConnection,
-        CommunicationError = NoConnection,
-        NoPSI = NoConnection
+        MemErConnection
     }; // Состояние соединения с пультом(объектом)
 
     /// <summary>

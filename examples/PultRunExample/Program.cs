@@ -19,7 +19,7 @@ namespace PultRunExample
     static class Program
     {
         // The object's map and link states, one word per value of MapaObjectStates and
-        // MapaObjectConnectionStates (each value has several names, so ToString() does not tell them).
+        // MapaObjectConnectionStates, as the README names them.
         static readonly string[] MapWords = { "none", "normal", "remembered", "alarm" };
         static readonly string[] LinkWords = { "unknown", "ok", "lost", "remembered" };
 
