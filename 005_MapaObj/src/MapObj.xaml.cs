@@ -15,7 +15,7 @@ namespace MapaObj
 		public double prScale = 1;
 
 		MapaObjectStates prAlarmState;
-		MapaObjectConnectionStates prConnactionState;
+		MapaObjectConnectionStates prConnectionState;
 		int prNum;
 		Point prLocation;
 		bool prVisible;
@@ -32,7 +32,7 @@ namespace MapaObj
 			// no subscribers yet, so these initial calls raise nothing.
 			InitializeComponent();			
 			prAlarmState = MapaObjectStates.Unknown;
-			prConnactionState = MapaObjectConnectionStates.Unknown;
+			prConnectionState = MapaObjectConnectionStates.Unknown;
 			prNum = 0;
 			prLocation = new Point(0, 0)  ;
 			prVisible = true;
@@ -166,7 +166,7 @@ namespace MapaObj
 
 		public MapaObjectConnectionStates GetConnectionState()
 		{
-			return prConnactionState;
+			return prConnectionState;
 		}
 
 		public int GetObjNum()
@@ -269,27 +269,27 @@ namespace MapaObj
 		public void SetConnectionStates(MapaObjectConnectionStates NewState, bool update = true)
 		{
 			// Raises the event only when the link first becomes Error. It fires before
-			// prConnactionState changes, so handlers still see the previous state.
-			if (NewState == MapaObjectConnectionStates.Error && prConnactionState != NewState)
+			// prConnectionState changes, so handlers still see the previous state.
+			if (NewState == MapaObjectConnectionStates.Error && prConnectionState != NewState)
 			{
 				if (ChangeState != null)
 					ChangeState(this, e);
 			}
 
-			prConnactionState = NewState;
-			if (prConnactionState == MapaObjectConnectionStates.Unknown)
+			prConnectionState = NewState;
+			if (prConnectionState == MapaObjectConnectionStates.Unknown)
 			{
 				ConnectionEl.Fill = new SolidColorBrush(Colors.LightGray);
 			}
 			else
 			{
-				if (prConnactionState == MapaObjectConnectionStates.Error)
+				if (prConnectionState == MapaObjectConnectionStates.Error)
 				{
 					ConnectionEl.Fill = new SolidColorBrush(Colors.IndianRed);
 				}
 				else
 				{
-					if (prConnactionState == MapaObjectConnectionStates.MemEr)
+					if (prConnectionState == MapaObjectConnectionStates.MemEr)
 					{
 						ConnectionEl.Fill = new SolidColorBrush(Colors.Yellow);
 
@@ -298,7 +298,7 @@ namespace MapaObj
 					{
 						// Connection states other than these four leave the previous fill
 						// unchanged.
-						if (prConnactionState == MapaObjectConnectionStates.Good)
+						if (prConnectionState == MapaObjectConnectionStates.Good)
 						{
 							ConnectionEl.Fill = new SolidColorBrush(Colors.LightGreen);
 						}
@@ -315,7 +315,7 @@ namespace MapaObj
 		{
 			if (NewScale > prMaxScale)
 			{
-				double sc = NewScale > (double)1 ? (double)1 : NewScale;
+				double sc = NewScale > 1 ? 1 : NewScale;
 
 				this.VisualTransform = null;
 				this.VisualTransform = new ScaleTransform(1, 1);
