@@ -9,7 +9,7 @@ using System.Text.RegularExpressions;
 /// </summary>
 public static class SQLScriptsExecutor
 {
-    public static bool ExecuteSQLScriptFromFolder(System.Data.SqlClient.SqlConnection dbConn, string scriptsFolder, bool dbConnectuseIntegratedCon, string dbUsrPwd)
+    public static bool ExecuteSQLScriptFromFolder(System.Data.SqlClient.SqlConnection dbConn, string scriptsFolder, bool useIntegratedSecurity, string dbUsrPwd)
     {
         // Following block disables MARS so we make sure all query results are closed before being able to execute non query.
         var tempConnectionString = dbConn.ConnectionString;
@@ -17,7 +17,7 @@ public static class SQLScriptsExecutor
         // switched off. A connection string without the key is left unchanged.
         tempConnectionString = Regex.Replace(tempConnectionString, "MultipleActiveResultSets=TRUE", "MultipleActiveResultSets=FALSE", RegexOptions.IgnoreCase);
 
-        if (!dbConnectuseIntegratedCon)
+        if (!useIntegratedSecurity)
         {
             // The ConnectionString read from an opened connection normally no longer contains the
             // password, so it is set again for SQL authentication. With integrated security,
@@ -82,11 +82,11 @@ public static class SQLScriptsExecutor
                         }
                         catch (Exception ex)
                         {
-                            var lineNumber =sqlCommands.Split('\n').FirstOrDefault();
+                            var firstLine = sqlCommands.Split('\n').FirstOrDefault();
                             var lineNo = 0;
 
-                            if(lineNumber!=null)
-                            lineNo = sOriginal.Take(sOriginal.IndexOf(lineNumber, StringComparison.Ordinal)).Count(c=>c=='\n') + 1;
+                            if(firstLine!=null)
+                            lineNo = sOriginal.Take(sOriginal.IndexOf(firstLine, StringComparison.Ordinal)).Count(c=>c=='\n') + 1;
 
                             // The error names the file and the batch's first line and keeps the
                             // original one inside. Batches already executed stay applied, and the
