@@ -452,7 +452,6 @@ namespace DradeTia.Management.Utility
             //*******************************************************
             // Verify if already exists.
             //*******************************************************
-            bool val;
             // Data and log file names and folders are cut from the full paths at the last
             // backslash. A path with no backslash makes LastIndexOf return -1: the file name part
             // then becomes the whole path and the folder Substring throws. The file name keeps
@@ -496,10 +495,8 @@ namespace DradeTia.Management.Utility
                 // VUEMApps marks it as already set up, and the method then returns false, so Run
                 // stops instead of rerunning the scripts over existing data.
                 dbConn.Open();
-                val =
-                    Application_Shared.SQLDatabaseHelper.CheckSQLTableExistence(ref dbConn,
-                        "VUEMApps");
-                if (val)
+                if (Application_Shared.SQLDatabaseHelper.CheckSQLTableExistence(ref dbConn,
+                        "VUEMApps"))
                 {
                     // Returning false here is reported to Run as a failure of the create step, not
                     // as success.
