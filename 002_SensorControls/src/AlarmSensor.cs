@@ -182,11 +182,11 @@ namespace SensorControls
         public Color BackGroundSensorColor
         {
             // While the sensor is selected the control shows the highlight colour, so the getter
-            // returns the saved colour c1 instead of BackColor.
+            // returns savedBackColor instead of BackColor.
             get
             {
                 if (IsNowEdit)
-                    return c1;
+                    return savedBackColor;
                 else
                     return this.BackColor;
             }
@@ -202,9 +202,9 @@ namespace SensorControls
                 }
                 else
                 {
-                    c1 = value;
-                    c2 = value;
-                    c3 = value;
+                    savedBackColor = value;
+                    savedLabel1BackColor = value;
+                    savedPictureBackColor = value;
                 }
             }
         }
@@ -316,7 +316,7 @@ namespace SensorControls
                 label1.Text = value;
                 // The width is the caption width plus 18 pixels: the 14-pixel lamp at x = 1 and
                 // the caption starting at x = 18.
-                SensorWidth = 18 + (int)label1.Width;
+                SensorWidth = 18 + label1.Width;
             }
         }
 
@@ -818,8 +818,7 @@ namespace SensorControls
 
         public Image GetControllPictogramm()
         {
-            Image im = Properties.Resources.AlrSensorPict;
-            return im;
+            return Properties.Resources.AlrSensorPict;
         }
         #endregion
         #region Внутренние вычисляемые переменные для AlarmSensorControl
@@ -844,7 +843,7 @@ namespace SensorControls
         private EventArgs e;
         private BuzikState prAlarmBuzikType;
         private bool prFlagChangeState;
-        private Color c1, c2, c3;
+        private Color savedBackColor, savedLabel1BackColor, savedPictureBackColor;
         private bool prFlagAutoMemAlrControl;
         private Form actionsForm;
 
@@ -999,9 +998,9 @@ namespace SensorControls
         /// </summary>
         public void SetSensorSelected()
         {
-            c1 = this.BackColor;
-            c2 = label1.BackColor;
-            c3 = pictureBox1.BackColor;
+            savedBackColor = this.BackColor;
+            savedLabel1BackColor = label1.BackColor;
+            savedPictureBackColor = pictureBox1.BackColor;
             pictureBox1.BackColor = Color.FromArgb((192), (255), (192));
             this.BackColor = Color.FromArgb((192), (255), (192));
             label1.BackColor = Color.FromArgb((192), (255), (192));
@@ -1009,9 +1008,9 @@ namespace SensorControls
         }
         public void ClearSensorSelected()
         {
-            this.BackColor = c1;
-            label1.BackColor = c2;
-            pictureBox1.BackColor = c3;
+            this.BackColor = savedBackColor;
+            label1.BackColor = savedLabel1BackColor;
+            pictureBox1.BackColor = savedPictureBackColor;
             IsNowEdit = false;
         }
         #endregion

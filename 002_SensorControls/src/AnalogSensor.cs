@@ -43,11 +43,11 @@ namespace SensorControls
 
         bool prIsSensorNameVisible = false;
 
-        System.Drawing.Color c1 = new System.Drawing.Color();
+        System.Drawing.Color savedBackColor = new System.Drawing.Color();
 
-        System.Drawing.Color c2 = new System.Drawing.Color();
+        System.Drawing.Color savedLabel1BackColor = new System.Drawing.Color();
 
-        System.Drawing.Color c3 = new System.Drawing.Color();
+        System.Drawing.Color savedLabel2BackColor = new System.Drawing.Color();
 
 
         bool prIsFastAdr = false;
@@ -74,7 +74,7 @@ namespace SensorControls
         /// This is set when a reading moves at least DeltaVal from prSravnitelnoeValue; it is
         /// cleared when a state is applied.
         /// </summary>
-        bool needCnangeState = false;
+        bool needChangeState = false;
         AnalogSensorStates prSensState;
 
         System.EventArgs e = null;
@@ -449,41 +449,41 @@ namespace SensorControls
                     // high word and RegNumCur the low word. For example, high 1 and low 10 give 1
                     // * 65536 + 10 = 65546. Nothing is computed until both words have arrived at
                     // least once.
-                    UInt64 NewVal= (UInt64)((UInt64)prValueH * 65536 + (UInt64)prValueL);
-                    double NowR = 0;                    
-                    double NewRRR = Convert.ToDouble(NewVal) * Koef + Differencial;
+                    UInt64 NewVal= (UInt64)prValueH * 65536 + (UInt64)prValueL;
+                    double distance = 0;                    
+                    double newReading = Convert.ToDouble(NewVal) * Koef + Differencial;
                     // In signed mode a high word above 32767 means the 32-bit value is negative,
                     // so 2^32 is subtracted. For example, high 65535 and low 65535 give 4294967295
                     // - 4294967296 = -1, which is then scaled by Koef and shifted by Differencial.
                     if (useOldBitToSetPlusMinus && prValueH > 32767)
                     {
-                        NewRRR = (Convert.ToDouble(NewVal) - 4294967296) * Koef + Differencial;
+                        newReading = (Convert.ToDouble(NewVal) - 4294967296) * Koef + Differencial;
                         // The distance from the value at the last reported state change is
-                        // compared with DeltaVal. Once it reaches DeltaVal, needCnangeState lets
+                        // compared with DeltaVal. Once it reaches DeltaVal, needChangeState lets
                         // CurrentValue report Normal again even if the state itself did not
                         // change.
-                        if (NewRRR > prSravnitelnoeValue)
-                            NowR = NewRRR - prSravnitelnoeValue;
+                        if (newReading > prSravnitelnoeValue)
+                            distance = newReading - prSravnitelnoeValue;
                         else
-                            NowR = prSravnitelnoeValue - NewRRR;
-                        if (NowR >= DeltaVal)
-                            needCnangeState = true;
+                            distance = prSravnitelnoeValue - newReading;
+                        if (distance >= DeltaVal)
+                            needChangeState = true;
                     }
                     else
                     {
-                        NewRRR = Convert.ToDouble(NewVal) * Koef + Differencial;
-                        if (NewRRR > prSravnitelnoeValue)
-                            NowR = NewRRR - prSravnitelnoeValue;
+                        newReading = Convert.ToDouble(NewVal) * Koef + Differencial;
+                        if (newReading > prSravnitelnoeValue)
+                            distance = newReading - prSravnitelnoeValue;
                         else
-                            NowR = prSravnitelnoeValue - NewRRR;
-                        if (NowR >= DeltaVal)
-                            needCnangeState = true;
+                            distance = prSravnitelnoeValue - newReading;
+                        if (distance >= DeltaVal)
+                            needChangeState = true;
                     }
 
                     // The CurrentValue setter redraws the text, picks the state by TopValue and
-                    // BotValue, and raises NeedUpdate. The order matters: needCnangeState must
+                    // BotValue, and raises NeedUpdate. The order matters: needChangeState must
                     // already be set above for the setter to see it.
-                    CurrentValue = NewRRR;
+                    CurrentValue = newReading;
 
                      FirstlyInitValue = false;
                 }
@@ -492,34 +492,34 @@ namespace SensorControls
             {
                 // A single register uses only RegNumCur. A value that arrives for RegNumMem is
                 // stored but ignored here.
-                long NewVal = (long)prValueL;
-                double NowR = 0;
+                long NewVal = prValueL;
+                double distance = 0;
                 
-                double NewRRR;
+                double newReading;
                 // In signed mode a single 16-bit register above 32767 is negative. For example,
                 // 65535 - 65536 = -1 before scaling.
                 if (useOldBitToSetPlusMinus && prValueL > 32767)
                 {
-                    NewRRR = Convert.ToDouble(NewVal - 65536) * Koef + Differencial;
-                    if (NewRRR > prSravnitelnoeValue)
-                        NowR = NewRRR - prSravnitelnoeValue;
+                    newReading = Convert.ToDouble(NewVal - 65536) * Koef + Differencial;
+                    if (newReading > prSravnitelnoeValue)
+                        distance = newReading - prSravnitelnoeValue;
                     else
-                        NowR = prSravnitelnoeValue - NewRRR;
+                        distance = prSravnitelnoeValue - newReading;
 
-                    if (NowR >= DeltaVal)
-                        needCnangeState = true;
+                    if (distance >= DeltaVal)
+                        needChangeState = true;
                 }
                 else
                 {
 
-                    NewRRR = Convert.ToDouble(NewVal) * Koef + Differencial;
-                    if (NewRRR > prSravnitelnoeValue) NowR = NewRRR - prSravnitelnoeValue; else NowR = prSravnitelnoeValue - NewRRR;
+                    newReading = Convert.ToDouble(NewVal) * Koef + Differencial;
+                    if (newReading > prSravnitelnoeValue) distance = newReading - prSravnitelnoeValue; else distance = prSravnitelnoeValue - newReading;
 
-                    if (NowR >= DeltaVal)
-                        needCnangeState = true;
+                    if (distance >= DeltaVal)
+                        needChangeState = true;
                 }
 
-                CurrentValue = NewRRR;
+                CurrentValue = newReading;
 
                 FirstlyInitValue = false;
             }
@@ -549,69 +549,69 @@ namespace SensorControls
                 {
                     if (prValueHSet && prValueLSet)
                     {
-                        UInt64 NewVal = (UInt64)((UInt64)prValueH * 65536 + (UInt64)prValueL);
-                        double NowR = 0;
+                        UInt64 NewVal = (UInt64)prValueH * 65536 + (UInt64)prValueL;
+                        double distance = 0;
 
-                        double NewRRR = Convert.ToDouble(NewVal) * Koef + Differencial;
+                        double newReading = Convert.ToDouble(NewVal) * Koef + Differencial;
 
                         if (useOldBitToSetPlusMinus && prValueH > 32767)
                         {
-                            NewRRR = (Convert.ToDouble(NewVal) - 4294967296) * Koef + Differencial;
-                            if (NewRRR > prSravnitelnoeValue)
-                                NowR = NewRRR - prSravnitelnoeValue;
+                            newReading = (Convert.ToDouble(NewVal) - 4294967296) * Koef + Differencial;
+                            if (newReading > prSravnitelnoeValue)
+                                distance = newReading - prSravnitelnoeValue;
                             else
-                                NowR = prSravnitelnoeValue - NewRRR;
+                                distance = prSravnitelnoeValue - newReading;
 
-                            if (NowR >= DeltaVal)
-                                needCnangeState = true;
+                            if (distance >= DeltaVal)
+                                needChangeState = true;
                         }
                         else
                         {
-                            NewRRR = Convert.ToDouble(NewVal) * Koef + Differencial;
-                            if (NewRRR > prSravnitelnoeValue)
-                                NowR = NewRRR - prSravnitelnoeValue;
+                            newReading = Convert.ToDouble(NewVal) * Koef + Differencial;
+                            if (newReading > prSravnitelnoeValue)
+                                distance = newReading - prSravnitelnoeValue;
                             else
-                                NowR = prSravnitelnoeValue - NewRRR;
+                                distance = prSravnitelnoeValue - newReading;
 
-                            if (NowR >= DeltaVal)
-                                needCnangeState = true;
+                            if (distance >= DeltaVal)
+                                needChangeState = true;
                         }
 
-                        CurrentValue = NewRRR;
+                        CurrentValue = newReading;
 
                          FirstlyInitValue = false;
                     }
                 }
                 else if (NumCur == 1 && prValueLSet)
                 {
-                    long NewVal = (long)prValueL;
-                    double NowR = 0;
+                    long NewVal = prValueL;
+                    double distance = 0;
 
-                    double NewRRR;
+                    double newReading;
                     if (useOldBitToSetPlusMinus && prValueL > 32767)
                     {
-                        NewRRR = Convert.ToDouble(NewVal - 65536) * Koef + Differencial;
-                        if (NewRRR > prSravnitelnoeValue)
-                            NowR = NewRRR - prSravnitelnoeValue;
+                        newReading = Convert.ToDouble(NewVal - 65536) * Koef + Differencial;
+                        if (newReading > prSravnitelnoeValue)
+                            distance = newReading - prSravnitelnoeValue;
                         else
-                            NowR = prSravnitelnoeValue - NewRRR;
+                            distance = prSravnitelnoeValue - newReading;
 
-                        if (NowR >= DeltaVal)
-                            needCnangeState = true;
+                        if (distance >= DeltaVal)
+                            needChangeState = true;
                     }
                     else
                     {
-                        NewRRR = Convert.ToDouble(NewVal) * Koef + Differencial;
-                        if (NewRRR > prSravnitelnoeValue)
-                            NowR = NewRRR - prSravnitelnoeValue;
+                        newReading = Convert.ToDouble(NewVal) * Koef + Differencial;
+                        if (newReading > prSravnitelnoeValue)
+                            distance = newReading - prSravnitelnoeValue;
                         else
-                            NowR = prSravnitelnoeValue - NewRRR;
+                            distance = prSravnitelnoeValue - newReading;
 
-                        if (NowR >= DeltaVal)
-                            needCnangeState = true;
+                        if (distance >= DeltaVal)
+                            needChangeState = true;
                     }
 
-                    CurrentValue = NewRRR;
+                    CurrentValue = newReading;
 
                      FirstlyInitValue = false;
                 }
@@ -710,9 +710,8 @@ namespace SensorControls
         }
 
         public Image GetControllPictogramm()
-        {            
-                Image temp = global::SensorControls.Properties.Resources.product;
-            return temp;
+        {
+            return global::SensorControls.Properties.Resources.product;
         }
 
         public void ChangeSensorTextFont(Font f)
@@ -741,14 +740,14 @@ namespace SensorControls
         }
 
         /// <summary>
-        /// This saves the current colours into c1, c2 and c3 before painting the selection colour.
+        /// This saves the current colours before painting the selection colour.
         /// ClearSensorSelected restores them, so calls must come in pairs.
         /// </summary>
         public void SetSensorSelected()
         {
-            c1 = this.BackColor;
-            c2 = this.label1.BackColor;
-            c3 = this.label2.BackColor;
+            savedBackColor = this.BackColor;
+            savedLabel1BackColor = this.label1.BackColor;
+            savedLabel2BackColor = this.label2.BackColor;
             this.label2.BackColor = System.Drawing.Color.FromArgb(192, 255, 192);
             this.panel1.BackColor = System.Drawing.Color.FromArgb(192, 255, 192);
             this.BackColor = System.Drawing.Color.FromArgb(192, 255, 192);
@@ -758,10 +757,10 @@ namespace SensorControls
 
         public void ClearSensorSelected()
         {
-            this.BackColor = c1;
-            this.label1.BackColor = c2;
-            this.label2.BackColor = c3;
-            this.panel1.BackColor = c3;
+            this.BackColor = savedBackColor;
+            this.label1.BackColor = savedLabel1BackColor;
+            this.label2.BackColor = savedLabel2BackColor;
+            this.panel1.BackColor = savedLabel2BackColor;
             IsNowEdit = false;
         }
 
@@ -834,8 +833,8 @@ namespace SensorControls
             get
             {
                 // While the control is selected for editing, the displayed colour is the selection
-                // colour, so the saved colour c1 is returned instead.
-                if (IsNowEdit) return c1; else return this.BackColor;
+                // colour, so savedBackColor is returned instead.
+                if (IsNowEdit) return savedBackColor; else return this.BackColor;
             }
 
             set
@@ -852,7 +851,7 @@ namespace SensorControls
                 {
                     // During editing, the new colour is stored so that ClearSensorSelected applies
                     // it when the selection ends.
-                    c1 = c2 = c3 = value;
+                    savedBackColor = savedLabel1BackColor = savedLabel2BackColor = value;
                 }
 
             }
@@ -1038,7 +1037,7 @@ namespace SensorControls
                         // comparison in SendData.
                         prSravnitelnoeValue = prValue;
                         prSensState = value;
-                        needCnangeState = false;
+                        needChangeState = false;
                     }
                     else
                         prSensState = value;
@@ -1138,10 +1137,10 @@ namespace SensorControls
                         SensorState = AnalogSensorStates.ToUp;                    
                     else if (prValue < prBotValue)                   
                         SensorState = AnalogSensorStates.ToLittle;                    
-                    else if (needCnangeState || FirstlyInitValue|| OldValue==Double.MaxValue)
+                    else if (needChangeState || FirstlyInitValue|| OldValue==Double.MaxValue)
                     {
                         SensorState = AnalogSensorStates.Normal;                        
-                        needCnangeState = false;
+                        needChangeState = false;
                         FirstlyInitValue = false;
                     }
 

@@ -125,7 +125,7 @@ namespace SensorControls
             ForeGroundSensorColor = cset;
         }
 
-        Color c1, c2, c3;
+        Color savedBackColor, savedLabel1BackColor, savedPictureBackColor;
 
         public DiscreteControl()
         {
@@ -268,9 +268,9 @@ namespace SensorControls
         /// </summary>
         public void SetSensorSelected()
         {
-            c1 = this.BackColor;
-            c2 = label1.BackColor;
-            c3 = pictureBox1.BackColor;
+            savedBackColor = this.BackColor;
+            savedLabel1BackColor = label1.BackColor;
+            savedPictureBackColor = pictureBox1.BackColor;
             pictureBox1.BackColor = Color.FromArgb(192, 255, 192);
             this.BackColor = Color.FromArgb(192, 255, 192);
             label1.BackColor = Color.FromArgb(192, 255, 192);
@@ -279,9 +279,9 @@ namespace SensorControls
 
         public void ClearSensorSelected()
         {
-            this.BackColor = c1;
-            label1.BackColor = c2;
-            pictureBox1.BackColor = c3;
+            this.BackColor = savedBackColor;
+            label1.BackColor = savedLabel1BackColor;
+            pictureBox1.BackColor = savedPictureBackColor;
             IsNowEdit = false;
         }
 
@@ -424,12 +424,12 @@ namespace SensorControls
             c[2] = BackGroundSensorColor.G;
             c[3] = BackGroundSensorColor.B;
             f.cBackGroundSensorColor = c;
-            byte[] c1 = new byte[4];
-            c1[0] = ForeGroundSensorColor.A;
-            c1[1] = ForeGroundSensorColor.R;
-            c1[2] = ForeGroundSensorColor.G;
-            c1[3] = ForeGroundSensorColor.B;
-            f.cForeGroundSensorColor = c1;
+            byte[] savedBackColor = new byte[4];
+            savedBackColor[0] = ForeGroundSensorColor.A;
+            savedBackColor[1] = ForeGroundSensorColor.R;
+            savedBackColor[2] = ForeGroundSensorColor.G;
+            savedBackColor[3] = ForeGroundSensorColor.B;
+            f.cForeGroundSensorColor = savedBackColor;
             f.cRegNumCur = RegNumCur;
             f.cRegNumMem = RegNumMem;
             f.cNumCur = NumCur;
@@ -493,8 +493,7 @@ namespace SensorControls
 
         public System.Drawing.Image GetControllPictogramm()
         {
-            System.Drawing.Image f = SensorControls.Properties.Resources.pin_green2;
-            return f;
+            return SensorControls.Properties.Resources.pin_green2;
         }
 
         [Description("Если true, то при изменении состояния с OFF на ON или ON на OFF генерирует событие ChangeState, что приводит к генерации пультом события ChangeSensorState и записи действий оператора в журнал событий"), Category("Свойства датчика")]
@@ -511,10 +510,10 @@ namespace SensorControls
         [Category("Свойства датчика")]
         public Color BackGroundSensorColor
         {
-            // While the control is selected, the real colours are held in c1..c3 and the visible
-            // colours are the highlight. Reading returns the saved colour, and writing updates the
+            // While the control is selected, the real colours are held in the saved fields and the
+            // visible colours are the highlight. Reading returns the saved colour, and writing updates the
             // saved copies so that ClearSensorSelected applies the new value.
-            get { if (IsNowEdit) { return c1; } else return this.BackColor; }
+            get { if (IsNowEdit) { return savedBackColor; } else return this.BackColor; }
             set
             {
                 if (!IsNowEdit)
@@ -523,7 +522,7 @@ namespace SensorControls
                     label1.BackColor = value;
                     pictureBox1.BackColor = value;
                 }
-                else { c1 = c2 = c3 = value; }
+                else { savedBackColor = savedLabel1BackColor = savedPictureBackColor = value; }
             }
         }
 
@@ -648,11 +647,11 @@ namespace SensorControls
                 // for Off and 1 for On.
                 if (prSensState == InfoSensorStates.Off)
                 {
-                    outInfData.oldValue = (object)0;
+                    outInfData.oldValue = 0;
                 }
-                else if (prSensState == InfoSensorStates.On) { outInfData.oldValue = (object)1; }
-                if (value == InfoSensorStates.Off) { outInfData.newValue = (object)0; }
-                else if (value == InfoSensorStates.On) { outInfData.newValue = (object)1; }
+                else if (prSensState == InfoSensorStates.On) { outInfData.oldValue = 1; }
+                if (value == InfoSensorStates.Off) { outInfData.newValue = 0; }
+                else if (value == InfoSensorStates.On) { outInfData.newValue = 1; }
 
                 outInfData.NameSensor = SensorName;
                 outInfData.TypeSensor = GetComponentName();

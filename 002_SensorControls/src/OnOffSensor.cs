@@ -282,16 +282,16 @@ namespace SensorControls
         {
             this.Location = new Point(NewLocation.X, NewLocation.Y);
         }
-        Color c1;
-        Color c2;
-        Color c3;
+        Color savedBackColor;
+        Color savedLabel1BackColor;
+        Color savedPictureBackColor;
         public void SetSensorSelected()
         {
             // The current colours are saved before the highlight is applied. A second call before
             // ClearSensorSelected would save the highlight itself as the colour to restore.
-            c1 = this.BackColor;
-            c2 = label1.BackColor;
-            c3 = pictureBox1.BackColor;
+            savedBackColor = this.BackColor;
+            savedLabel1BackColor = label1.BackColor;
+            savedPictureBackColor = pictureBox1.BackColor;
             pictureBox1.BackColor = Color.FromArgb(192, 255, 192);
             this.BackColor = Color.FromArgb(192, 255, 192);
             label1.BackColor = Color.FromArgb(192, 255, 192);
@@ -299,9 +299,9 @@ namespace SensorControls
         }
         public void ClearSensorSelected()
         {
-            this.BackColor = c1;
-            label1.BackColor = c2;
-            pictureBox1.BackColor = c3;
+            this.BackColor = savedBackColor;
+            label1.BackColor = savedLabel1BackColor;
+            pictureBox1.BackColor = savedPictureBackColor;
             IsNowEdit = false;
         }
         /// <summary>
@@ -486,71 +486,71 @@ namespace SensorControls
         }
         public Object GetAllData()
         {
-            AllOnOffSensorInitData aaitd;
-            aaitd = new AllOnOffSensorInitData();
-            aaitd.cInitAlarmBuzikType = this.AlarmBuzikType;
-            aaitd.cInitAutoSize = this.AutoSize;
-            aaitd.cInitFlagChangeState = this.FlagChangeState;
-            aaitd.cInitGlass = this.GlassType;
-            aaitd.cName = this.SensorName;
-            aaitd.cPositionX = this.Location.X;
-            aaitd.cPositionY = this.Location.Y;
-            aaitd.cSizeX = this.Size.Width;
-            aaitd.cSizeY = this.Size.Height;
+            AllOnOffSensorInitData initData;
+            initData = new AllOnOffSensorInitData();
+            initData.cInitAlarmBuzikType = this.AlarmBuzikType;
+            initData.cInitAutoSize = this.AutoSize;
+            initData.cInitFlagChangeState = this.FlagChangeState;
+            initData.cInitGlass = this.GlassType;
+            initData.cName = this.SensorName;
+            initData.cPositionX = this.Location.X;
+            initData.cPositionY = this.Location.Y;
+            initData.cSizeX = this.Size.Width;
+            initData.cSizeY = this.Size.Height;
             Byte[] B1 = new byte[4];
             // Bytes are stored in A, R, G, B order. SetAllData passes them back to
             // Color.FromArgb(a, r, g, b) in the same order, so for example {255, 0, 128, 0}
             // restores an opaque green.
             B1[0] = BackGroundSensorColor.A; B1[1] = BackGroundSensorColor.R; B1[2] = BackGroundSensorColor.G; B1[3] = BackGroundSensorColor.B;
-            aaitd.cBackGroundSensorColor = B1;
+            initData.cBackGroundSensorColor = B1;
             Byte[] B2 = new byte[4];
             B2[0] = ForeGroundSensorColor.A; B2[1] = ForeGroundSensorColor.R; B2[2] = ForeGroundSensorColor.G; B2[3] = ForeGroundSensorColor.B;
-            aaitd.cForeGroundSensorColor = B2;
-            aaitd.cRegNumCur = this.RegNumCur;
-            aaitd.cRegNumMem = this.RegNumMem;
-            aaitd.cNumCur = this.NumCur;
-            aaitd.cNumMem = this.NumMem;
-            aaitd.cFastAdr = this.GetFastAdr();
-            aaitd.cIsFastSensor = this.GetIsFastSensor();
-            aaitd.cIsSensorVisibleOnObject = this.IsSensorVisibleOnObject;
-            aaitd.cIsSensorNameVisible = this.IsSensorNameVisible;
-            aaitd.cReadingFunction = this.CurReadingFunction;
-            return aaitd;
+            initData.cForeGroundSensorColor = B2;
+            initData.cRegNumCur = this.RegNumCur;
+            initData.cRegNumMem = this.RegNumMem;
+            initData.cNumCur = this.NumCur;
+            initData.cNumMem = this.NumMem;
+            initData.cFastAdr = this.GetFastAdr();
+            initData.cIsFastSensor = this.GetIsFastSensor();
+            initData.cIsSensorVisibleOnObject = this.IsSensorVisibleOnObject;
+            initData.cIsSensorNameVisible = this.IsSensorNameVisible;
+            initData.cReadingFunction = this.CurReadingFunction;
+            return initData;
         }
 
         public void SetAllData(Object InSetData)
         {
-            AllOnOffSensorInitData aaitdP;
-            aaitdP = new AllOnOffSensorInitData();
+            AllOnOffSensorInitData initData;
+            initData = new AllOnOffSensorInitData();
             // Fast-sensor settings are reset first, and the values from InSetData are applied at
             // the end.
             SetIsFastSensor(false);
             SetFastAdr(0);
-            aaitdP.cIsFastSensor = false;
-            aaitdP.cFastAdr = 0;
+            initData.cIsFastSensor = false;
+            initData.cFastAdr = 0;
             // The cast throws if InSetData is not an AllOnOffSensorInitData, and the control's
             // fields have already been reset to non-fast by that point.
-            aaitdP = (AllOnOffSensorInitData)InSetData;
-            this.AlarmBuzikType = aaitdP.cInitAlarmBuzikType;
-            this.AutoSize = aaitdP.cInitAutoSize;
-            this.FlagChangeState = aaitdP.cInitFlagChangeState;
-            this.GlassType = aaitdP.cInitGlass;
-            this.SensorName = aaitdP.cName;
-            this.Location = new Point(aaitdP.cPositionX, aaitdP.cPositionY);
-            this.Size = new Size(aaitdP.cSizeX, aaitdP.cSizeY);
+            initData = (AllOnOffSensorInitData)InSetData;
+            this.AlarmBuzikType = initData.cInitAlarmBuzikType;
+            this.AutoSize = initData.cInitAutoSize;
+            this.FlagChangeState = initData.cInitFlagChangeState;
+            this.GlassType = initData.cInitGlass;
+            this.SensorName = initData.cName;
+            this.Location = new Point(initData.cPositionX, initData.cPositionY);
+            this.Size = new Size(initData.cSizeX, initData.cSizeY);
             this.ForeGroundSensorColor = Color.FromArgb(
-                Convert.ToInt32(aaitdP.cForeGroundSensorColor[0]), Convert.ToInt32(aaitdP.cForeGroundSensorColor[1]), Convert.ToInt32(aaitdP.cForeGroundSensorColor[2]), Convert.ToInt32(aaitdP.cForeGroundSensorColor[3]));
+                Convert.ToInt32(initData.cForeGroundSensorColor[0]), Convert.ToInt32(initData.cForeGroundSensorColor[1]), Convert.ToInt32(initData.cForeGroundSensorColor[2]), Convert.ToInt32(initData.cForeGroundSensorColor[3]));
             this.BackGroundSensorColor = Color.FromArgb(
-                Convert.ToInt32(aaitdP.cBackGroundSensorColor[0]), Convert.ToInt32(aaitdP.cBackGroundSensorColor[1]), Convert.ToInt32(aaitdP.cBackGroundSensorColor[2]), Convert.ToInt32(aaitdP.cBackGroundSensorColor[3]));
-            this.NumMem = aaitdP.cNumMem;
-            this.NumCur = aaitdP.cNumCur;
-            this.RegNumMem = aaitdP.cRegNumMem;
-            this.RegNumCur = aaitdP.cRegNumCur;
-            this.CurReadingFunction = aaitdP.cReadingFunction;
-            this.IsSensorVisibleOnObject = aaitdP.cIsSensorVisibleOnObject;
-            this.IsSensorNameVisible = aaitdP.cIsSensorNameVisible;
-            this.SetIsFastSensor(aaitdP.cIsFastSensor);
-            this.SetFastAdr(aaitdP.cFastAdr);
+                Convert.ToInt32(initData.cBackGroundSensorColor[0]), Convert.ToInt32(initData.cBackGroundSensorColor[1]), Convert.ToInt32(initData.cBackGroundSensorColor[2]), Convert.ToInt32(initData.cBackGroundSensorColor[3]));
+            this.NumMem = initData.cNumMem;
+            this.NumCur = initData.cNumCur;
+            this.RegNumMem = initData.cRegNumMem;
+            this.RegNumCur = initData.cRegNumCur;
+            this.CurReadingFunction = initData.cReadingFunction;
+            this.IsSensorVisibleOnObject = initData.cIsSensorVisibleOnObject;
+            this.IsSensorNameVisible = initData.cIsSensorNameVisible;
+            this.SetIsFastSensor(initData.cIsFastSensor);
+            this.SetFastAdr(initData.cFastAdr);
             // After a restore the sensor counts as not yet read. State changes made outside
             // SendData, for example through SetSensorData, then raise no ChangeState.
             this.firstly_init_value = true;
@@ -561,9 +561,7 @@ namespace SensorControls
         }
         public Image GetControllPictogramm()
         {
-            Image tmpImage;
-            tmpImage = global::SensorControls.Properties.Resources.bullet_square_green;
-            return tmpImage;
+            return global::SensorControls.Properties.Resources.bullet_square_green;
         }
 
         #region
@@ -640,9 +638,9 @@ namespace SensorControls
         {
             get
             {
-                // While the control is selected, its real background is held in c1, because
+                // While the control is selected, its real background is held in savedBackColor, because
                 // BackColor is showing the highlight.
-                if (IsNowEdit) return c1;
+                if (IsNowEdit) return savedBackColor;
                 else return this.BackColor;
             }
             set
@@ -658,9 +656,9 @@ namespace SensorControls
                     // While selected, the new colour goes into the saved slots, so
                     // ClearSensorSelected restores it instead of the colour in effect before
                     // selection.
-                    c1 = value;
-                    c2 = value;
-                    c3 = value;
+                    savedBackColor = value;
+                    savedLabel1BackColor = value;
+                    savedPictureBackColor = value;
                 }
             }
         }
