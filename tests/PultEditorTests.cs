@@ -53,7 +53,7 @@ namespace Tests
                 foreach (TreeNode node in tree.Nodes[0].Nodes)
                 {
                     tree.SelectedNode = node;
-                    Call("button1_Click");
+                    Call("buttonAddElement_Click");
                 }
             }
 
@@ -120,7 +120,7 @@ namespace Tests
                 var editor = new Editor();
                 editor.Call("MenuProjectMakeSimple_Click");
                 editor.Field<TreeView>("treeViewControls").SelectedNode = null;
-                editor.Call("button1_Click");
+                editor.Call("buttonAddElement_Click");
                 Assert.Equal(0, editor.Pult.GetNumsOfSensors());
 
                 editor.SetField("EditablePultIsSaved", true);
@@ -130,7 +130,7 @@ namespace Tests
 
                 UiHelper.WhileModal(form => form.DialogResult = DialogResult.No, () => editor.Call("MenuFileClose_Click"));
                 Assert.Null(editor.Field<Form>("editpult"));
-                Assert.False(editor.CanEdit("button1", "button2", "MenuFileSave", "MenuFileSaveAs"));
+                Assert.False(editor.CanEdit("buttonAddElement", "buttonRemoveElement", "MenuFileSave", "MenuFileSaveAs"));
                 editor.Form.Close();
             });
         }
@@ -144,10 +144,10 @@ namespace Tests
                 editor.Call("MenuProjectMakeSimple_Click");
                 editor.AddEveryKind();
                 var grid = editor.Field<PropertyGrid>("propertyGrid1");
-                editor.Call("Form1_SelectNewComponent", editor.Pult);
-                editor.Call("Form1_SelectNewComponent", editor.Pult.GetSensor(0));
+                editor.Call("Pult_SelectNewComponent", editor.Pult);
+                editor.Call("Pult_SelectNewComponent", editor.Pult.GetSensor(0));
                 Assert.Equal(new[] { "Свойства датчика" }, GridCategories(grid));
-                editor.Call("Form1_SelectNewComponent", editor.Pult);
+                editor.Call("Pult_SelectNewComponent", editor.Pult);
                 Assert.Equal(new[] { "Свойства пульта" }, GridCategories(grid));
                 editor.Form.Close();
             });
@@ -173,7 +173,7 @@ namespace Tests
                 var messages = new List<string>();
                 UiHelper.WhileModal(form =>
                 {
-                    if (!(form is Form2)) { messages.Add(form.Text); form.Close(); return; }
+                    if (!(form is AddressTableForm)) { messages.Add(form.Text); form.Close(); return; }
                     var grid = UiHelper.Find<DataGridView>(form, "dataGridViewSensors");
                     Assert.Equal(6, grid.Rows.Count);
                     TypeIntoCell(grid, 2, "12");

@@ -34,8 +34,8 @@ namespace PultEditor
             this.toolStripMenuItem5 = new System.Windows.Forms.ToolStripMenuItem();
             this.statusStrip1 = new System.Windows.Forms.StatusStrip();
             this.StatusText = new System.Windows.Forms.ToolStripStatusLabel();
-            this.button1 = new System.Windows.Forms.Button();
-            this.button2 = new System.Windows.Forms.Button();
+            this.buttonAddElement = new System.Windows.Forms.Button();
+            this.buttonRemoveElement = new System.Windows.Forms.Button();
             this.openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
             this.saveFileDialog1 = new System.Windows.Forms.SaveFileDialog();
             this.splitContainer1 = new System.Windows.Forms.SplitContainer();
@@ -205,35 +205,35 @@ namespace PultEditor
             this.StatusText.Size = new System.Drawing.Size(118, 17);
             this.StatusText.Text = "toolStripStatusLabel1";
             // 
-            // button1
+            // buttonAddElement
             // 
-            this.button1.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(192)))), ((int)(((byte)(255)))), ((int)(((byte)(192)))));
-            this.button1.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.button1.Image = global::PultEditor.Properties.Resources.node_add;
-            this.button1.Location = new System.Drawing.Point(4, 12);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(139, 25);
-            this.button1.TabIndex = 0;
-            this.button1.Text = "Добавить элемент";
-            this.button1.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
-            this.button1.UseVisualStyleBackColor = false;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.buttonAddElement.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(192)))), ((int)(((byte)(255)))), ((int)(((byte)(192)))));
+            this.buttonAddElement.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.buttonAddElement.Image = global::PultEditor.Properties.Resources.node_add;
+            this.buttonAddElement.Location = new System.Drawing.Point(4, 12);
+            this.buttonAddElement.Name = "buttonAddElement";
+            this.buttonAddElement.Size = new System.Drawing.Size(139, 25);
+            this.buttonAddElement.TabIndex = 0;
+            this.buttonAddElement.Text = "Добавить элемент";
+            this.buttonAddElement.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
+            this.buttonAddElement.UseVisualStyleBackColor = false;
+            this.buttonAddElement.Click += new System.EventHandler(this.buttonAddElement_Click);
             // 
-            // button2
+            // buttonRemoveElement
             // 
-            this.button2.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(192)))), ((int)(((byte)(192)))));
-            this.button2.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
-            this.button2.Image = global::PultEditor.Properties.Resources.node_delete;
-            this.button2.Location = new System.Drawing.Point(148, 12);
-            this.button2.Name = "button2";
-            this.button2.Size = new System.Drawing.Size(139, 25);
-            this.button2.TabIndex = 1;
-            this.button2.Text = "Удалить элемент";
-            this.button2.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            this.button2.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
-            this.button2.UseCompatibleTextRendering = true;
-            this.button2.UseVisualStyleBackColor = false;
-            this.button2.Click += new System.EventHandler(this.button2_Click);
+            this.buttonRemoveElement.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(192)))), ((int)(((byte)(192)))));
+            this.buttonRemoveElement.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
+            this.buttonRemoveElement.Image = global::PultEditor.Properties.Resources.node_delete;
+            this.buttonRemoveElement.Location = new System.Drawing.Point(148, 12);
+            this.buttonRemoveElement.Name = "buttonRemoveElement";
+            this.buttonRemoveElement.Size = new System.Drawing.Size(139, 25);
+            this.buttonRemoveElement.TabIndex = 1;
+            this.buttonRemoveElement.Text = "Удалить элемент";
+            this.buttonRemoveElement.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            this.buttonRemoveElement.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
+            this.buttonRemoveElement.UseCompatibleTextRendering = true;
+            this.buttonRemoveElement.UseVisualStyleBackColor = false;
+            this.buttonRemoveElement.Click += new System.EventHandler(this.buttonRemoveElement_Click);
             // 
             // openFileDialog1
             // 
@@ -304,9 +304,9 @@ namespace PultEditor
             // 
             // groupBox1
             // 
-            this.groupBox1.Controls.Add(this.button1);
+            this.groupBox1.Controls.Add(this.buttonAddElement);
             this.groupBox1.Controls.Add(this.btnValidate);
-            this.groupBox1.Controls.Add(this.button2);
+            this.groupBox1.Controls.Add(this.buttonRemoveElement);
             this.groupBox1.Dock = System.Windows.Forms.DockStyle.Top;
             this.groupBox1.Location = new System.Drawing.Point(0, 0);
             this.groupBox1.Name = "groupBox1";
@@ -344,7 +344,7 @@ namespace PultEditor
             this.MinimumSize = new System.Drawing.Size(800, 480);
             this.Name = "PultEditorMainForm";
             this.Text = "Редактор пультов";
-            this.Resize += new System.EventHandler(this.Form1_Resize);
+            this.Resize += new System.EventHandler(this.PultEditorMainForm_Resize);
             this.menuStrip1.ResumeLayout(false);
             this.menuStrip1.PerformLayout();
             this.statusStrip1.ResumeLayout(false);
@@ -376,10 +376,10 @@ namespace PultEditor
         private System.Windows.Forms.ToolStripMenuItem HelpToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem4;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem5;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button buttonAddElement;
         private System.Windows.Forms.OpenFileDialog openFileDialog1;
         private System.Windows.Forms.SaveFileDialog saveFileDialog1;
-        private System.Windows.Forms.Button button2;
+        private System.Windows.Forms.Button buttonRemoveElement;
         private System.Windows.Forms.SplitContainer splitContainer1;
         private System.Windows.Forms.TreeView treeViewControls;
         private System.Windows.Forms.PropertyGrid propertyGrid1;

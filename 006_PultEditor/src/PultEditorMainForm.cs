@@ -23,7 +23,7 @@ namespace PultEditor
         public int GlobalSensorNum = 0;
         public int GlobalAnalogSensorNum = 0;
 
-        public Form2 FormTable = new Form2();
+        public AddressTableForm FormTable = new AddressTableForm();
         public PultEditorMainForm()
         {
             InitializeComponent();
@@ -31,8 +31,8 @@ namespace PultEditor
             MenuFileSave.Enabled  = false;
             MenuFileSaveAs.Enabled = false;
             InitToolBox();
-            button1.Enabled = false;
-            button2.Enabled = false;
+            buttonAddElement.Enabled = false;
+            buttonRemoveElement.Enabled = false;
             this.IsMdiContainer = true;
         }
         
@@ -93,7 +93,7 @@ namespace PultEditor
         /// Above a form width of 800 the left panel is fixed at 300 pixels; otherwise it takes 35%
         /// of the width. For example, at width 700 it gets (int)(0.35*700) = 244.
         /// </summary>
-        private void Form1_Resize(object sender, EventArgs e)
+        private void PultEditorMainForm_Resize(object sender, EventArgs e)
         {
             if (this.Width > 800)
             {
@@ -133,16 +133,16 @@ namespace PultEditor
             editpult.MdiParent  = this;
             ((IPult)editpult).StartEditableMode();
             ((IPult)editpult).SetIsElementsMoveable(false);
-            ((IPult)editpult).SelectNewComponent += new System.EventHandler(this.Form1_SelectNewComponent);
+            ((IPult)editpult).SelectNewComponent += new System.EventHandler(this.Pult_SelectNewComponent);
             editpult.FormBorderStyle = System.Windows.Forms.FormBorderStyle.SizableToolWindow;
             editpult.ControlBox = false;
             editpult.Show();
             // Called with a dummy sender so the side panel is sized again once the child window
             // has been added.
-            Form1_Resize(0, new EventArgs());
+            PultEditorMainForm_Resize(0, new EventArgs());
             HaveEditablePult = true;
-            button1.Enabled = true;
-            button2.Enabled = true;
+            buttonAddElement.Enabled = true;
+            buttonRemoveElement.Enabled = true;
             EditablePultIsSaved = false;
             LastPathSavedPult = null;
             MenuFileClose.Enabled = true;
@@ -161,7 +161,7 @@ namespace PultEditor
         /// the "Свойства пульта" category for the pult form and only "Свойства датчика" for a
         /// sensor.
         /// </summary>
-        private void Form1_SelectNewComponent(object sender, EventArgs e)
+        private void Pult_SelectNewComponent(object sender, EventArgs e)
         {
             if (sender is Form)
             {
@@ -204,7 +204,7 @@ namespace PultEditor
                 AS.BorderStyle = BorderStyle.FixedSingle;
             }
             ((IPult)editpult).AddSensor(AS, typeof(SensorControls.AlarmSensor));
-            // EditablePultIsSaved becomes false in button1_Click, and Save is switched on.
+            // EditablePultIsSaved becomes false in buttonAddElement_Click, and Save is switched on.
             MenuFileSave.Enabled = true;            
         }
 
@@ -213,7 +213,7 @@ namespace PultEditor
         /// edit mode. Selecting the root node "Датчики" matches no kind, so nothing is added, but
         /// the last existing sensor is still put into edit mode.
         /// </summary>
-        private void button1_Click(object sender, EventArgs e)
+        private void buttonAddElement_Click(object sender, EventArgs e)
         {
             // SelectedNode is null when no node has been selected, and nothing is added then.
             if (treeViewControls.SelectedNode == null) return;
@@ -370,8 +370,8 @@ namespace PultEditor
                     fl = null;
                     editpult.MdiParent = this;
                     ((IPult)editpult).StartEditableMode();
-                    ((IPult)editpult).SelectNewComponent += new System.EventHandler(this.Form1_SelectNewComponent);
-                    Form1_Resize(0, new EventArgs());
+                    ((IPult)editpult).SelectNewComponent += new System.EventHandler(this.Pult_SelectNewComponent);
+                    PultEditorMainForm_Resize(0, new EventArgs());
                     HaveEditablePult = true;
                     // A freshly opened pult counts as unsaved and has no save path, so the first
                     // Save asks for a file name instead of writing back to the file just opened.
@@ -383,12 +383,12 @@ namespace PultEditor
 
                     ((IPult)editpult).LoadPult(openFileDialog1.FileName);
 
-                    Form1_Resize(0, new EventArgs());
+                    PultEditorMainForm_Resize(0, new EventArgs());
 
                     editpult.Show();
 
-                    button1.Enabled = true;
-                    button2.Enabled = true;
+                    buttonAddElement.Enabled = true;
+                    buttonRemoveElement.Enabled = true;
                 }
             }
             else
@@ -476,8 +476,8 @@ namespace PultEditor
                 if (EditablePultIsSaved)
                 {
                     HaveEditablePult = false;
-                    button1.Enabled = false;
-                    button2.Enabled = false;
+                    buttonAddElement.Enabled = false;
+                    buttonRemoveElement.Enabled = false;
                     MenuFileSave.Enabled = false;
                     MenuFileSaveAs.Enabled = false;
                     editpult.Close();
@@ -500,8 +500,8 @@ namespace PultEditor
                         editpult.Close(); 
                         editpult = null;
                         HaveEditablePult = false;
-                        button1.Enabled = false;
-                        button2.Enabled = false;
+                        buttonAddElement.Enabled = false;
+                        buttonRemoveElement.Enabled = false;
                         MenuFileSave.Enabled = false;
                         MenuFileSaveAs.Enabled = false;
                         LastPathSavedPult = null;
@@ -518,7 +518,7 @@ namespace PultEditor
         /// Removes the element selected in the pult, but only when the property grid shows a sensor
         /// and not the pult form itself. An index of -1 means nothing is selected.
         /// </summary>
-        private void button2_Click(object sender, EventArgs e)
+        private void buttonRemoveElement_Click(object sender, EventArgs e)
         {
             int num = ((IPult)editpult).GetSelectedElementNum();
             if (num > -1)
@@ -550,12 +550,12 @@ namespace PultEditor
             ((IPult)editpult).SetIsElementsMoveable(true);
             editpult.FormBorderStyle = System.Windows.Forms.FormBorderStyle.SizableToolWindow;            
             editpult.ControlBox = false;
-            ((IPult)editpult).SelectNewComponent += new System.EventHandler(this.Form1_SelectNewComponent);
+            ((IPult)editpult).SelectNewComponent += new System.EventHandler(this.Pult_SelectNewComponent);
             editpult.Show();
-            Form1_Resize(0, new EventArgs());
+            PultEditorMainForm_Resize(0, new EventArgs());
             HaveEditablePult = true;
-            button1.Enabled = true;
-            button2.Enabled = true;
+            buttonAddElement.Enabled = true;
+            buttonRemoveElement.Enabled = true;
             EditablePultIsSaved = false;
             LastPathSavedPult = null;
             MenuFileClose.Enabled = true;
@@ -609,7 +609,7 @@ namespace PultEditor
 
         private void MakeCommandToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            Form3 formScript = new Form3();
+            ScriptForm formScript = new ScriptForm();
             formScript.ShowDialog();
             if (formScript.IsOk == true)
             {

@@ -7,7 +7,7 @@ namespace PultEditor
     /// <summary>
     /// Окно ввода команды скрипта: одна строка, разбиваемая на слова
     /// </summary>
-    public class Form3 : Form
+    public class ScriptForm : Form
     {
         public bool IsOk;
         public List<string> resScript = new List<string>();
@@ -15,7 +15,7 @@ namespace PultEditor
         private Button buttonOk;
         private Button buttonCancel;
 
-        public Form3()
+        public ScriptForm()
         {
             this.textBoxScript = new TextBox();
             this.buttonOk = new Button();
@@ -44,7 +44,7 @@ namespace PultEditor
             this.buttonCancel.Size = new System.Drawing.Size(75, 23);
             this.buttonCancel.Text = "Отмена";
             // 
-            // Form3
+            // ScriptForm
             // 
             this.AcceptButton = this.buttonOk;
             this.CancelButton = this.buttonCancel;
@@ -53,7 +53,7 @@ namespace PultEditor
             this.Controls.Add(this.buttonOk);
             this.Controls.Add(this.buttonCancel);
             this.FormBorderStyle = FormBorderStyle.FixedToolWindow;
-            this.Name = "Form3";
+            this.Name = "ScriptForm";
             this.StartPosition = FormStartPosition.CenterParent;
             this.Text = "Скрипт";
             this.ResumeLayout(false);

@@ -10,14 +10,14 @@ namespace PultEditor
     /// При закрытии изменённые регистры записываются в те же датчики, а ListOfAdrs получает
     /// используемые ими регистры без повторов.
     /// </summary>
-    public class Form2 : Form
+    public class AddressTableForm : Form
     {
         public List<object> ListOfSensors { get; set; }
         public List<int> ListOfAdrs = new List<int>();
         private DataGridView dataGridViewSensors;
         private ComboBox comboBoxAdrs;
 
-        public Form2()
+        public AddressTableForm()
         {
             this.dataGridViewSensors = new DataGridView();
             this.comboBoxAdrs = new ComboBox();
@@ -46,15 +46,15 @@ namespace PultEditor
             this.comboBoxAdrs.DropDownStyle = ComboBoxStyle.DropDownList;
             this.comboBoxAdrs.Name = "comboBoxAdrs";
             // 
-            // Form2
+            // AddressTableForm
             // 
             this.ClientSize = new System.Drawing.Size(600, 300);
             this.Controls.Add(this.dataGridViewSensors);
             this.Controls.Add(this.comboBoxAdrs);
-            this.Name = "Form2";
+            this.Name = "AddressTableForm";
             this.StartPosition = FormStartPosition.CenterParent;
             this.Text = "Таблица адресов";
-            this.FormClosing += new FormClosingEventHandler(this.Form2_FormClosing);
+            this.FormClosing += new FormClosingEventHandler(this.AddressTableForm_FormClosing);
             ((System.ComponentModel.ISupportInitialize)(this.dataGridViewSensors)).EndInit();
             this.ResumeLayout(false);
         }
@@ -116,7 +116,7 @@ namespace PultEditor
             UpdateComboBoxData();
         }
 
-        private void Form2_FormClosing(object sender, FormClosingEventArgs e)
+        private void AddressTableForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             ListOfAdrs = CollectAdrs();
         }
