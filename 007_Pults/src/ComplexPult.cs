@@ -145,10 +145,10 @@ namespace Pults
                 for (int i = 0; i < ListOfSensors.Count; i++)
                 {
                     TypesAndInterfaces.InitSensorData newInitData = new InitSensorData();
-                    newInitData.BotValue = ((ISensor)(ListOfSensors[i].SensorObject)).GetBotValue();
-                    newInitData.TopValue = ((ISensor)(ListOfSensors[i].SensorObject)).GetTopValue();
-                    newInitData.SensorName = ((ISensor)(ListOfSensors[i].SensorObject)).GetSensorName();
-                    newInitData.SensorActionDescription = ((ISensor)(ListOfSensors[i].SensorObject)).SensorActionDescription;
+                    newInitData.BotValue = ListOfSensors[i].SensorObject.GetBotValue();
+                    newInitData.TopValue = ListOfSensors[i].SensorObject.GetTopValue();
+                    newInitData.SensorName = ListOfSensors[i].SensorObject.GetSensorName();
+                    newInitData.SensorActionDescription = ListOfSensors[i].SensorObject.SensorActionDescription;
                     CurSensorInitData.Add(newInitData);
                 }
                 WasSensInited = true;
@@ -166,10 +166,10 @@ namespace Pults
             {
                 if (i<ListOfSensors.Count)
                 {
-                    ((ISensor)(ListOfSensors[i].SensorObject)).SetSensorName(InSensData[i].SensorName);
-                    ((ISensor)(ListOfSensors[i].SensorObject)).SetTopValue(InSensData[i].TopValue);
-                    ((ISensor)(ListOfSensors[i].SensorObject)).SetBotValue(InSensData[i].BotValue);
-                    ((ISensor)(ListOfSensors[i].SensorObject)).SensorActionDescription = InSensData[i].SensorActionDescription;
+                    ListOfSensors[i].SensorObject.SetSensorName(InSensData[i].SensorName);
+                    ListOfSensors[i].SensorObject.SetTopValue(InSensData[i].TopValue);
+                    ListOfSensors[i].SensorObject.SetBotValue(InSensData[i].BotValue);
+                    ListOfSensors[i].SensorObject.SensorActionDescription = InSensData[i].SensorActionDescription;
                 }
             }
             // Keeps the caller's list itself as the cached snapshot, so later edits to that list
@@ -181,7 +181,7 @@ namespace Pults
         public bool GetIsSensorVisibleOnObjectPult(int num)
         {
             if (num < ListOfSensors.Count)
-                return ((ISensor)(ListOfSensors[num].SensorObject)).GetIsSensorVisibleOnObject();
+                return ListOfSensors[num].SensorObject.GetIsSensorVisibleOnObject();
             else
                 return false;
         }
@@ -252,9 +252,9 @@ namespace Pults
         {
             foreach(var item in ListOfSensors)
             {
-                if(RegsToSend.ContainsKey(((ISensor)item.SensorObject).GetRegNumCur()) && RegsToSend.ContainsKey(((ISensor)item.SensorObject).GetRegNumMem()))
+                if(RegsToSend.ContainsKey(item.SensorObject.GetRegNumCur()) && RegsToSend.ContainsKey(item.SensorObject.GetRegNumMem()))
                 {
-                    ((ISensor)item.SensorObject).GetSendData();
+                    item.SensorObject.GetSendData();
                 }
             }
         }
@@ -265,21 +265,21 @@ namespace Pults
         public System.Type GetSensorType(int NumS)
         {
             if (NumS < ListOfSensors.Count)
-                return ((ISensor)ListOfSensors[NumS].SensorObject).GetType();
+                return ListOfSensors[NumS].SensorObject.GetType();
             else
                 return typeof(System.Object);
         }
         public object GetSensorData(int NumS)
         {
             if (NumS < ListOfSensors.Count)
-                return ((ISensor)ListOfSensors[NumS].SensorObject).GetSensorData();
+                return ListOfSensors[NumS].SensorObject.GetSensorData();
             else
                 return null;
         }
         public void SetSensorData(int NumS, object Dat)
         {
             if (NumS < ListOfSensors.Count)
-                ((ISensor)ListOfSensors[NumS].SensorObject).SetSensorData(Dat);
+                ListOfSensors[NumS].SensorObject.SetSensorData(Dat);
         }
         bool prIsOpenFlip = true;
         public void SetIsOpenFlip(bool NewState)
@@ -323,21 +323,21 @@ namespace Pults
             TypesAndInterfaces.MapaObjectStates retStateAlarm = TypesAndInterfaces.MapaObjectStates.Good;
             foreach(ListElementSensor item in ListOfSensors)
             {
-                if(((ISensor)item.SensorObject).GetSensorType() == typeof(AlarmSensor))
+                if(item.SensorObject.GetSensorType() == typeof(AlarmSensor))
                 {
                     if(((AlarmSensor)item.SensorObject).SensorState == AlarmSensorStates.memAlarm)
                         retStateAlarm = TypesAndInterfaces.MapaObjectStates.Mem;
                 }
                 else
                 {
-                    if(((ISensor)item.SensorObject).GetSensorType() == typeof(AnalogSensor))
+                    if(item.SensorObject.GetSensorType() == typeof(AnalogSensor))
                     {
                         if(((AnalogSensor)item.SensorObject).SensorState == AnalogSensorStates.Warning)
                             retStateAlarm = TypesAndInterfaces.MapaObjectStates.Mem;
                     }
                     else
                     {
-                        if(((ISensor)item.SensorObject).GetSensorType() == typeof(OnOffSensor))
+                        if(item.SensorObject.GetSensorType() == typeof(OnOffSensor))
                         {
                             if(((OnOffSensor)item.SensorObject).SensorState == InfoSensorStates.On)
                                 retStateAlarm = TypesAndInterfaces.MapaObjectStates.Mem;
@@ -348,7 +348,7 @@ namespace Pults
             // An alarm sensor in Alarm gives Mem here; the pass below raises it to Error.
             foreach(ListElementSensor item in ListOfSensors)
             {
-                if(((ISensor)item.SensorObject).GetSensorType() == typeof(AlarmSensor))
+                if(item.SensorObject.GetSensorType() == typeof(AlarmSensor))
                 {
                     if(((AlarmSensor)item.SensorObject).SensorState == AlarmSensorStates.Alarm)
                         retStateAlarm = TypesAndInterfaces.MapaObjectStates.Mem;
@@ -356,14 +356,14 @@ namespace Pults
             }
             foreach(ListElementSensor item in ListOfSensors)
             {
-                if(((ISensor)item.SensorObject).GetSensorType() == typeof(AlarmSensor))
+                if(item.SensorObject.GetSensorType() == typeof(AlarmSensor))
                 {
                     if(((AlarmSensor)item.SensorObject).SensorState == AlarmSensorStates.Alarm)
                         retStateAlarm = TypesAndInterfaces.MapaObjectStates.Error;
                 }
                 else
                 {
-                    if(((ISensor)item.SensorObject).GetSensorType() == typeof(AnalogSensor))
+                    if(item.SensorObject.GetSensorType() == typeof(AnalogSensor))
                     {
                         if((((AnalogSensor)item.SensorObject).SensorState == AnalogSensorStates.ToUp)|| (((AnalogSensor)item.SensorObject).SensorState == AnalogSensorStates.ToLittle))
                             retStateAlarm = TypesAndInterfaces.MapaObjectStates.Error;
@@ -422,7 +422,7 @@ namespace Pults
             bool bTrue = true;
             foreach(var item in ListOfSensors)
             {
-                if(!((ISensor)(item.SensorObject)).IsCanClear())
+                if(!item.SensorObject.IsCanClear())
                 {
                     bTrue = false;
                 }
@@ -431,7 +431,7 @@ namespace Pults
             {
                 foreach(var item in ListOfSensors)
                 {
-                    ((ISensor)(item.SensorObject)).ClearSensorState();
+                    item.SensorObject.ClearSensorState();
                 }
                 // The backing field is set first because the property setter ignores ConnectionGood
                 // while MemErConnection. The setter call then only recolors the label.
@@ -612,7 +612,7 @@ namespace Pults
                 {
                     if (ListOfSensors[i].SensorObject is ISensor)
                     {
-                        ((ISensor)ListOfSensors[i].SensorObject).SendData(Adr, NewValue, fadr);
+                        ListOfSensors[i].SensorObject.SendData(Adr, NewValue, fadr);
                     }
                 }
             }
@@ -638,11 +638,11 @@ namespace Pults
                 {
                     if (ListOfSensors[j].SensorObject is ISensor)
                     {
-                        if (((ISensor)ListOfSensors[j].SensorObject).IsAdrInAdrList(MapAdrList[i]))
+                        if (ListOfSensors[j].SensorObject.IsAdrInAdrList(MapAdrList[i]))
                         {
                             if (MapAdrList[i] == adrNeed)
                             {
-                                ((ISensor)ListOfSensors[j].SensorObject).SendData(MapAdrList[i], MapValueList[MapAdrList.IndexOf(MapAdrList[i])]);
+                                ListOfSensors[j].SensorObject.SendData(MapAdrList[i], MapValueList[MapAdrList.IndexOf(MapAdrList[i])]);
                             }
                         }
                     }
@@ -858,20 +858,20 @@ namespace Pults
             newElement.TypeSensor = TypeOfSensor;
             newElement.SensorObject = NewSensor;
             ListOfSensors.Add(newElement);
-            ((ISensor)ListOfSensors[iSensorsCount].SensorObject).ChangeState += new EventHandler(ComplexPult_ChangeState);
-            ((ISensor)ListOfSensors[iSensorsCount].SensorObject).UpdateValue += new EventHandler(ComplexPult_UpdateValue);
-            ((ISensor)ListOfSensors[iSensorsCount].SensorObject).SendRequest += new EventHandler(On_SendRequest);
-            ((ISensor)ListOfSensors[iSensorsCount].SensorObject).NeedUpdate += new EventHandler(ComplexPult_NeedUpdate);
+            ListOfSensors[iSensorsCount].SensorObject.ChangeState += new EventHandler(ComplexPult_ChangeState);
+            ListOfSensors[iSensorsCount].SensorObject.UpdateValue += new EventHandler(ComplexPult_UpdateValue);
+            ListOfSensors[iSensorsCount].SensorObject.SendRequest += new EventHandler(On_SendRequest);
+            ListOfSensors[iSensorsCount].SensorObject.NeedUpdate += new EventHandler(ComplexPult_NeedUpdate);
             iSensorsCount++;
             this.panel1.Controls.Add((Control)ListOfSensors[iSensorsCount - 1].SensorObject);
             // Drag handlers are attached only if editing is on when the sensor is added. Sensors
             // added outside edit mode cannot be dragged later.
             if (IsEditable)
-                ((ISensor)newElement.SensorObject).MouseDown += new MouseEventHandler(SimplePult_MouseDown);
+                newElement.SensorObject.MouseDown += new MouseEventHandler(SimplePult_MouseDown);
             if (IsEditable)
-                ((ISensor)newElement.SensorObject).MouseUp += new MouseEventHandler(SimplePult_MouseUp);
+                newElement.SensorObject.MouseUp += new MouseEventHandler(SimplePult_MouseUp);
             if (IsEditable)
-                ((ISensor)newElement.SensorObject).MouseMove += new MouseEventHandler(SimplePult_MouseMove);
+                newElement.SensorObject.MouseMove += new MouseEventHandler(SimplePult_MouseMove);
             // Keeps the background picture beneath the sensor controls.
             this.pictureBoxFone.SendToBack();
             // The key level is recomputed after every added sensor, so it always reflects the full
@@ -905,16 +905,16 @@ namespace Pults
                         // numbers and its runtime type all match the requester. Twin controls on
                         // the same registers then show the same state. The requester matches
                         // itself and gets its own state back.
-                        bool IsJustOneCur     = ((ISensor)(ListOfSensors[i].SensorObject)).GetRegNumCur()  == ((ISensor)(TempData.cthis)).GetRegNumCur();
-                        bool IsJustOneMem     = ((ISensor)(ListOfSensors[i].SensorObject)).GetRegNumMem()  == ((ISensor)(TempData.cthis)).GetRegNumMem();
-                        bool IsNeedToChangeIfJustOne = ((ISensor)(ListOfSensors[i].SensorObject)).GetNumCur() == ((ISensor)(TempData.cthis)).GetNumCur();
-                        bool IsNeedToChangeIfJustOne2 = ((ISensor)(ListOfSensors[i].SensorObject)).GetNumMem() == ((ISensor)(TempData.cthis)).GetNumMem();
-                        bool IsJustSameSensor = ((ISensor)(ListOfSensors[i].SensorObject)).GetType() == ((ISensor)(TempData.cthis)).GetType();
+                        bool IsJustOneCur     = ListOfSensors[i].SensorObject.GetRegNumCur()  == ((ISensor)(TempData.cthis)).GetRegNumCur();
+                        bool IsJustOneMem     = ListOfSensors[i].SensorObject.GetRegNumMem()  == ((ISensor)(TempData.cthis)).GetRegNumMem();
+                        bool IsJustOneNumCur  = ListOfSensors[i].SensorObject.GetNumCur() == ((ISensor)(TempData.cthis)).GetNumCur();
+                        bool IsJustOneNumMem  = ListOfSensors[i].SensorObject.GetNumMem() == ((ISensor)(TempData.cthis)).GetNumMem();
+                        bool IsJustSameSensor = ListOfSensors[i].SensorObject.GetType() == ((ISensor)(TempData.cthis)).GetType();
                         if(IsJustOneCur && IsJustOneMem)
-                         if(IsNeedToChangeIfJustOne && IsNeedToChangeIfJustOne2)
+                         if(IsJustOneNumCur && IsJustOneNumMem)
                           if(IsJustSameSensor)
                         {
-                            ((ISensor)(ListOfSensors[i].SensorObject)).SetSensorData(TempData.cState);
+                            ListOfSensors[i].SensorObject.SetSensorData(TempData.cState);
                         }
                     }
                     catch
@@ -1151,7 +1151,7 @@ namespace Pults
             TypesAndInterfaces.ListElementSensorData temp = new ListElementSensorData();
             for (int i = 0; i < this.iSensorsCount; i++)
             {
-                temp.SensorData = ((ISensor)ListOfSensors[i].SensorObject).GetAllData();
+                temp.SensorData = ListOfSensors[i].SensorObject.GetAllData();
                 temp.TypeSensor = ListOfSensors[i].TypeSensor.ToString();
                 TempPDS.ListOfSensors.Add(temp);
             }
@@ -1263,7 +1263,7 @@ namespace Pults
             TempStr.PultDescription = PultDescription;
             for (int i = 0; i < this.iSensorsCount; i++)
             {
-                temp.SensorData = ((ISensor)ListOfSensors[i].SensorObject).GetAllData();
+                temp.SensorData = ListOfSensors[i].SensorObject.GetAllData();
                 temp.TypeSensor = ListOfSensors[i].TypeSensor.ToString();
                 TempStr.ListOfSensors.Add(temp);
             }
@@ -1406,7 +1406,7 @@ namespace Pults
                 {
                     if (this.sel_num > -1)
                     {
-                        ((ISensor)this.ListOfSensors[this.sel_num].SensorObject).SetLocation(new System.Drawing.Point(((ISensor)this.ListOfSensors[this.sel_num].SensorObject).GetLocation().X + e.X - this.xold, ((ISensor)this.ListOfSensors[this.sel_num].SensorObject).GetLocation().Y + e.Y - this.yold));
+                        this.ListOfSensors[this.sel_num].SensorObject.SetLocation(new System.Drawing.Point(this.ListOfSensors[this.sel_num].SensorObject.GetLocation().X + e.X - this.xold, this.ListOfSensors[this.sel_num].SensorObject.GetLocation().Y + e.Y - this.yold));
                     }
                 }
             }
@@ -1427,7 +1427,7 @@ namespace Pults
             ListOfSensors = new List<ListElementSensor>();
             for (int i = 0; i < NewListSensors.Count; i++)
             {
-                ((ISensor)NewListSensors[i].SensorObject).ChangeState += new EventHandler(ComplexPult_ChangeState);
+                NewListSensors[i].SensorObject.ChangeState += new EventHandler(ComplexPult_ChangeState);
                 this.AddSensor(NewListSensors[i].SensorObject as ISensor, NewListSensors[i].TypeSensor);
             }
             this.ShowIcon = false;

@@ -646,23 +646,23 @@ namespace Pults
                 if (numOfSensors > numOfSensorOnPult) return;
 
                 DiscreteControl discreteControl = ListOfSensors[i].SensorObject as DiscreteControl;
-                DiscreteControl seDiscreteControl = ListObjectPults[ComboListPults.SelectedIndex].GetSensor(numOfSensors) as DiscreteControl;
+                DiscreteControl pultDiscreteControl = ListObjectPults[ComboListPults.SelectedIndex].GetSensor(numOfSensors) as DiscreteControl;
 
-                AnalogControl discreteAnalogControl = ListOfSensors[i].SensorObject as AnalogControl;
-                AnalogControl seDiscreteAnalogControl = ListObjectPults[ComboListPults.SelectedIndex].GetSensor(numOfSensors) as AnalogControl;
+                AnalogControl analogControl = ListOfSensors[i].SensorObject as AnalogControl;
+                AnalogControl pultAnalogControl = ListObjectPults[ComboListPults.SelectedIndex].GetSensor(numOfSensors) as AnalogControl;
 
-                if (discreteControl != null && seDiscreteControl != null)
+                if (discreteControl != null && pultDiscreteControl != null)
                 {
-                    discreteControl.MarkedWait.Visible = seDiscreteControl.MarkedWait.Visible;
-                    discreteControl.MarkedWait.BackColor = seDiscreteControl.MarkedWait.BackColor;
-                    discreteControl.isNeedConfirmation = seDiscreteControl.isNeedConfirmation;
+                    discreteControl.MarkedWait.Visible = pultDiscreteControl.MarkedWait.Visible;
+                    discreteControl.MarkedWait.BackColor = pultDiscreteControl.MarkedWait.BackColor;
+                    discreteControl.isNeedConfirmation = pultDiscreteControl.isNeedConfirmation;
                 }
 
-                if (discreteAnalogControl != null && seDiscreteAnalogControl != null)
+                if (analogControl != null && pultAnalogControl != null)
                 {
-                    discreteAnalogControl.MarkedWait.Visible = seDiscreteAnalogControl.MarkedWait.Visible;
-                    discreteAnalogControl.MarkedWait.BackColor = seDiscreteAnalogControl.MarkedWait.BackColor;
-                    discreteAnalogControl.isNeedConfirmation = seDiscreteAnalogControl.isNeedConfirmation;
+                    analogControl.MarkedWait.Visible = pultAnalogControl.MarkedWait.Visible;
+                    analogControl.MarkedWait.BackColor = pultAnalogControl.MarkedWait.BackColor;
+                    analogControl.isNeedConfirmation = pultAnalogControl.isNeedConfirmation;
                 }
                 i++;
             }
@@ -1211,7 +1211,7 @@ namespace Pults
         /// </summary>
         public bool AddPult(IPult NewPult)
         {
-            bool tempb;
+            bool isAdded;
             try
             {
                 this.ListObjectPults.Add(NewPult);
@@ -1227,13 +1227,13 @@ namespace Pults
                 UpdateComboFromProg = true;
                 ComboListPults.SelectedIndex = this.ComboListPults.Items.Count - 1;
                 ErConnPultStates.Add(true);
-                tempb = true;
+                isAdded = true;
             }
             catch
             {
-                tempb = false;
+                isAdded = false;
             }
-            return tempb;
+            return isAdded;
         }
 
         /// <summary>
@@ -1276,22 +1276,22 @@ namespace Pults
             {
                 try
                 {
-                    bool b1 = ((ISensor)this.ListOfSensors[i].SensorObject).GetRegNumCur() == ((ISensor)tempLocalData.cthis).GetRegNumCur();
-                    bool b2 = ((ISensor)this.ListOfSensors[i].SensorObject).GetRegNumMem() == ((ISensor)tempLocalData.cthis).GetRegNumMem();
-                    bool b3 = ((ISensor)this.ListOfSensors[i].SensorObject).GetNumCur() == ((ISensor)tempLocalData.cthis).GetNumCur();
-                    bool b4 = ((ISensor)this.ListOfSensors[i].SensorObject).GetNumMem() == ((ISensor)tempLocalData.cthis).GetNumMem();
-                    bool b5 = ((ISensor)this.ListOfSensors[i].SensorObject).GetType() == ((ISensor)tempLocalData.cthis).GetType();
-                    if (b1)
+                    bool findRegNumCur = this.ListOfSensors[i].SensorObject.GetRegNumCur() == ((ISensor)tempLocalData.cthis).GetRegNumCur();
+                    bool findRegNumMem = this.ListOfSensors[i].SensorObject.GetRegNumMem() == ((ISensor)tempLocalData.cthis).GetRegNumMem();
+                    bool findNumCur = this.ListOfSensors[i].SensorObject.GetNumCur() == ((ISensor)tempLocalData.cthis).GetNumCur();
+                    bool findNumMem = this.ListOfSensors[i].SensorObject.GetNumMem() == ((ISensor)tempLocalData.cthis).GetNumMem();
+                    bool findType = this.ListOfSensors[i].SensorObject.GetType() == ((ISensor)tempLocalData.cthis).GetType();
+                    if (findRegNumCur)
                     {
-                        if (b2)
+                        if (findRegNumMem)
                         {
-                            if (b3)
+                            if (findNumCur)
                             {
-                                if (b4)
+                                if (findNumMem)
                                 {
-                                    if (b5)
+                                    if (findType)
                                     {
-                                        ((ISensor)this.ListOfSensors[i].SensorObject).SetSensorData(tempLocalData.cState);
+                                        this.ListOfSensors[i].SensorObject.SetSensorData(tempLocalData.cState);
                                         this.UpdateControlSensors();
                                     }
                                 }
@@ -1388,9 +1388,9 @@ namespace Pults
                 {
                     if (ListOfSensors[i].SensorObject is ISensor)
                     {
-                        if (((ISensor)ListOfSensors[i].SensorObject).IsAdrInAdrList(MapAdrList[j]))
+                        if (ListOfSensors[i].SensorObject.IsAdrInAdrList(MapAdrList[j]))
                         {
-                            ((ISensor)ListOfSensors[i].SensorObject).SendData(
+                            ListOfSensors[i].SensorObject.SendData(
                                 ArrayValuesAllObjects[
                                     ListAdress.IndexOf(SAdr)][j][0],
                                 ArrayValuesAllObjects[ListAdress.IndexOf(SAdr)][j][1]
@@ -1426,12 +1426,12 @@ namespace Pults
                 ((Control)NewSensor).BackColor = Color.Transparent;
                 TempSensor.TypeSensor = TypeOfSensor;
                 TempSensor.SensorObject = (ISensor)NewSensor;
-                ((ISensor)TempSensor.SensorObject).SetLocation(new Point(2, SensorLocation));
+                TempSensor.SensorObject.SetLocation(new Point(2, SensorLocation));
                 ListOfSensors.Add(TempSensor);
-                ((ISensor)ListOfSensors[iSensorsCount].SensorObject).ChangeState += new EventHandler(ObjectSystem_ChangeState);
-                ((ISensor)ListOfSensors[iSensorsCount].SensorObject).UpdateValue += new EventHandler(ObjectSystem_UpdateValue);
-                ((ISensor)ListOfSensors[iSensorsCount].SensorObject).SendRequest += new EventHandler(ObjectSystem_SendRequest);
-                ((ISensor)ListOfSensors[iSensorsCount].SensorObject).NeedUpdate += new EventHandler(ObjectSystem_NeedUpdate);
+                ListOfSensors[iSensorsCount].SensorObject.ChangeState += new EventHandler(ObjectSystem_ChangeState);
+                ListOfSensors[iSensorsCount].SensorObject.UpdateValue += new EventHandler(ObjectSystem_UpdateValue);
+                ListOfSensors[iSensorsCount].SensorObject.SendRequest += new EventHandler(ObjectSystem_SendRequest);
+                ListOfSensors[iSensorsCount].SensorObject.NeedUpdate += new EventHandler(ObjectSystem_NeedUpdate);
                 iSensorsCount++;
                 panelSensors.Controls.Add((Control)ListOfSensors[iSensorsCount - 1].SensorObject);
                 ((ISensor)NewSensor).SetSensorOnPult();
@@ -1454,9 +1454,9 @@ namespace Pults
             for (int i = Num; i < iSensorsCount; i++)
             {
                 Point Templ;
-                Point TemplO = ((ISensor)ListOfSensors[i].SensorObject).GetLocation();
-                Templ = new Point(TemplO.X, ((ISensor)(ListOfSensors[i].SensorObject)).GetLocation().Y - (2 + ((ISensor)ListOfSensors[i].SensorObject).GetSize().Height));
-                ((ISensor)ListOfSensors[i].SensorObject).SetLocation(Templ);
+                Point TemplO = ListOfSensors[i].SensorObject.GetLocation();
+                Templ = new Point(TemplO.X, ListOfSensors[i].SensorObject.GetLocation().Y - (2 + ListOfSensors[i].SensorObject.GetSize().Height));
+                ListOfSensors[i].SensorObject.SetLocation(Templ);
             }
         }
 
@@ -1480,13 +1480,13 @@ namespace Pults
         /// </summary>
         public void SetPultStruct(PultDataStruct NewPultStruct)
         {
-            bool tempbool = false;
+            bool wasVisible = false;
 
             int TempHeigth = this.Height;
             if (this.Visible == true)
             {
                 this.Visible = false;
-                tempbool = true;
+                wasVisible = true;
             }
             PultDataStruct TempStruct = new PultDataStruct();
             TempStruct = NewPultStruct;
@@ -1549,7 +1549,7 @@ namespace Pults
             {
                 MapValueList.Add(0);
             }
-            if (tempbool)
+            if (wasVisible)
             {
                 this.Visible = true;
             }

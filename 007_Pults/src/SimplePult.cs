@@ -199,10 +199,10 @@ namespace Pults
 				{
 					var curStruct = new InitSensorData
 					{
-					BotValue = ((ISensor)ListOfSensors[i].SensorObject).GetBotValue(),
-					TopValue = ((ISensor)ListOfSensors[i].SensorObject).GetTopValue(),
-					SensorName = ((ISensor)ListOfSensors[i].SensorObject).GetSensorName(),
-					SensorActionDescription = ((ISensor)ListOfSensors[i].SensorObject).SensorActionDescription
+					BotValue = ListOfSensors[i].SensorObject.GetBotValue(),
+					TopValue = ListOfSensors[i].SensorObject.GetTopValue(),
+					SensorName = ListOfSensors[i].SensorObject.GetSensorName(),
+					SensorActionDescription = ListOfSensors[i].SensorObject.SensorActionDescription
 					};
 					CurSensorInitData.Add(curStruct);
 				}
@@ -222,10 +222,10 @@ namespace Pults
 				// no sensor.
 				if (i < ListOfSensors.Count)
 				{
-					((ISensor)ListOfSensors[i].SensorObject).SetSensorName(InSensData[i].SensorName);
-					((ISensor)ListOfSensors[i].SensorObject).SetTopValue(InSensData[i].TopValue);
-					((ISensor)ListOfSensors[i].SensorObject).SetBotValue(InSensData[i].BotValue);
-					((ISensor)ListOfSensors[i].SensorObject).SensorActionDescription = InSensData[i].SensorActionDescription;
+					ListOfSensors[i].SensorObject.SetSensorName(InSensData[i].SensorName);
+					ListOfSensors[i].SensorObject.SetTopValue(InSensData[i].TopValue);
+					ListOfSensors[i].SensorObject.SetBotValue(InSensData[i].BotValue);
+					ListOfSensors[i].SensorObject.SensorActionDescription = InSensData[i].SensorActionDescription;
 				}
 			}
 			CurSensorInitData = InSensData;
@@ -236,7 +236,7 @@ namespace Pults
 		/// </summary>
 		/// <param name="num"></param>
 		/// <returns></returns>
-		public bool GetIsSensorVisibleOnObjectPult(int num) {return num < ListOfSensors.Count && ((ISensor)ListOfSensors[num].SensorObject).GetIsSensorVisibleOnObject();}
+		public bool GetIsSensorVisibleOnObjectPult(int num) {return num < ListOfSensors.Count && ListOfSensors[num].SensorObject.GetIsSensorVisibleOnObject();}
 		#endregion
 		#region Section;Event
 		public event EventHandler NeedUpdateP;
@@ -277,10 +277,10 @@ namespace Pults
 			{
 				// A sensor is asked for its send data only when both its current and memory
 				// registers are already queued.
-				if ((RegsToSend.ContainsKey(((ISensor)t.SensorObject).GetRegNumCur()))
-					  && (RegsToSend.ContainsKey(((ISensor)t.SensorObject).GetRegNumMem())))
+				if ((RegsToSend.ContainsKey(t.SensorObject.GetRegNumCur()))
+					  && (RegsToSend.ContainsKey(t.SensorObject.GetRegNumMem())))
 				{
-					((ISensor)t.SensorObject).GetSendData();
+					t.SensorObject.GetSendData();
 				}
 			}
 		}
@@ -302,7 +302,7 @@ namespace Pults
 			// An index past the end gives typeof(object) rather than throwing.
 			if (NumS < ListOfSensors.Count)
 			{
-				return ((ISensor)ListOfSensors[NumS].SensorObject).GetType();
+				return ListOfSensors[NumS].SensorObject.GetType();
 			}
             return typeof(object);
 		}
@@ -315,7 +315,7 @@ namespace Pults
 		{
 			if (NumS < ListOfSensors.Count)
 			{
-				return ((ISensor)ListOfSensors[NumS].SensorObject).GetSensorData();
+				return ListOfSensors[NumS].SensorObject.GetSensorData();
 			}
 			return null;
 		}
@@ -328,7 +328,7 @@ namespace Pults
 		{
 			if (NumS < ListOfSensors.Count)
 			{
-				((ISensor)ListOfSensors[NumS].SensorObject).SetSensorData(Dat);
+				ListOfSensors[NumS].SensorObject.SetSensorData(Dat);
 			}
 		}
 		/// <summary>
@@ -381,13 +381,13 @@ namespace Pults
 			//WARNING Section
 			foreach (var curselem in ListOfSensors)
 			{
-				if (((ISensor)curselem.SensorObject).GetSensorType() == typeof(AlarmSensor))
+				if (curselem.SensorObject.GetSensorType() == typeof(AlarmSensor))
 				{
 					if (((AlarmSensor)curselem.SensorObject).SensorState == AlarmSensorStates.memAlarm)
 					{
 						// A remembered alarm whose label is yellow counts as Error for the map icon,
 						// not Mem.
-						if (((ISensor)curselem.SensorObject).GetLabel2BackColor() == System.Drawing.Color.Yellow)
+						if (curselem.SensorObject.GetLabel2BackColor() == System.Drawing.Color.Yellow)
 						{
 							retState = MapaObjectStates.Error;
 						}
@@ -397,11 +397,11 @@ namespace Pults
 						}
 					}
 				}
-				else if (((ISensor)curselem.SensorObject).GetSensorType() == typeof(AnalogSensor))
+				else if (curselem.SensorObject.GetSensorType() == typeof(AnalogSensor))
 				{
 					if (((AnalogSensor)curselem.SensorObject).SensorState == AnalogSensorStates.Warning)
 					{
-						if (((ISensor)curselem.SensorObject).GetLabel2BackColor() == System.Drawing.Color.Yellow)
+						if (curselem.SensorObject.GetLabel2BackColor() == System.Drawing.Color.Yellow)
 						{
 							retState = MapaObjectStates.Error;
 						}
@@ -411,7 +411,7 @@ namespace Pults
 						}
 					}
 				}
-				else if (((ISensor)curselem.SensorObject).GetSensorType() == typeof(OnOffSensor))
+				else if (curselem.SensorObject.GetSensorType() == typeof(OnOffSensor))
 				{
 					// An on/off sensor that is On, or Unknown, raises at most
 					// Mem.
@@ -428,7 +428,7 @@ namespace Pults
 			//ALARM Section
 			foreach (var curselem in ListOfSensors)
 			{
-				if (((ISensor)curselem.SensorObject).GetSensorType() == typeof(AlarmSensor))
+				if (curselem.SensorObject.GetSensorType() == typeof(AlarmSensor))
 				{
 					if (((AlarmSensor)curselem.SensorObject).SensorState == AlarmSensorStates.Alarm)
 					{
@@ -439,14 +439,14 @@ namespace Pults
 			//ERROR Section
 			foreach (var curelem in ListOfSensors)
 			{
-				if (((ISensor)curelem.SensorObject).GetSensorType() == typeof(AlarmSensor))
+				if (curelem.SensorObject.GetSensorType() == typeof(AlarmSensor))
 				{
 					if (((AlarmSensor)curelem.SensorObject).SensorState == AlarmSensorStates.Alarm)
 					{
 						retState = MapaObjectStates.Error;
 					}
 				}
-				else if (((ISensor)curelem.SensorObject).GetSensorType() == typeof(AnalogSensor))
+				else if (curelem.SensorObject.GetSensorType() == typeof(AnalogSensor))
 				{
 					// An analog sensor below its range is reported the same way as an analog
 					// error.
@@ -520,7 +520,7 @@ namespace Pults
 			var CanClear = true;
 			foreach (var t in ListOfSensors)
 			{
-				if (!((ISensor)t.SensorObject).IsCanClear())
+				if (!t.SensorObject.IsCanClear())
 				{
 					CanClear = false;
 				}
@@ -529,7 +529,7 @@ namespace Pults
 			{
 				foreach (var t in ListOfSensors)
 				{
-					((ISensor)t.SensorObject).ClearSensorState();
+					t.SensorObject.ClearSensorState();
 				}
 				// ВАЖНО
 				if (CurConnectionState == PultConnectionStates.MemErConnection)
@@ -556,7 +556,7 @@ namespace Pults
 			var CanClear = true;
 			foreach (var curAlarmSensor in ListOfSensors)
 			{
-				if (!((ISensor)curAlarmSensor.SensorObject).IsCanClear())
+				if (!curAlarmSensor.SensorObject.IsCanClear())
 				{
 					CanClear = false;
 				}
@@ -567,9 +567,9 @@ namespace Pults
 				{
 					// Only sensors whose fast address equals the argument are cleared. If no
 					// sensor has that address, nothing changes.
-					if (((ISensor)curAlarmSensor.SensorObject).GetFastAdr() == adress)
+					if (curAlarmSensor.SensorObject.GetFastAdr() == adress)
 					{
-						((ISensor)curAlarmSensor.SensorObject).ClearSensorState();
+						curAlarmSensor.SensorObject.ClearSensorState();
 					}
 				}
 			}
@@ -816,7 +816,7 @@ namespace Pults
 				{
 					if (ListOfSensors[i].SensorObject is ISensor)
 					{
-						((ISensor)ListOfSensors[i].SensorObject).SendData(Adr, NewValue, fadr);
+						ListOfSensors[i].SensorObject.SendData(Adr, NewValue, fadr);
 					}
 				}
 			}
@@ -848,11 +848,11 @@ namespace Pults
 				{
 					if (ListOfSensors[i].SensorObject is ISensor)
 					{
-						if (((ISensor)ListOfSensors[i].SensorObject).IsAdrInAdrList(MapAdrList[curAdr])) // если адрес есть
+						if (ListOfSensors[i].SensorObject.IsAdrInAdrList(MapAdrList[curAdr])) // если адрес есть
 						{
 							if (MapAdrList[curAdr] == adrNeed)// если передача по данному адресу
 							{
-								((ISensor)ListOfSensors[i].SensorObject).SendData(MapAdrList[curAdr],
+								ListOfSensors[i].SensorObject.SendData(MapAdrList[curAdr],
 								   MapValueList[MapAdrList.IndexOf(MapAdrList[curAdr])]);
 							}
 						}
@@ -1069,12 +1069,12 @@ namespace Pults
 			Curelem.TypeSensor = TypeOfSensor; //Задание типа датчика
 			Curelem.SensorObject = NewSensor; //Задание объекта датчика
 			// Корректировка параметров пульта
-			var tempSize = ((ISensor)Curelem.SensorObject).GetSize();
+			var tempSize = Curelem.SensorObject.GetSize();
 			// The window is widened to fit the sensor plus a 24-pixel margin. The label and the
 			// panel are narrowed by different amounts depending on the border style.
 			if (tempSize.Width + 24 > Width)
 			{
-				Width = ((ISensor)Curelem.SensorObject).GetSize().Width + 24;
+				Width = Curelem.SensorObject.GetSize().Width + 24;
 				if (FormBorderStyle == FormBorderStyle.SizableToolWindow)
 				{
 					label2.Width = Width - 80;
@@ -1087,15 +1087,15 @@ namespace Pults
 				}
 			}
 			//Корректировка данных датчика
-			((ISensor) Curelem.SensorObject).SetLocation(
+			Curelem.SensorObject.SetLocation(
 				new System.Drawing.Point(2, CalculateNextSensorVerticalPosition() + 2)); //Задание положения датчика
 			//Добавление элемента в список элементов
 			ListOfSensors.Add(Curelem);
 			//Установка событий
-            ((ISensor)ListOfSensors[iSensorsCount].SensorObject).ChangeState += SimplePult_ChangeState; // установка события изменения состояния датчика
-			((ISensor)ListOfSensors[iSensorsCount].SensorObject).UpdateValue += SimplePult_UpdateValue; // установка события обновления состояния датчика (обновление принятых значений)
-			((ISensor)ListOfSensors[iSensorsCount].SensorObject).SendRequest += On_SendRequest; // установка события запроса записи пульта
-            ((ISensor)ListOfSensors[iSensorsCount].SensorObject).NeedUpdate += SimplePult_NeedUpdate; // событие запроса обновления пульта
+            ListOfSensors[iSensorsCount].SensorObject.ChangeState += SimplePult_ChangeState; // установка события изменения состояния датчика
+			ListOfSensors[iSensorsCount].SensorObject.UpdateValue += SimplePult_UpdateValue; // установка события обновления состояния датчика (обновление принятых значений)
+			ListOfSensors[iSensorsCount].SensorObject.SendRequest += On_SendRequest; // установка события запроса записи пульта
+            ListOfSensors[iSensorsCount].SensorObject.NeedUpdate += SimplePult_NeedUpdate; // событие запроса обновления пульта
 			iSensorsCount++;
 			panelSensors.Controls.Add((Control)ListOfSensors[iSensorsCount - 1].SensorObject);
 
@@ -1122,7 +1122,7 @@ namespace Pults
 			//Увеличение размера пульта по высоте, если его не хватает 
 			if (CalculateNextSensorVerticalPosition() + 15 > panelSensors.Height)
 			{
-				this.Height = this.Height + (((ISensor)Curelem.SensorObject).GetSize().Height + 2);
+				this.Height = this.Height + (Curelem.SensorObject.GetSize().Height + 2);
 				if (Curelem.SensorObject.GetType() == typeof(AnalogSensor) && (!IsEditable))
 				{
 					this.Height += 6;
@@ -1137,7 +1137,7 @@ namespace Pults
 		{
 			int result = 0;
 			// Each sensor takes its height plus one pixel of spacing.
-			ListOfSensors.ForEach(item => result += ((ISensor)item.SensorObject).GetSize().Height + 1);
+			ListOfSensors.ForEach(item => result += item.SensorObject.GetSize().Height + 1);
 			return result;
 		}
 		/// <summary>
@@ -1179,10 +1179,10 @@ namespace Pults
 					// Every sensor with the same registers, numbers and type as the requesting one
 					// is updated below. Twin controls on one register stay in step, and the
 					// requesting sensor is matched by itself as well.
-					var findRegNumCur = ((ISensor)ListOfSensors[i].SensorObject).GetRegNumCur() == ((ISensor)NewSendData.cthis).GetRegNumCur();
-					var findRegNumMem = ((ISensor)ListOfSensors[i].SensorObject).GetRegNumMem() == ((ISensor)NewSendData.cthis).GetRegNumMem();
-					var findNumCur = ((ISensor)ListOfSensors[i].SensorObject).GetNumCur() == ((ISensor)NewSendData.cthis).GetNumCur();
-					var findNumMem = ((ISensor)ListOfSensors[i].SensorObject).GetNumMem() == ((ISensor)NewSendData.cthis).GetNumMem();
+					var findRegNumCur = ListOfSensors[i].SensorObject.GetRegNumCur() == ((ISensor)NewSendData.cthis).GetRegNumCur();
+					var findRegNumMem = ListOfSensors[i].SensorObject.GetRegNumMem() == ((ISensor)NewSendData.cthis).GetRegNumMem();
+					var findNumCur = ListOfSensors[i].SensorObject.GetNumCur() == ((ISensor)NewSendData.cthis).GetNumCur();
+					var findNumMem = ListOfSensors[i].SensorObject.GetNumMem() == ((ISensor)NewSendData.cthis).GetNumMem();
 					var findType = ListOfSensors[i].SensorObject.GetType() == NewSendData.cthis.GetType();
 					if (findRegNumCur)
 					{
@@ -1200,7 +1200,7 @@ namespace Pults
 										// value instead.
 										if (ListOfSensors[i].SensorObject.GetType() == typeof(DiscreteControl))
 										{
-											((ISensor)ListOfSensors[i].SensorObject).SetSensorData(NewSendData.cState);
+											ListOfSensors[i].SensorObject.SetSensorData(NewSendData.cState);
 											((DiscreteControl)ListOfSensors[i].SensorObject).MarkedWait.Visible = (NewSendData.cthis as DiscreteControl).MarkedWait.Visible;
 											((DiscreteControl)ListOfSensors[i].SensorObject).MarkedWait.BackColor = (NewSendData.cthis as DiscreteControl).MarkedWait.BackColor;
 											((DiscreteControl) ListOfSensors[i].SensorObject).isNeedConfirmation =
@@ -1208,7 +1208,7 @@ namespace Pults
 										}
 										else if (ListOfSensors[i].SensorObject.GetType() == typeof(DiscreteControlMBY8))
 										{
-											((ISensor)ListOfSensors[i].SensorObject).SetSensorData(NewSendData.cState);
+											ListOfSensors[i].SensorObject.SetSensorData(NewSendData.cState);
 											((DiscreteControl)ListOfSensors[i].SensorObject).MarkedWait.Visible = (NewSendData.cthis as DiscreteControl).MarkedWait.Visible;
 											((DiscreteControl)ListOfSensors[i].SensorObject).MarkedWait.BackColor = (NewSendData.cthis as DiscreteControl).MarkedWait.BackColor;
 											((DiscreteControl) ListOfSensors[i].SensorObject).isNeedConfirmation =
@@ -1216,7 +1216,7 @@ namespace Pults
 										}
 										else if (ListOfSensors[i].SensorObject.GetType() == typeof(AnalogControl))
 										{
-											((ISensor)ListOfSensors[i].SensorObject).SetSensorData(((AnalogControl) NewSendData.cthis).CurrentValue);
+											ListOfSensors[i].SensorObject.SetSensorData(((AnalogControl) NewSendData.cthis).CurrentValue);
 											((AnalogControl)ListOfSensors[i].SensorObject).MarkedWait.Visible = (NewSendData.cthis as AnalogControl).MarkedWait.Visible;
 											((AnalogControl) ListOfSensors[i].SensorObject).MarkedWait.BackColor =
 											   (NewSendData.cthis as AnalogControl).MarkedWait.BackColor;
@@ -1495,11 +1495,11 @@ namespace Pults
 			for (var i = Num; i < iSensorsCount; i++)
 			{
 				System.Drawing.Point NewLocation;
-				NewLocation = new System.Drawing.Point(((ISensor)ListOfSensors[i].SensorObject).GetLocation().X,
-						 ((ISensor)ListOfSensors[i].SensorObject).GetLocation().Y - (2 + ((ISensor)TempForRemove.SensorObject).GetSize().Height));
-				((ISensor)ListOfSensors[i].SensorObject).SetLocation(NewLocation);
+				NewLocation = new System.Drawing.Point(ListOfSensors[i].SensorObject.GetLocation().X,
+						 ListOfSensors[i].SensorObject.GetLocation().Y - (2 + TempForRemove.SensorObject.GetSize().Height));
+				ListOfSensors[i].SensorObject.SetLocation(NewLocation);
 			}
-			Height = Height - (((ISensor)TempForRemove.SensorObject).GetSize().Height + 2);
+			Height = Height - (TempForRemove.SensorObject.GetSize().Height + 2);
 			sel_num = -1;
 		}
 		/// <summary>
@@ -1524,7 +1524,7 @@ namespace Pults
 			// сохранение датчиков
 			for (var i = 0; i < iSensorsCount; i++)
 			{
-				curSensorData.SensorData = ((ISensor)ListOfSensors[i].SensorObject).GetAllData();
+				curSensorData.SensorData = ListOfSensors[i].SensorObject.GetAllData();
 				curSensorData.TypeSensor = ListOfSensors[i].TypeSensor.ToString();
 				curPultData.ListOfSensors.Add(curSensorData);
 			}
@@ -1650,7 +1650,7 @@ namespace Pults
 			// сохранение датчиков
 			for (var i = 0; i < iSensorsCount; i++)
 			{
-				curSensorData.SensorData = ((ISensor)ListOfSensors[i].SensorObject).GetAllData();
+				curSensorData.SensorData = ListOfSensors[i].SensorObject.GetAllData();
 				curSensorData.TypeSensor = ListOfSensors[i].TypeSensor.ToString();
 				curPultData.ListOfSensors.Add(curSensorData);
 			}
@@ -1907,8 +1907,8 @@ namespace Pults
 			{
 				if (sel_num > -1)
 				{
-					((ISensor)ListOfSensors[sel_num].SensorObject).SetLocation(new System.Drawing.Point(((ISensor)ListOfSensors[sel_num].SensorObject).GetLocation().X + e.X - xold,
-																 ((ISensor)ListOfSensors[sel_num].SensorObject).GetLocation().Y + e.Y - yold));
+					ListOfSensors[sel_num].SensorObject.SetLocation(new System.Drawing.Point(ListOfSensors[sel_num].SensorObject.GetLocation().X + e.X - xold,
+																 ListOfSensors[sel_num].SensorObject.GetLocation().Y + e.Y - yold));
 				}
 			}
 		}
@@ -1932,19 +1932,19 @@ namespace Pults
 			ListOfSensors = NewListSensors;
 			for (var i = 0; i < ListOfSensors.Count; i++)
 			{
-				((ISensor)ListOfSensors[i].SensorObject).ChangeState += SimplePult_ChangeState;
+				ListOfSensors[i].SensorObject.ChangeState += SimplePult_ChangeState;
 				//Корректировка размеров пульта
-				var TempSize = ((ISensor)ListOfSensors[i].SensorObject).GetSize();
+				var TempSize = ListOfSensors[i].SensorObject.GetSize();
 				// The width check uses a margin of 30, but the new width uses 20.
 				if (TempSize.Width + 30 > Width)
 				{
-					Width = ((ISensor)ListOfSensors[i].SensorObject).GetSize().Width + 20;
+					Width = ListOfSensors[i].SensorObject.GetSize().Width + 20;
 					label2.Width = Width - 80;
 					panel1.Width = Width - 75;
 				}
 				//Корректировка данных датчика
-				((ISensor)ListOfSensors[i].SensorObject).SetLocation(new System.Drawing.Point(2, panelSensors.Height)); //Задание положения датчика
-				Height = Height + (((ISensor)ListOfSensors[i].SensorObject).GetSize().Height + 2);
+				ListOfSensors[i].SensorObject.SetLocation(new System.Drawing.Point(2, panelSensors.Height)); //Задание положения датчика
+				Height = Height + (ListOfSensors[i].SensorObject.GetSize().Height + 2);
 
 				//Добавление элемента управления
 				panelSensors.Controls.Add((Control)ListOfSensors[i].SensorObject);
@@ -1991,7 +1991,7 @@ namespace Pults
 			{
 				if ((sel_num > -1) && (sel_num < ListOfSensors.Count))
 				{
-					((ISensor)ListOfSensors[sel_num].SensorObject).ClearSensorSelected();
+					ListOfSensors[sel_num].SensorObject.ClearSensorSelected();
 				}
 				SelectNewComponent(sender, e);
 			}
@@ -2007,7 +2007,7 @@ namespace Pults
 			{
 				if ((sel_num > -1) && (sel_num < ListOfSensors.Count))
 				{
-					((ISensor)ListOfSensors[sel_num].SensorObject).ClearSensorSelected();
+					ListOfSensors[sel_num].SensorObject.ClearSensorSelected();
 				}
 				SelectNewComponent(sender, e);
 			}
@@ -2047,7 +2047,7 @@ namespace Pults
 				// form rather than a sensor leaves sel_num at its old value.
 				if ((sel_num > -1) && (sel_num < ListOfSensors.Count))
 				{
-					((ISensor)ListOfSensors[sel_num].SensorObject).ClearSensorSelected();
+					ListOfSensors[sel_num].SensorObject.ClearSensorSelected();
 				}
 				if (sender is ISensor)
 				{
@@ -2113,7 +2113,7 @@ namespace Pults
 			{
 				if ((sel_num > -1) && (sel_num < ListOfSensors.Count))
 				{
-					((ISensor)ListOfSensors[sel_num].SensorObject).ClearSensorSelected();
+					ListOfSensors[sel_num].SensorObject.ClearSensorSelected();
 				}
 				SelectNewComponent(this, e);
 			}
