@@ -200,7 +200,7 @@ namespace PultEditor
             GlobalSensorNum++;
             if (((IPult)editpult).GetPultTypeName() == "Complex")
             {
-                ((ISensor)AS).SetLocation(new System.Drawing.Point(20, 20));
+                AS.SetLocation(new System.Drawing.Point(20, 20));
                 AS.BorderStyle = BorderStyle.FixedSingle;
             }
             ((IPult)editpult).AddSensor(AS, typeof(SensorControls.AlarmSensor));
@@ -267,7 +267,7 @@ namespace PultEditor
             GlobalAnalogSensorNum++;
             if (((IPult)editpult).GetPultTypeName() == "Complex")
             {
-                ((ISensor)DC).SetLocation(new System.Drawing.Point(20, 20));
+                DC.SetLocation(new System.Drawing.Point(20, 20));
                 DC.BorderStyle = BorderStyle.FixedSingle;
             }
             ((IPult)editpult).AddSensor(DC, typeof(SensorControls.AnalogControl));
@@ -281,7 +281,7 @@ namespace PultEditor
             GlobalAnalogSensorNum++;
             if (((IPult)editpult).GetPultTypeName() == "Complex")
             {
-                ((ISensor)DC).SetLocation(new System.Drawing.Point(20, 20));
+                DC.SetLocation(new System.Drawing.Point(20, 20));
                 DC.BorderStyle = BorderStyle.FixedSingle;
             }
             ((IPult)editpult).AddSensor(DC, typeof(SensorControls.AnalogSensor));
@@ -295,7 +295,7 @@ namespace PultEditor
             GlobalSensorNum++;
             if (((IPult)editpult).GetPultTypeName() == "Complex")
             {
-                ((ISensor)DC).SetLocation(new System.Drawing.Point(20, 20));
+                DC.SetLocation(new System.Drawing.Point(20, 20));
                 DC.BorderStyle = BorderStyle.FixedSingle;
             }
             ((IPult)editpult).AddSensor(DC, typeof(SensorControls.OnOffSensor));
@@ -310,7 +310,7 @@ namespace PultEditor
             GlobalSensorNum++;
             if (((IPult)editpult).GetPultTypeName() == "Complex")
             {
-                ((ISensor)DC).SetLocation(new System.Drawing.Point(20, 20));
+                DC.SetLocation(new System.Drawing.Point(20, 20));
                 DC.BorderStyle = BorderStyle.FixedSingle;
             }
             ((IPult)editpult).AddSensor(DC, typeof(SensorControls.DiscreteControl));
@@ -324,7 +324,7 @@ namespace PultEditor
             GlobalSensorNum++;
             if (((IPult)editpult).GetPultTypeName() == "Complex")
             {
-                ((ISensor)DC).SetLocation(new System.Drawing.Point(20, 20));
+                DC.SetLocation(new System.Drawing.Point(20, 20));
                 DC.BorderStyle = BorderStyle.FixedSingle;
             }
             ((IPult)editpult).AddSensor(DC, typeof(SensorControls.DiscreteControlMBY8));
@@ -995,7 +995,7 @@ namespace PultEditor
                                         GlobalSensorNum++;
                                         if (((IPult)editpult).GetPultTypeName() == "Complex")
                                         {
-                                            ((ISensor)sens).SetLocation(new System.Drawing.Point(20, 20));
+                                            sens.SetLocation(new System.Drawing.Point(20, 20));
                                             sens.BorderStyle = BorderStyle.FixedSingle;
                                         }
                                         ((IPult)editpult).AddSensor(sens, typeof(SensorControls.AlarmSensor));
@@ -1041,7 +1041,7 @@ namespace PultEditor
                                         sensName = sensName + ListScript[i];
                                     }
                                     sens = new SensorControls.AlarmSensor();
-                                    ((ISensor)sens).SetSensorName(sensName);
+                                    sens.SetSensorName(sensName);
                                     
                                 }
                                 else
@@ -1053,7 +1053,7 @@ namespace PultEditor
                                 
                                 if (((IPult)editpult).GetPultTypeName() == "Complex")
                                 {
-                                    ((ISensor)sens).SetLocation(new System.Drawing.Point(20, 20));
+                                    sens.SetLocation(new System.Drawing.Point(20, 20));
                                     sens.BorderStyle = BorderStyle.FixedSingle;
                                 }
                                 ((IPult)editpult).AddSensor(sens, typeof(SensorControls.AlarmSensor));
