@@ -203,7 +203,7 @@ namespace Pults
         {
                                                                          //Только управляемые
             ListOfSensors.Where(item => item.SensorObject is IControlledSensor).
-            Select(item => (object)item.SensorObject).
+            Select(item => item.SensorObject).
             OfType<IControlledSensor>().
             ToList().
             Where (item => (item as ISensor).GetRegNumMem() == AdrReg ||  //Регистры, которые
