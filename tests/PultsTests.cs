@@ -166,6 +166,8 @@ namespace Tests
                 Assert.Equal(MapaObjectStates.Error, pult.GetMapaAlarmState());
                 pult.SendDataToPult(0, 0);
                 Assert.Equal(MapaObjectStates.Mem, pult.GetMapaAlarmState());
+                pult.ClearState();
+                Assert.Equal(MapaObjectStates.Good, pult.GetMapaAlarmState());
             });
         }
 

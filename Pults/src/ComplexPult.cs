@@ -1000,7 +1000,7 @@ namespace Pults
             TempData.PultName = GetPultName();
             TempData.TextOutInfDataFormat = RecData.TextOutInfDataFormat;
 
-            this.ChangeState(TempData, e);
+            if (ChangeState != null) this.ChangeState(TempData, e);
         }
 
         public int GetAdress()
